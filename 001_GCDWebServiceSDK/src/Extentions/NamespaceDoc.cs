@@ -1,0 +1,6 @@
+namespace GCDWebService.SDK.Extentions
+{
+    class NamespaceDoc
+    {
+    }
+}

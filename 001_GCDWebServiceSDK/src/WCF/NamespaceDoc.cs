@@ -1,0 +1,10 @@
+namespace GCDWebService.SDK.WCF
+{
+  /// <summary>
+  /// Empty holder type for namespace level documentation.
+  /// </summary>
+  internal class NamespaceDoc
+  {
+
+  }
+}

@@ -1,0 +1,11 @@
+namespace TELVORIX.PaveIR.PPM.SDK.Data
+{
+  /// <summary>
+  /// Kind of recording data.
+  /// </summary>
+  public enum DataMode
+  {
+    PaveIR,
+    PaveTM,
+  }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace TELVORIX.PaveIR.PPM.SDK {
+  /// <summary>
+  /// A timestamped event from the recording.
+  /// </summary>
+  public class PaveEvent {
+    public PaveEvent(long utc, PaveEventEnumeration evtType) {
+      // The value is used as DateTime ticks, not as a Unix time, and the Kind is Unspecified.
+      this.Timestamp = new DateTime(utc);
+      this.PaveEventType = evtType;
+    }
+
+    public DateTime Timestamp { get; private set; }
+    public PaveEventEnumeration PaveEventType { get; private set; }
+  }
+}

@@ -1,0 +1,17 @@
+using DraraRen.SDK.Common;
+using DraraRen.SDK.Common.UI;
+
+namespace TELVORIX.PaveIR.PPM.SDK.Units
+{
+  /// <summary>
+  /// Metric area unit
+  /// </summary>
+  public enum MetricAreaUnit
+  {
+    /// <summary>
+    /// Square meter
+    /// </summary>
+    [LocalizedDisplayName("AreaUnitSquareMeter", ResourceTable = "UnitStrings")]
+    SQUARE_M,
+  }
+}
