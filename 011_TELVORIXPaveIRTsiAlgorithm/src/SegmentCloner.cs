@@ -26,8 +26,8 @@ namespace TELVORIX.PaveIR.TsiAlgorithm
         private TsiDataRow CloneRow(TsiDataRow row)
         {
             // The spot array is copied so the clone never shares temperature values with the
-            // source row.
-            return new TsiDataRow(row.Distance, row.TimeStamp, (double[])row.Spots.Clone());
+            // source row; the paver stop flag is carried over.
+            return new TsiDataRow(row.Distance, row.TimeStamp, (double[])row.Spots.Clone()) { IsInPaverStop = row.IsInPaverStop };
         }
     }
 }

@@ -17,8 +17,13 @@ namespace CybeNor.SDK
 	/// <summary>
 	/// Rest Client
 	/// </summary>
-	class RestClient : IDisposable
+	public class RestClient : IDisposable
 	{
+		/// <summary>
+		/// Marks a call that expects no content; System.Void itself cannot be named in C# (CS0673).
+		/// </summary>
+		sealed class Void { }
+
 		HttpClient m_Client;
     JsonSerializerSettings m_Settings;
     HttpClientHandler m_Handler;

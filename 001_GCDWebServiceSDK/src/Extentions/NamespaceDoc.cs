@@ -1,4 +1,4 @@
-namespace GCDWebService.SDK.Extentions
+namespace GCDWebService.SDK.WCF.Extensions
 {
     class NamespaceDoc
     {

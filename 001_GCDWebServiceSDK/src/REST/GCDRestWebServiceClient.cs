@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using CybeNor.SDK;
 using GCDWebService.SDK.WCF.Contracts;
 
 namespace GCDWebService.SDK.REST

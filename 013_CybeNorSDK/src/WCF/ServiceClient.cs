@@ -36,6 +36,9 @@ namespace CybeNor.SDK.WCF
 	public enum ServiceDefaultBinding : byte
 	{
 		DefaultBasicHttpsBinding_SOAP11 = 1,
-		DefaultWSHttpsBinding_SOAP12 = 2
+		DefaultWSHttpsBinding_SOAP12 = 2,
+		Default = DefaultBasicHttpsBinding_SOAP11,
+		TransportAndMessageSecurity = DefaultWSHttpsBinding_SOAP12,
+		WSHttp = DefaultWSHttpsBinding_SOAP12
 	}
 }

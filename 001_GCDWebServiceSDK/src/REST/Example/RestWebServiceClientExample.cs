@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using CybeNor.SDK;
 using GCDWebService.SDK.WCF.Contracts;
 
 namespace GCDWebService.SDK.REST.Example

@@ -5,6 +5,7 @@ namespace GCDWebService.SDK.WCF.Example
   using System.Linq;
   using System.Security.Cryptography.X509Certificates;
   using System.ServiceModel;
+  using CybeNor.SDK.WCF;
 
   using GCDWebService.SDK.WCF.Contracts;
   using GCDWebService.SDK.WCF.Extensions;
