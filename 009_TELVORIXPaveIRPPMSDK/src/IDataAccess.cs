@@ -1,4 +1,3 @@
-using PaveIR.DataModel;
 
 namespace TELVORIX.PaveIR.PPM.SDK
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using PaveIR.Exceptions;
-using PaveIR.DataModel;
 
 namespace TELVORIX.PaveIR.PPM.SDK {
   /// <summary>

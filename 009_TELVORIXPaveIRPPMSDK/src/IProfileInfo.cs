@@ -1,7 +1,6 @@
-using PaveIR.DataModel;
 using System;
 using System.Collections.Generic;
-using static PaveIR.DataModel.SerTypes;
+using SerTypes;
 
 namespace TELVORIX.PaveIR.PPM.SDK {
   /// <summary>

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using TELVORIX.PaveIR.PPM.SDK.Data;
 using TELVORIX.PaveIR.PPM.SDK.Units;
-using DraraRen.SDK.Data;
-using PaveIR.DataModel;
 
 namespace TELVORIX.PaveIR.PPM.SDK
 {

@@ -6,11 +6,11 @@ namespace TELVORIX.PaveIR.PPM.SDK
     /// A timestamped event with a number and a text. TimeStamp stays DateTime.MinValue until it is
     /// set.
     /// </summary>
-    public class PaveEvent
+    public partial class PaveEvent
     {
         private DateTime m_TimeStamp;
 
-        private PaveEventEnumeration m_EventNr;
+        private PaveEvents m_EventNr;
         private string m_Text = string.Empty;
 
         public PaveEvent()
@@ -32,7 +32,7 @@ namespace TELVORIX.PaveIR.PPM.SDK
             }
         }
 
-        public PaveEventEnumeration EventNr
+        public PaveEvents EventNr
         {
             get { return m_EventNr; }
             set { m_EventNr = value; }

@@ -151,7 +151,7 @@ namespace TELVORIX.PaveIR.PPM.SDK
             }
             foreach (ProfileMarker marker in meta.Markers)
             {
-                if (marker.MarkerType == ProfileMarkerType.Ignored)
+                if (marker.MarkerType == ProfileMarkerType.Ignore)
                 {
                     // Both the distance range and the sensor range are inclusive at both ends.
                     if (row.Distance >= marker.StartDistance && row.Distance <= marker.EndDistance)

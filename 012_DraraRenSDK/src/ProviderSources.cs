@@ -26,7 +26,13 @@ namespace DraraRen.SDK
         MTPS,
         DigitalSensors,
         Simulator,
-        MTPA
+        MTPA,
+        MTPS_Dummy,
+        MTSC,
+        GMP,
+        CommTool,
+        BARS = Bars,
+        MTPSDummy = MTPS_Dummy
     }
 
     #endregion //Termal Provider Sources
@@ -38,12 +44,15 @@ namespace DraraRen.SDK
     /// </summary>
     public enum MotionDataProviders
     {
-        None,
-        Odo,
-        GPS,
+        None = 0,
+        Odo = 1,
+        GPS = 2,
         Odo_Dummy,
         DF135,
-        MTSC202MovementTrigger
+        MTSC202MovementTrigger,
+        ODO = Odo,
+        ODO_DUMMY = Odo_Dummy,
+        OdoDummy = Odo_Dummy
     }
 
     #endregion //Motion Provider Sources
@@ -54,7 +63,10 @@ namespace DraraRen.SDK
     {
         Unspecific,
         ProjectStarted,
-        ProjectStopped
+        ProjectStopped,
+        Start = ProjectStarted,
+        Stop = ProjectStopped,
+        SCREED_OPERATION_START = ProjectStarted
     }
 
     #endregion //Pave Events
@@ -68,7 +80,13 @@ namespace DraraRen.SDK
     {
         OK,
         Missing,
-        GeneralError
+        GeneralError,
+        Unknown,
+        Defect,
+        Disabled,
+        OffMat,
+        OnMat,
+        Active
     }
 
     #endregion //Sensor Status

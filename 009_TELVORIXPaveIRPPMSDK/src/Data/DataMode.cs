@@ -5,7 +5,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
   /// </summary>
   public enum DataMode
   {
-    PaveIR,
-    PaveTM,
+    Temperature,
+    Thickness,
   }
 }

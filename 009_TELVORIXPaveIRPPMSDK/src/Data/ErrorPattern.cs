@@ -40,5 +40,13 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
             this.Name = name;
             this.Description = description;
         }
+
+        /// <summary>
+        /// A recognized pattern: its result text serves as both name and description.
+        /// </summary>
+        public ErrorPattern(double distance, double quality, string description)
+            : this(distance, quality, description, description)
+        {
+        }
     }
 }

@@ -6,8 +6,8 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
   public enum ProfileMarkerType
   {
     /// <summary>Comment</summary>
-    Marker,
+    Index,
     /// <summary>'nicht ber√ºcksichtigte Bereiche'</summary>
-    Ignored,
+    Ignore,
   }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Device.Location;
-using PaveIR.DataModel;
 
 namespace TELVORIX.PaveIR.PPM.SDK.Data
 {

@@ -368,7 +368,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
     /// <summary>
     /// Measurement area exceptions / Ignored areas
     /// </summary>
-    public ProfileMarker[] IgnoredAreas => markers.Where(item => item.MarkerType == ProfileMarkerType.Ignored).ToArray();
+    public ProfileMarker[] IgnoredAreas => markers.Where(item => item.MarkerType == ProfileMarkerType.Ignore).ToArray();
 
     /// <summary>
     /// Keypoints

@@ -1,6 +1,5 @@
 using System;
 using System.Device.Location;
-using TELVORIX.PaveAccess.SDK.TypeExtensions;
 
 namespace TELVORIX.PaveIR.PPM.SDK.Data
 {

@@ -5,14 +5,15 @@ namespace TELVORIX.PaveIR.PPM.SDK.Modules
   /// </summary>
   public enum DefaultModules
   {
-    Area,
-    ScreedWidth,
-    SingleTemperature,
+    PavedArea,
+    ScreedWidthDiagram,
+    SingleIrSensorsDiagram,
     Speed,
-    Thickness,
-    TemperatureClasses,
-    ThermalHomogeneity,
+    ThicknessDiagram,
+    Tempfrequency,
+    QualityFactorDiagram,
     Weather,
-    Time,
+    TimeDiagram,
+    PaverStops,
   }
 }

@@ -1,5 +1,3 @@
-using DraraRen.SDK.Data;
-using DraraRen.SDK.UI;
 using System;
 
 namespace TELVORIX.PaveIR.PPM.SDK.Modules {

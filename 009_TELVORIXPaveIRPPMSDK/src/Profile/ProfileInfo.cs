@@ -5,7 +5,6 @@ namespace TELVORIX.PaveIR.PPM.SDK.Profile
     using System.Configuration;
     using System.Diagnostics;
     using System.Linq;
-    using TELVORIX.PaveIR.PPM.SDK.Logfile.Base;
 
     /// <summary>
     /// Carries the profile sent to ProfileChanged listeners; the value is null when a logfile has

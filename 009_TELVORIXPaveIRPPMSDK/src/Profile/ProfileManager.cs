@@ -3,7 +3,6 @@ namespace TELVORIX.PaveIR.PPM.SDK.Profile
     using NLog;
     using System;
     using System.Threading;
-    using TELVORIX.PaveIR.PPM.SDK.Logfile.Base;
     using TELVORIX.PaveIR.PPM.SDK.Profile.ProfileActions;
 
     /// <summary>

@@ -4,6 +4,6 @@ namespace TELVORIX.PaveIR.PPM.SDK.Rendering {
   /// </summary>
   public enum ProfileRenderDataSource {
     Temperature,
-    Thickness,
+    ThicknessData,
   }
 }

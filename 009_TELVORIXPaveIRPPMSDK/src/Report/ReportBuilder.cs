@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows;
 using TELVORIX.PaveIR.PPM.SDK.Data;
 using DraraRen.SDK.Formatting;
-using SerTypes = DraraRen.SDK.Formatting;
 using static TELVORIX.PaveIR.PPM.SDK.Utils;
 
 namespace TELVORIX.PaveIR.PPM.SDK.Report
@@ -159,7 +158,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Report
            report.Items.Add(moduleData);
         }
 
-        public void AddLogFileData(ProjectFile projectFile, DraraRen.SDK.IUnits units, ApplicationSettings settings)
+        public void AddLogFileData(ProjectFile projectFile, IUnits units, ApplicationSettings settings)
         {
             var projectSettings = projectFile.ProjectSettings;
             AddLabel("lt", "<");

@@ -1,10 +1,8 @@
 using System;
-using System.IO.Packaging;
-using System.Windows;
-using System.Windows.Markup;
-using System.Windows.Media;
 using PdfSharp.Drawing;
+using PdfSharp.Fonts;
 using PdfSharp.Pdf;
+using PdfSharp.Snippets.Font;
 
 namespace TELVORIX.PaveIR.PPM.SDK.ReportCreation
 {
@@ -33,14 +31,9 @@ namespace TELVORIX.PaveIR.PPM.SDK.ReportCreation
         /// </summary>
         private int _currentPageIndex = -1;
 
-        /// <summary>
-        /// Static and shared by every instance, so fonts are registered once per process.
-        /// </summary>
-        private static PdfSharp.Drawing.XPrivateFontCollection _privateFontCollection;
-
         public ReportCreator()
         {
-            //initialize private font collection
+            //set up the font resolver
             LoadFonts();
 
             //add first page
@@ -49,33 +42,25 @@ namespace TELVORIX.PaveIR.PPM.SDK.ReportCreation
 
         private static void LoadFonts()
         {
-            // Only the first instance registers fonts; later ones reuse the same collection.
-            if (_privateFontCollection == null)
+            // Only the first instance sets the font resolver (process-wide); later ones reuse it.
+            // PDFsharp 6 has no private font collection: the failsafe resolver serves its own
+            // Segoe WP faces for every family name, so reports render without installed fonts.
+            if (GlobalFontSettings.FontResolver == null)
             {
-                _privateFontCollection = XPrivateFontCollection.Global;
-
-                // Creates a WPF Application so the pack scheme is registered before the pack URI
-                // below is built.
-                var application = new Application();
-                var baseUri = new Uri("pack://application:,,,/");
+                Uri baseUri = null;
 
                 //make sure they exist
                 tryAdd(baseUri, "./Fonts/#Oswald Bold");
-                // Each call throws on a malformed family name before anything is added to the
-                // collection.
+                // Each call throws on a malformed family name before the resolver is set.
                 tryAdd(baseUri, "./Fonts/#Oswald Light");
                 tryAdd(baseUri, "./Fonts/#Oswald");
 
-                //pdfsharp 1.x has some strange problems with styles, so add the different
-                //styles of the same font to the xprivatefontcollection 
-                _privateFontCollection.Add(baseUri, "./Fonts/#Oswald Light");
-                _privateFontCollection.Add(baseUri, "./Fonts/#Oswald");
-                _privateFontCollection.Add(baseUri, "./Fonts/#Oswald Bold");
+                GlobalFontSettings.FontResolver = new FailsafeFontResolver();
             }
         }
 
         /// <summary>
-        /// Checks the family name format and builds a FontFamily from it; nothing is stored.
+        /// Checks the family name format; nothing is stored.
         /// </summary>
         private static void tryAdd(Uri baseUri, String familyName)
         {
@@ -93,9 +78,6 @@ namespace TELVORIX.PaveIR.PPM.SDK.ReportCreation
 
             if (String.IsNullOrEmpty(relativePath))
                 throw new ArgumentException("familyName has invalid format.");
-
-            // The object is discarded; only the construction itself runs.
-            new FontFamily(baseUri, familyName);
         }
 
         public void AddFont(byte[] fontData)

@@ -1,6 +1,3 @@
-using DraraRen.SDK.Common;
-using DraraRen.SDK.Common.UI;
-
 namespace TELVORIX.PaveIR.PPM.SDK.ReportCreation
 {
   /// <summary>

@@ -12,21 +12,23 @@ namespace TELVORIX.PaveIR.PPM.SDK.Units
     /// <param name="imperialDistance">Imperial distance unit</param>
     /// <param name="precision">Precision (number of decimals)</param>
     /// <returns>Converter</returns>
-    IUnitConverter CreateDistanceConverter(MetricDistanceUnit metricDistance, ImperialDistanceUnit imperialDistance, int precision);
+    IUnitConverter CreateDistanceConverter(MetricDistanceUnit metricDistance, ImperialDistanceUnit imperialDistance, int precision = 1);
 
     /// <summary>
     /// Create temperature converter
     /// </summary>
+    /// <param name="unit">Temperature unit the converter shows</param>
     /// <param name="precision">Precision (number of decimals)</param>
     /// <returns>Converter</returns>
-    IUnitConverter CreateTemperatureConverter(int precision);
+    IUnitConverter CreateTemperatureConverter(TemperatureUnit unit, int precision = 1);
 
     /// <summary>
     /// Create temperature range converter
     /// </summary>
+    /// <param name="unit">Temperature unit the converter shows</param>
     /// <param name="precision">Precision (number of decimals)</param>
     /// <returns>Converter</returns>
-    IUnitConverter CreateTemperatureRangeConverter(int precision);
+    IUnitConverter CreateTemperatureRangeConverter(TemperatureUnit unit, int precision = 1);
 
     /// <summary>
     /// Create speed converter

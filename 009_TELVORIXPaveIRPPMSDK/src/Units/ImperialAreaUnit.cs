@@ -1,5 +1,4 @@
 using DraraRen.SDK.Common;
-using DraraRen.SDK.Common.UI;
 
 namespace TELVORIX.PaveIR.PPM.SDK.Units
 {
@@ -13,5 +12,10 @@ namespace TELVORIX.PaveIR.PPM.SDK.Units
     /// </summary>
     [LocalizedDisplayName("AreaUnitSquareFoot", ResourceTable = "UnitStrings")]
     SQUARE_FOOT,
+    /// <summary>
+    /// Square yard
+    /// </summary>
+    [LocalizedDisplayName("AreaUnitSquareYard", ResourceTable = "UnitStrings")]
+    SquareYard,
   }
 }

@@ -1,5 +1,4 @@
 using DraraRen.SDK.Common;
-using DraraRen.SDK.Common.UI;
 
 namespace TELVORIX.PaveIR.PPM.SDK.Units
 {
@@ -12,16 +11,26 @@ namespace TELVORIX.PaveIR.PPM.SDK.Units
     /// Inch
     /// </summary>
     [LocalizedDisplayName("DistanceUnitInch", ResourceTable = "UnitStrings")]
-    INCH,
+    Inch,
     /// <summary>
     /// Foot
     /// </summary>
     [LocalizedDisplayName("DistanceUnitFoot", ResourceTable = "UnitStrings")]
-    FOOT,
+    Feet,
     /// <summary>
     /// Miles
     /// </summary>
     [LocalizedDisplayName("DistanceUnitMiles", ResourceTable = "UnitStrings")]
-    MILES,
+    Miles,
+    /// <summary>
+    /// Yard
+    /// </summary>
+    [LocalizedDisplayName("DistanceUnitYard", ResourceTable = "UnitStrings")]
+    Yard,
+    /// <summary>
+    /// Thousandth of an inch (mil)
+    /// </summary>
+    [LocalizedDisplayName("DistanceUnitThousandthOfAnInch", ResourceTable = "UnitStrings")]
+    ThousandthOfAnInch,
   }
 }

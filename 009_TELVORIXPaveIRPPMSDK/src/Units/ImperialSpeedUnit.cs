@@ -1,5 +1,4 @@
 using DraraRen.SDK.Common;
-using DraraRen.SDK.Common.UI;
 
 namespace TELVORIX.PaveIR.PPM.SDK.Units
 {
@@ -22,6 +21,11 @@ namespace TELVORIX.PaveIR.PPM.SDK.Units
     /// MPH / SpecialMPH
     /// </summary>
     [LocalizedDisplayName("SpeedUnitMPH", ResourceTable = "UnitStrings")]
-    MPH
+    MilesPerHour,
+    /// <summary>
+    /// Feet per second
+    /// </summary>
+    [LocalizedDisplayName("SpeedUnitFootPerSec", ResourceTable = "UnitStrings")]
+    FeetPerSecond
   }
 }

@@ -1,5 +1,4 @@
 using DraraRen.SDK.Common;
-using DraraRen.SDK.Common.UI;
 
 namespace TELVORIX.PaveIR.PPM.SDK.Units
 {
@@ -12,6 +11,6 @@ namespace TELVORIX.PaveIR.PPM.SDK.Units
     /// Square meter
     /// </summary>
     [LocalizedDisplayName("AreaUnitSquareMeter", ResourceTable = "UnitStrings")]
-    SQUARE_M,
+    SquareMeter,
   }
 }

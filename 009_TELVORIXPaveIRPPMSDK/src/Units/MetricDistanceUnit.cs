@@ -1,5 +1,4 @@
 using DraraRen.SDK.Common;
-using DraraRen.SDK.Common.UI;
 
 namespace TELVORIX.PaveIR.PPM.SDK.Units
 {
@@ -12,7 +11,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Units
     /// Millimeters
     /// </summary>
     [LocalizedDisplayName("DistanceUnitMillimeter", ResourceTable = "UnitStrings")]
-    MM,
+    Millimeter,
     /// <summary>
     /// Centimeters
     /// </summary>
@@ -22,11 +21,11 @@ namespace TELVORIX.PaveIR.PPM.SDK.Units
     /// Meters
     /// </summary>
     [LocalizedDisplayName("DistanceUnitMeter", ResourceTable = "UnitStrings")]
-    M,
+    Meter,
     /// <summary>
     /// Kilometers
     /// </summary>
     [LocalizedDisplayName("DistanceUnitKilometer", ResourceTable = "UnitStrings")]
-    KM
+    Kilometer
   }
 }

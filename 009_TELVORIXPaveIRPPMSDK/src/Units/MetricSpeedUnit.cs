@@ -1,5 +1,4 @@
 using DraraRen.SDK.Common;
-using DraraRen.SDK.Common.UI;
 
 namespace TELVORIX.PaveIR.PPM.SDK.Units
 {
@@ -22,6 +21,11 @@ namespace TELVORIX.PaveIR.PPM.SDK.Units
     /// km/h / SpecialKmH
     /// </summary>
     [LocalizedDisplayName("SpeedUnitKmH", ResourceTable = "UnitStrings")]
-    KMH
+    KilometerPerHour,
+    /// <summary>
+    /// Meter per second
+    /// </summary>
+    [LocalizedDisplayName("SpeedUnitMeterPerSec", ResourceTable = "UnitStrings")]
+    MeterPerSecond
   }
 }

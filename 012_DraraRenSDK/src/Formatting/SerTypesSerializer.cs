@@ -123,7 +123,7 @@ namespace DraraRen.SDK.Formatting
 				data.FromByteArray(bytes);
 				return data;
 			}
-			if (id == SerializableTypeID.ProjectSettingsV6)
+			if (id == SerializableTypeID.ProjectSettings)
 			{
 				// V6 settings records are read into the base ProjectSettings type.
 				ProjectSettings settings = new ProjectSettings();

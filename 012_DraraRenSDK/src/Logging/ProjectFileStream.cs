@@ -659,6 +659,23 @@ namespace DraraRen.SDK.Logging
 		}
 		
 		/// <summary>
+		/// Blocking form of BeginRead: returns the records read, as an object array.
+		/// </summary>
+		public object Read()
+		{
+			List<object> records = new List<object>();
+			AsyncReadState state = new AsyncReadState();
+			state.Status = new AsyncOperationStatus(this);
+			state.ObjectReadCallback = delegate(object record, IAsyncOperationStatus status)
+			{
+				if (record != null)
+					records.Add(record);
+			};
+			DoRead(state);
+			return records.ToArray();
+		}
+
+		/// <summary>
 		/// Returns at once; the status is updated and the callback is called from a thread-pool
 		/// thread.
 		/// </summary>

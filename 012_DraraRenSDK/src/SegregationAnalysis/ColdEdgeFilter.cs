@@ -1,6 +1,6 @@
 using System;
 
-using DraraRen.SerTypes;
+using SerTypes;
 
 namespace DraraRen.SDK.SegregationAnalysis
 {

@@ -1,4 +1,4 @@
-using DraraRen.SerTypes;
+using SerTypes;
 
 namespace DraraRen.SDK.SegregationAnalysis
 {

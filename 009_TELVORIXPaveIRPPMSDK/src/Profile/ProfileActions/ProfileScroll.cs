@@ -1,7 +1,6 @@
 namespace TELVORIX.PaveIR.PPM.SDK.Profile.ProfileActions
 {
     using System.Diagnostics;
-    using TELVORIX.PaveIR.PPM.SDK.Logfile.Base;
 
     /// <summary>
     /// Scrolls by a given offset

@@ -1,6 +1,5 @@
 using TELVORIX.PaveIR.PPM.SDK.Modules;
 using DraraRen.SDK.Common;
-using DraraRen.SDK.Common.UI;
 
 namespace TELVORIX.PaveIR.PPM.SDK.ReportCreation.PageDecoration
 {
