@@ -1,6 +1,7 @@
 using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.Strings;
 using NLog;
+using DraraRen.SDK;
 using DraraRen.SDK.Formatting;
 using System;
 using System.Collections.Generic;
@@ -191,7 +192,7 @@ namespace TELVORIX.PaveIR.PPM.Logging
             _IsMetric = true;
             LayerThickness = draraRenSettings.LayerThickness * 100; // [m] -> [cm]
             PavingWidth = draraRenSettings.PavingWidth;
-            SampleRate = draraRenSettings.RowSpace;
+            SampleRate = draraRenSettings.SampleRate;
             RollingRadius = draraRenSettings.RollingRadius * 100; // [m] -> [cm]
             SensorDistance = draraRenSettings.SpotSpace;
             MeasureHeight = draraRenSettings.BeamLength;
@@ -518,7 +519,7 @@ namespace TELVORIX.PaveIR.PPM.Logging
                                     // Fill original list
                                     m_WeatherSnapshots_Original.Add(property as SerTypes.WeatherData);
                                     // Fill copy list and apply distance correction factor
-                                    SerTypes.WeatherData weatherSnap = property as SerTypes.WeatherData;
+                                    SerTypes.WeatherData weatherSnap = (SerTypes.WeatherData) weatherData.Clone();
                                     // Stored distances are integers, so the corrected value is
                                     // truncated. For example, 1234 × 1.02 = 1258.68 becomes 1258.
                                     weatherSnap.Distance = (int) (weatherSnap.Distance * DistanceCorrectionFactor);
@@ -530,7 +531,7 @@ namespace TELVORIX.PaveIR.PPM.Logging
                                     // Fill original list
                                     m_SingleIRSpots_Original.Add(property as SerTypes.SingleIRSpot);
                                     // Fill copy list and apply distance correction factor
-                                    SerTypes.SingleIRSpot singleIRSpot = property as SerTypes.SingleIRSpot;
+                                    SerTypes.SingleIRSpot singleIRSpot = (SerTypes.SingleIRSpot) spot.Clone();
                                     // The same truncation applies here. For example, 1234 × 1.02 =
                                     // 1258.68 becomes 1258.
                                     singleIRSpot.Distance = (int) (singleIRSpot.Distance * DistanceCorrectionFactor);

@@ -178,18 +178,18 @@ namespace TELVORIX.PaveIR.PPM.Logging
                         switch (mindsSettings.SensorInfos[i].SensorStatus)
                         {
                             case DraraRen.SDK.SensorStatus.Unknown:
-                                m_SensorInfos[i].SensorStatus = TELVORIX.PaveIR.PPM.SDK.SensorStatus.Unknown;
+                                m_SensorInfos[i].SensorStatus = DraraRen.SDK.SensorStatus.Unknown;
                                 break;
                             case DraraRen.SDK.SensorStatus.OK:
-                                m_SensorInfos[i].SensorStatus = TELVORIX.PaveIR.PPM.SDK.SensorStatus.OK;
+                                m_SensorInfos[i].SensorStatus = DraraRen.SDK.SensorStatus.OK;
                                 break;
                             case DraraRen.SDK.SensorStatus.Defect:
-                                m_SensorInfos[i].SensorStatus = TELVORIX.PaveIR.PPM.SDK.SensorStatus.Defect;
+                                m_SensorInfos[i].SensorStatus = DraraRen.SDK.SensorStatus.Defect;
                                 break;
                             // Any status the settings enum has beyond Unknown, OK and Defect is
                             // read in as Unknown.
                             default:
-                                m_SensorInfos[i].SensorStatus = TELVORIX.PaveIR.PPM.SDK.SensorStatus.Unknown;
+                                m_SensorInfos[i].SensorStatus = DraraRen.SDK.SensorStatus.Unknown;
                                 break;
                         }
                     }
@@ -231,11 +231,9 @@ namespace TELVORIX.PaveIR.PPM.Logging
                 }
                 else if (type is SerTypes.WeatherData)
                 {
-                    // The object stored in the original list is the same instance whose Distance
-                    // is scaled on the next lines. Both lists therefore see the corrected distance
-                    // unless the collection copies on Add.
+                    // The original list keeps the record as read; a copy gets the corrected distance.
                     m_WeatherSnapshots_Original.Add(type as SerTypes.WeatherData);
-                    SerTypes.WeatherData weatherData = type as SerTypes.WeatherData;
+                    SerTypes.WeatherData weatherData = (SerTypes.WeatherData)((SerTypes.WeatherData)type).Clone();
                     // The distance is scaled by DistanceCorrectionFactor and truncated toward
                     // zero. For example, 1000 with a factor of 0.9995 gives 999.
                     weatherData.Distance = (int)(weatherData.Distance * DistanceCorrectionFactor);
@@ -244,7 +242,7 @@ namespace TELVORIX.PaveIR.PPM.Logging
                 else if (type is SerTypes.SingleIRSpot)
                 {
                     m_SingleIRSpots_Original.Add(type as SerTypes.SingleIRSpot);
-                    SerTypes.SingleIRSpot singleIRSpot = type as SerTypes.SingleIRSpot;
+                    SerTypes.SingleIRSpot singleIRSpot = (SerTypes.SingleIRSpot)((SerTypes.SingleIRSpot)type).Clone();
                     singleIRSpot.Distance = (int)(singleIRSpot.Distance * DistanceCorrectionFactor);
                     SingleIRSpots.Add(singleIRSpot);
                 }
@@ -282,14 +280,14 @@ namespace TELVORIX.PaveIR.PPM.Logging
                 else if (type is SerTypes.WeatherData)
                 {
                     m_WeatherSnapshots_Original.Add(type as SerTypes.WeatherData);
-                    SerTypes.WeatherData weatherData = type as SerTypes.WeatherData;
+                    SerTypes.WeatherData weatherData = (SerTypes.WeatherData)((SerTypes.WeatherData)type).Clone();
                     weatherData.Distance = (int)(weatherData.Distance * DistanceCorrectionFactor);
                     WeatherSnapshots.Add(weatherData);
                 }
                 else if (type is SerTypes.SingleIRSpot)
                 {
                     m_SingleIRSpots_Original.Add(type as SerTypes.SingleIRSpot);
-                    SerTypes.SingleIRSpot singleIRSpot = type as SerTypes.SingleIRSpot;
+                    SerTypes.SingleIRSpot singleIRSpot = (SerTypes.SingleIRSpot)((SerTypes.SingleIRSpot)type).Clone();
                     singleIRSpot.Distance = (int)(singleIRSpot.Distance * DistanceCorrectionFactor);
                     SingleIRSpots.Add(singleIRSpot);
                 }
@@ -367,6 +365,7 @@ namespace TELVORIX.PaveIR.PPM.Logging
             projSettings.QualityNoSegregation = this.QualityNoSegregation;
             projSettings.QualityModerate = this.QualityModerate;
             projSettings.ReportName = this.ReportName;
+            projSettings.GeneratedBy = this.GeneratedBy;
             projSettings.GPSAntennaOffsetFromOuterLeftSensorX = this.GPSAntennaOffsetFromOuterLeftSensorX;
             projSettings.GPSAntennaOffsetFromOuterLeftSensorY = this.GPSAntennaOffsetFromOuterLeftSensorY;
 
@@ -386,13 +385,13 @@ namespace TELVORIX.PaveIR.PPM.Logging
 
                     switch (SensorInfos[i].SensorStatus)
                     {
-                        case TELVORIX.PaveIR.PPM.SDK.SensorStatus.Unknown:
+                        case DraraRen.SDK.SensorStatus.Unknown:
                             info.SensorStatus = DraraRen.SDK.SensorStatus.Unknown;
                             break;
-                        case TELVORIX.PaveIR.PPM.SDK.SensorStatus.OK:
+                        case DraraRen.SDK.SensorStatus.OK:
                             info.SensorStatus = DraraRen.SDK.SensorStatus.OK;
                             break;
-                        case TELVORIX.PaveIR.PPM.SDK.SensorStatus.Defect:
+                        case DraraRen.SDK.SensorStatus.Defect:
                             info.SensorStatus = DraraRen.SDK.SensorStatus.Defect;
                             break;
                         default:

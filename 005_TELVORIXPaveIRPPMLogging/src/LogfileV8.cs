@@ -102,6 +102,7 @@ namespace TELVORIX.PaveIR.PPM.Logging
 			draraRenSettings.QualityNoSegregation = QualityNoSegregation;
 			draraRenSettings.QualityModerate = QualityModerate;
 			draraRenSettings.ReportName = ReportName;
+			draraRenSettings.GeneratedBy = GeneratedBy;
 			draraRenSettings.GPSAntennaOffsetFromOuterLeftSensorX = GPSAntennaOffsetFromOuterLeftSensorX;
 			draraRenSettings.GPSAntennaOffsetFromOuterLeftSensorY = GPSAntennaOffsetFromOuterLeftSensorY;
 
@@ -118,13 +119,13 @@ namespace TELVORIX.PaveIR.PPM.Logging
 					};
 					switch (SensorInfos[i].SensorStatus)
 					{
-						case TELVORIX.PaveIR.PPM.SDK.SensorStatus.Disabled:
+						case DraraRen.SDK.SensorStatus.Disabled:
 							sensorInfo.SensorStatus = DraraRen.SDK.SensorStatus.Disabled;
 							break;
-						case TELVORIX.PaveIR.PPM.SDK.SensorStatus.OffMat:
+						case DraraRen.SDK.SensorStatus.OffMat:
 							sensorInfo.SensorStatus = DraraRen.SDK.SensorStatus.OffMat;
 							break;
-						case TELVORIX.PaveIR.PPM.SDK.SensorStatus.OK:
+						case DraraRen.SDK.SensorStatus.OK:
 						// Any status that is not recognised is written as OK.
 						default:
 							sensorInfo.SensorStatus = DraraRen.SDK.SensorStatus.OK;
