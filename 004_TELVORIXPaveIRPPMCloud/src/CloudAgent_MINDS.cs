@@ -10,6 +10,7 @@ using System.ServiceModel.Channels;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Serialization;
+using DraraRen.SDK;
 using TELVORIX.PaveIR.PPM.Cloud.DraraRenWebServiceV4;
 using TELVORIX.PaveIR.PPM.Logging;
 using TELVORIX.PaveIR.PPM.SDK;
@@ -175,9 +176,6 @@ namespace TELVORIX.PaveIR.PPM.Cloud
                     // wall-clock time of creation, so two projects created in the same second get
                     // the same name and the later one replaces the earlier file.
                     var fileName = CreatePaveProjectFileName(creationDate.AddMinutes(projectSettings[i].creationDate.OffsetMinutes));
-                    // The combined path is discarded; the bare file name is passed on and
-                    // WriteDownloadedProject joins it with the download folder itself.
-                    Path.Combine(Data.DownloadFolder, fileName);
 
                     // Update status form.
                     CurrentActionText = string.Format(Strings.GetInstance().GetString("Cloud_DownloadingProjectX"), fileName);
@@ -414,7 +412,7 @@ namespace TELVORIX.PaveIR.PPM.Cloud
                 for (var i = 0; i < downloadedProj.projectSetting.paveEvents.Length; ++i)
                 {
                     var paveEvent = new SDK.PaveEvent();
-                    paveEvent.EventNr = (PaveEventEnumeration)(downloadedProj.projectSetting.paveEvents[i].eventNr ?? 0);
+                    paveEvent.EventNr = (PaveEvents)(downloadedProj.projectSetting.paveEvents[i].eventNr ?? 0);
                     paveEvent.Text = downloadedProj.projectSetting.paveEvents[i].text == null ? string.Empty : downloadedProj.projectSetting.paveEvents[i].text;
 
                     var time = downloadedProj.projectSetting.paveEvents[i].timeStamp.DateTime.ToUniversalTime();

@@ -142,11 +142,11 @@ namespace TELVORIX.PaveIR.PPM.Cloud
 
             // Unregister event handler
             m_Data.LastDownloadSuccessfulChanged -= m_LastDownloadSuccessfulChangedHandler;
-            m_LogEntryAddedHandler = null;
+            m_LastDownloadSuccessfulChangedHandler = null;
 
             // Unregister event handler
             m_Data.LastDownloadTimeChanged -= m_LastDownloadTimeChanged;
-            m_LogEntryAddedHandler = null;
+            m_LastDownloadTimeChanged = null;
 
             // Delete oldest log entries
             m_Data.RemoveLogEntries( 100 );

@@ -144,7 +144,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
 
                 // Rotated title, centred in the gap between the two charts: 1 - 0.15 - 0.025 =
                 // 0.825.
-                reportCreator.CurrentPage.DrawString("Einbaurichtung", DIAGRAM_AXIS_TITLE_FONT, new PointF(1 - DIAGRAMS_WIDTH - 0.025f, diagramArea.Top + diagramArea.Height / 2), Anchor.MiddleCenter, -90);
+                reportCreator.CurrentPage.DrawString("Einbaurichtung", DIAGRAM_AXIS_TITLE_FONT, new PointF(1 - DIAGRAMS_WIDTH - 0.025f, diagramArea.Top + diagramArea.Height / 2), Anchor.Center, -90);
                 // Flush with the right page edge. The temperature axis is fixed at 0 to 200 °C.
                 RenderQualityFactor(qualityResult, reportCreator.CurrentPage, new RectangleF(1 - DIAGRAMS_WIDTH, diagramArea.Top, DIAGRAMS_WIDTH, diagramArea.Height), startDistance, endDistance, 0, 200);
 
@@ -253,7 +253,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
                 float labelPosY = drawingArea.Top + DIAGRAM_HEADER_HEIGHT + DIAGRAM_AXIS_HEIGHT + height * (float)distancePercentage;
 
                 string distanceString = currentDistance.ToString();
-                page.DrawString(distanceString, DIAGRAM_AXIS_TICK_FONT, new PointF(x, labelPosY), Anchor.MiddleRight);
+                page.DrawString(distanceString, DIAGRAM_AXIS_TICK_FONT, new PointF(x, labelPosY), Anchor.CenterRight);
             }
         }
 
@@ -295,7 +295,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             page.DrawRect(Pens.Black, plotArea);
 
 
-            page.DrawString("Fertigerstopps", DIAGRAM_AXIS_TICK_FONT, new PointF(drawingArea.Left + drawingArea.Width / 2, drawingArea.Top + COLOR_SCALE_HEIGHT), Anchor.MiddleCenter);
+            page.DrawString("Fertigerstopps", DIAGRAM_AXIS_TICK_FONT, new PointF(drawingArea.Left + drawingArea.Width / 2, drawingArea.Top + COLOR_SCALE_HEIGHT), Anchor.Center);
             page.DrawString("Zeit [m]", DIAGRAM_AXIS_TICK_FONT, new PointF(drawingArea.Left + drawingArea.Width / 2, drawingArea.Top + DIAGRAM_HEADER_HEIGHT + DIAGRAM_AXIS_HEIGHT - GAP_WIDTH), Anchor.BottomCenter);
 
             double distanceInSegment = endDistance - startDistance;
@@ -338,7 +338,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
                 drawingArea.Height - DIAGRAM_HEADER_HEIGHT - DIAGRAM_AXIS_HEIGHT);
             page.DrawRect(Pens.Black, plotArea);
 
-            page.DrawString("Qualitätsfaktor", DIAGRAM_AXIS_TICK_FONT, new PointF(drawingArea.Left + drawingArea.Width / 2, drawingArea.Top + COLOR_SCALE_HEIGHT), Anchor.MiddleCenter);
+            page.DrawString("Qualitätsfaktor", DIAGRAM_AXIS_TICK_FONT, new PointF(drawingArea.Left + drawingArea.Width / 2, drawingArea.Top + COLOR_SCALE_HEIGHT), Anchor.Center);
             page.DrawString("Temperatur [°C]", DIAGRAM_AXIS_TICK_FONT, new PointF(drawingArea.Left + drawingArea.Width / 2, drawingArea.Top + DIAGRAM_HEADER_HEIGHT + DIAGRAM_AXIS_HEIGHT - GAP_WIDTH), Anchor.BottomCenter);
 
             // The frame and labels are drawn even when there is no result.

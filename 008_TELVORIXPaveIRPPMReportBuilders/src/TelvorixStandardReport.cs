@@ -180,13 +180,13 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             _defaultDecorator.AddDecoration(new RectangleDecoration(Pens.Black, SEGMENT_TITLE_AREA));
 
             _defaultDecorator.AddDecoration(ReportLogoDecoration);
-            _defaultDecorator.AddDecoration(new TextDecoration(ReportTitle, new PointF(.5f, 0), Anchor.Top) { Font = REPORT_TITLE_FONT });
+            _defaultDecorator.AddDecoration(new TextDecoration(ReportTitle, new PointF(.5f, 0), Anchor.TopCenter) { Font = REPORT_TITLE_FONT });
 
-            _pageNumberDecoration.Anchor = Anchor.Top;
+            _pageNumberDecoration.Anchor = Anchor.TopCenter;
             _pageNumberDecoration.Font = REPORT_TEXT_FONT;
             // Each page keeps its own Setup and Decorator, so every new page has these assigned
             // again right after GotoNextPage.
-            _pageNumberDecoration.NumberingMode = PageNumberingMode.Separate;
+            _pageNumberDecoration.NumberingMode = PageNumberingMode.PageNumberAndAmount;
             _defaultDecorator.AddDecoration(_pageNumberDecoration);
         }
 
@@ -224,7 +224,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             _distanceConverter = projectManager.UnitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Meter,
                 ImperialDistanceUnit.Yard, 1);
             _temperatureConverter =
-                projectManager.UnitConverterFactory.CreateTemperatureConverter(Temperature.TemperatureUnit.Celsius);
+                projectManager.UnitConverterFactory.CreateTemperatureConverter(TemperatureUnit.Celsius);
             _projectUserSettings = projectManager.CurrentProject.ProjectUserSettings;
 
             // Resource strings for the report are then looked up in the same culture as the number
@@ -235,7 +235,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             _defaultDistanceAxisCaption = TelvorixStandardReportStrings.Distance + "[" + _distanceConverter.Unit + "]";
             // The colour scale labels are always formatted with a fresh Celsius converter.
             AssignScaleMinMaxValues(projectManager.ApplicationSettings,
-                projectManager.UnitConverterFactory.CreateTemperatureConverter(Temperature.TemperatureUnit.Celsius));
+                projectManager.UnitConverterFactory.CreateTemperatureConverter(TemperatureUnit.Celsius));
 
             var wholeProjectMetaInfo = projectManager.CurrentProject.MetaInformation;
             var currentProjectMetaInfo = projectManager.CurrentProjectFilterView.MetaInformation;
@@ -1022,7 +1022,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             diagram.Axis1Min = 0;
 
             
-            var marksSeries = new DiagramSeries() { Type = SeriesType.Marks };
+            var marksSeries = new DiagramSeries() { Type = SeriesType.VLine };
             foreach (var paverStop in paverStops)
             {
                 marksSeries.DataPoints.Add(new PointF(
@@ -1047,7 +1047,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             string title = TelvorixStandardReportStrings.ThermalHomogeneity + " (" + qualityResult.QualityFactor.ToString("0.0") + "%)";
             var diagram = createDefaultDiagram(title,
                 _defaultDistanceAxisCaption, "[" + _temperatureConverter.Unit + "]",
-                DefaultModules.Quality, meta);
+                DefaultModules.QualityFactorDiagram, meta);
             diagram.IsLegendVisible = true;
             var sensorMax = new DiagramSeries() { Color = Color.Red, Name = "Max" };
             var sensorUpper = new DiagramSeries() { Color = Color.LightGray, Name = null };
@@ -1093,7 +1093,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
 
             var diagram = createDefaultDiagram(title,
                 _defaultDistanceAxisCaption, "[" + _temperatureConverter.Unit + "]",
-                DefaultModules.Temperatures, meta);
+                DefaultModules.SingleIrSensorsDiagram, meta);
             diagram.IsLegendVisible = true;
 
             float minimumValue = float.MaxValue;
@@ -1180,7 +1180,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             float minimumTemperature = float.MaxValue;
             float maximumTemperature = float.MinValue;
             float maximumMagnitude = float.MinValue;
-            var magnitudeSeries = new DiagramSeries { Color = Color.Gray, Type = SeriesType.Bars };
+            var magnitudeSeries = new DiagramSeries { Color = Color.Gray, Type = SeriesType.Bar };
             for (int index = 0; index < data.TemperatureClasses.Length; ++index)
             {
                 float temperatureValue = (float)data.TemperatureClasses[index];
@@ -1308,9 +1308,9 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
         {
             reportCreator.CurrentPage.AddImage(_tempScaleImage, bounds);
             reportCreator.CurrentPage.DrawString(_maxScaleTemperature, REPORT_PROFILE_AXIS_FONT,
-                _maxScaleColor, new PointF((bounds.Left + bounds.Right) / 2, bounds.Top), Anchor.Top);
+                _maxScaleColor, new PointF((bounds.Left + bounds.Right) / 2, bounds.Top), Anchor.TopCenter);
             reportCreator.CurrentPage.DrawString(_minScaleTemperature, REPORT_PROFILE_AXIS_FONT,
-                _minScaleColor, new PointF((bounds.Left + bounds.Right) / 2, bounds.Bottom - 0.002f), Anchor.Bottom);
+                _minScaleColor, new PointF((bounds.Left + bounds.Right) / 2, bounds.Bottom - 0.002f), Anchor.BottomCenter);
         }
 
         private void PrintTitlePageLine(ReportCreator reportCreator, int line, string category, string label, string value)
@@ -1643,13 +1643,13 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
 
                 string distanceValue = currentDistance.ToString("0.#");
                 reportCreator.CurrentPage.DrawString(distanceValue, REPORT_PROFILE_AXIS_FONT,
-                    new PointF(horizontalPos, axisArea.Top), Anchor.Top);
+                    new PointF(horizontalPos, axisArea.Top), Anchor.TopCenter);
 
                 currentDistance += stepDistance;
             }
 
             reportCreator.CurrentPage.DrawString(_defaultDistanceAxisCaption, REPORT_PROFILE_AXIS_FONT,
-                    new PointF(axisArea.Left + axisArea.Width / 2, axisArea.Top + axisArea.Height / 2), Anchor.Top);
+                    new PointF(axisArea.Left + axisArea.Width / 2, axisArea.Top + axisArea.Height / 2), Anchor.TopCenter);
         }
 
         private void PrintAnalysedWithAxis(ReportCreator reportCreator, RectangleF axisArea, ProjectMetaInformation meta)
@@ -1684,18 +1684,18 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
 
                 float verticalPos = (axisArea.Top + topEmptyBottom) / 2 - .005f;
                 reportCreator.CurrentPage.DrawString(_distanceConverter.Format(emptyMeters), REPORT_PROFILE_AXIS_FONT,
-                    new PointF(horizontalPos, verticalPos), Anchor.Left);
+                    new PointF(horizontalPos, verticalPos), Anchor.CenterLeft);
             }
             if (bottomEmptyHeight > 0)
             {
 
                 float verticalPos = (axisArea.Bottom + bottomEmptyTop) / 2 - .005f;
                 reportCreator.CurrentPage.DrawString(_distanceConverter.Format(nonEmptyMeters), REPORT_PROFILE_AXIS_FONT,
-                    new PointF(horizontalPos, verticalPos), Anchor.Left);
+                    new PointF(horizontalPos, verticalPos), Anchor.CenterLeft);
             }
             float analysedVerticalPos = (topEmptyBottom + bottomEmptyTop) / 2 - .005f;
             reportCreator.CurrentPage.DrawString(_distanceConverter.Format(meta.GetAnalysedWidth()), REPORT_PROFILE_AXIS_FONT,
-                new PointF(horizontalPos, analysedVerticalPos), Anchor.Left);
+                new PointF(horizontalPos, analysedVerticalPos), Anchor.CenterLeft);
 
         }
 

@@ -147,8 +147,8 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             // Decorations are added to the one shared decorator instance each time this runs, so
             // calling BuildReport again on the same builder stacks duplicate lines and texts.
             PAGE_DECORATOR.AddDecoration(new LineDecoration(Pens.Black, 0, BOTTOM_LINE_Y, 1, BOTTOM_LINE_Y));
-            PAGE_DECORATOR.AddDecoration(new TextDecoration("ID: " + id, new PointF(0, 1), Anchor.SouthWest));
-            PAGE_DECORATOR.AddDecoration(new PageNumberDecoration(new PointF(1, 1)) {Anchor = Anchor.SouthEast, Prefix = "Page: "});
+            PAGE_DECORATOR.AddDecoration(new TextDecoration("ID: " + id, new PointF(0, 1), Anchor.BottomLeft));
+            PAGE_DECORATOR.AddDecoration(new PageNumberDecoration(new PointF(1, 1)) {Anchor = Anchor.BottomRight, Prefix = "Page: "});
         }
 
         private void RenderTitlePage(ReportCreator reportCreator, DataRowView userInput, NewSDKThermalProfileData thermalData, ProjectMetaInformation meta, SerTypes.ProjectSettings projectSettings, IUnitConverterFactory unitConverterFactory)
@@ -156,10 +156,10 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             reportCreator.CurrentPage.Setup = PAGE_SETUP;
             reportCreator.CurrentPage.Decorator = PAGE_DECORATOR;
 
-            reportCreator.CurrentPage.DrawString("Tex 244-F", FONT_TITLE, new PointF(0.5f, 0.038f), Anchor.N);
-            reportCreator.CurrentPage.DrawString("Thermal Profile Summary Report", FONT_TITLE, new PointF(0.5f, 0.09f), Anchor.N);
+            reportCreator.CurrentPage.DrawString("Tex 244-F", FONT_TITLE, new PointF(0.5f, 0.038f), Anchor.TopCenter);
+            reportCreator.CurrentPage.DrawString("Thermal Profile Summary Report", FONT_TITLE, new PointF(0.5f, 0.09f), Anchor.TopCenter);
 
-            var lengthConverter = unitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Meters, ImperialDistanceUnit.Feet);
+            var lengthConverter = unitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Meter, ImperialDistanceUnit.Feet);
 
             // Top table layouts
             TableLayout tableLayoutDouble = new TableLayout

@@ -75,14 +75,14 @@ namespace TELVORIX.PaveIR.PPM.ProjectMerger.Business
                 {
                     throw new Exception("Logfiles must at least be version 7 to be merged");
                 }
-                var partialProject = new PartialProject(Path.GetFileNameWithoutExtension(fileName), logfile);
+                var partialProject = new PartialProject(Path.GetFileNameWithoutExtension(fileName), logfile) { StationEnd = CalculateEndStation(logfile) };
                 // Add is called on the worker thread, so PartialProjectsChanged handlers run off
                 // the UI thread.
                 _partialProjectManager.Add(partialProject);
             }
         }
 
-        private double CalculateEndStation(ILogfileV8 logFile)
+        private double CalculateEndStation(ILogfileV7 logFile)
         {
             double firstDistance = logFile.Data.Min((r) => r.Distance);
             double lastDistance = logFile.Data.Max((r) => r.Distance);

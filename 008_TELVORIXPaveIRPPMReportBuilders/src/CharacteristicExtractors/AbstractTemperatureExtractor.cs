@@ -68,7 +68,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders.CharacteristicExtractors
             // spot's sensor index; both ranges are inclusive.
             foreach (ProfileMarker profileMarker in meta.Markers)
             {
-                if (profileMarker.MarkerType == ProfileMarkerType.NON_MEASURING)
+                if (profileMarker.MarkerType == ProfileMarkerType.Ignore)
                 {
                     if (row.Distance < profileMarker.StartDistance || profileMarker.EndDistance < row.Distance)
                     {
