@@ -112,6 +112,8 @@ namespace TELVORIX.PaveIR.PPM
             kernel.Bind<IUnitConverterFactory>().To<UnitConverterFactory>().InSingletonScope();
 
             kernel.Bind<IMainForm, MainForm>().To<MainForm>().InSingletonScope();
+            // MainFormDragDropFileHandler takes the main window as a plain Form.
+            kernel.Bind<Form>().ToMethod(context => context.Kernel.Get<MainForm>());
 
             kernel.Bind<IModuleManager, ModuleManager>().To<ModuleManager>().InSingletonScope();
             kernel.Bind<IProjectManager, IProjectManagerInternal>().To<NewSDKProjectManager>().InSingletonScope();

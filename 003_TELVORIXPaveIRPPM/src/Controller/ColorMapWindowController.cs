@@ -30,7 +30,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
             colorMapWindow.DataMode = settings.DataMode;
             switch (settings.DataMode)
             {
-                case DataMode.Temperatur:
+                case DataMode.Temperature:
                     colorMapWindow.UpdateSettings(
                         settings.ProfileMinTemperature,
                         settings.ProfileMaxTemperature,

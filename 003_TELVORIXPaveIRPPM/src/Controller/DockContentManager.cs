@@ -4,7 +4,6 @@ using System.Linq;
 using TELVORIX.PaveIR.PPM.Controller.Contract;
 using TELVORIX.PaveIR.PPM.Extensions;
 using TELVORIX.PaveIR.PPM.Model;
-using TELVORIX.PaveIR.PPM.SDK.Model.ViewsXmlConfig;
 using TELVORIX.PaveIR.PPM.SDK.Modules;
 using TELVORIX.PaveIR.PPM.Strings;
 using TELVORIX.PaveIR.PPM.Views;

@@ -104,9 +104,9 @@ namespace TELVORIX.PaveIR.PPM.Controller
 				m_logger.Warn("Could not load fleets from directory: " + readException.Message + "\n" +
 				              readException.StackTrace);
 				var noMaffFint =
-					Strings.GetLocalizedString("FetchProjectDlg_NoMaffFilePleaseCopyToFolder");
+					Strings.Strings.GetLocalizedString("FetchProjectDlg_NoMaffFilePleaseCopyToFolder");
 				fetchProjectWindow.UpdateStatus(noMaffFint);
-				var noMaffFileFound = Strings.GetLocalizedString("FetchProjectDlg_NoMaffFileFound");
+				var noMaffFileFound = Strings.Strings.GetLocalizedString("FetchProjectDlg_NoMaffFileFound");
 				System.Windows.Forms.MessageBox.Show(
 					$"{readException.FormatStackedExceptions()}\n\n{noMaffFint}",
 					noMaffFileFound,
@@ -148,7 +148,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
 			{
 				fetchProjectWindow.UpdateStatus(e.Error.Message);
 				System.Windows.Forms.MessageBox.Show(e.Error.FormatStackedExceptions(),
-					Strings.GetLocalizedString("Error"));
+					Strings.Strings.GetLocalizedString("Error"));
 				return;
 			}
 

@@ -11,12 +11,10 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Device.Location;
 using SerTypes;
-using Logfile = TELVORIX.PaveIR.PPM.Model.Logfile;
 using TELVORIX.PaveIR.PPM.Exporters;
 using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Units;
 using TELVORIX.PaveIR.PPM.SDK.Data;
-using TELVORIX.PaveIR.PPM.SDK.Implementation;
 using TELVORIX.PaveIR.PPM.ProjectDataProviders;
 using TELVORIX.PaveIR.PPM.Strings;
 using TELVORIX.PaveIR.PPM.LegacySupport;
@@ -248,7 +246,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
         /// <param name="settingsProvider"></param>
         /// <param name="factory"></param>
         /// <param name="progressDisplay"></param>
-        public NewSDKProjectManager(IPatternRecognitionPlugin patternPlugin, IApplicationSettingsProvider settingsProvider,
+        public NewSDKProjectManager(IPatternRecognitionPlugin patternPlugin, Contract.IApplicationSettingsProvider settingsProvider,
             IUnitConverterFactory factory, IProgressDisplay progressDisplay)
         {
             // The section provider receives this manager, so it is created before the settings and

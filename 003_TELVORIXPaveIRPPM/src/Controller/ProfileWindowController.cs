@@ -169,19 +169,19 @@ namespace TELVORIX.PaveIR.PPM.Controller
                     _projectManager.DataProviderSection.Scroll(0.0);
                     return;
                 case ScrollEventType.LargeDecrement:
-                    _projectManager.DataProviderSection.Scroll(isLargeDirDown: true, isScrollDirDown: false);
+                    _projectManager.DataProviderSection.Scroll(largeIncrement: true, forward: false);
                     return;
                 case ScrollEventType.LargeIncrement:
-                    _projectManager.DataProviderSection.Scroll(isLargeDirDown: true, isScrollDirDown: true);
+                    _projectManager.DataProviderSection.Scroll(largeIncrement: true, forward: true);
                     return;
                 case ScrollEventType.Last:
                     _projectManager.DataProviderSection.Scroll(1.0);
                     return;
                 case ScrollEventType.SmallDecrement:
-                    _projectManager.DataProviderSection.Scroll(isLargeDirDown: false, isScrollDirDown: false);
+                    _projectManager.DataProviderSection.Scroll(largeIncrement: false, forward: false);
                     return;
                 case ScrollEventType.SmallIncrement:
-                    _projectManager.DataProviderSection.Scroll(isLargeDirDown: false, isScrollDirDown: true);
+                    _projectManager.DataProviderSection.Scroll(largeIncrement: false, forward: true);
                     return;
             }
             // Only the extended args carry RemainingRange. Plain ScrollEventArgs and unchanged
@@ -416,7 +416,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
                         colorMapping = new ColorMapping(applicationSettings.ColorScheme, applicationSettings.ProfileMinTemperature, applicationSettings.ProfileMaxTemperature, 100);
                         break;
                     case DataMode.Thickness:
-                        options.DataSource = ProfileRenderDataSource.Thickness;
+                        options.DataSource = ProfileRenderDataSource.ThicknessData;
                         colorMapping = new ColorMapping(ColorScheme.CreateThicknessScheme(applicationSettings.ProfileMinThickness, applicationSettings.ProfileMaxThickness, false), applicationSettings.ProfileMinThickness, applicationSettings.ProfileMaxThickness, 100);
                         break;
                 }
@@ -673,7 +673,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
         public string MeasureDistance(double relativeDistance, bool isDistance)
         {
             ProjectMetaInformation meta = _projectManager.CurrentProjectFilterView.MetaInformation;
-            IUnitConverter unitConverter = _projectManager.UnitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Meter, ImperialDistanceUnit.Foot, 1);
+            IUnitConverter unitConverter = _projectManager.UnitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Meter, ImperialDistanceUnit.Feet, 1);
             double num = (isDistance ? meta.TotalDistance : meta.PavingWidth);
             double number = num * relativeDistance;
             return unitConverter.Format(number);

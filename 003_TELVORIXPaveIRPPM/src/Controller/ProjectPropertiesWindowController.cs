@@ -8,7 +8,6 @@ using TELVORIX.PaveIR.PPM.Strings;
 using TELVORIX.PaveIR.PPM.Views;
 using TELVORIX.PaveIR.PPM.Views.Contract.Data;
 using TELVORIX.PaveIR.PPM.Views.Properties;
-using SerTypes = TelvorixAccessFileFormat.SDK.Disk.Serialization;
 using DraraRen.SDK;
 
 namespace TELVORIX.PaveIR.PPM.Controller
@@ -32,7 +31,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
             projectManager.OnProjectsChanged += ProjectPropertiesWindowController_OnProjectsChanged;
         }
 
-        private void ProjectPropertiesWindowController_OnProjectsChanged(object source, Data.ProjectChangedEventArgs evt)
+        private void ProjectPropertiesWindowController_OnProjectsChanged(object source, ProjectChangedEventArgs evt)
         {
             // With no current project the grid is cleared and the metrics keep whatever values
             // they last had, because AssignMetrics only runs further down.
@@ -69,8 +68,8 @@ namespace TELVORIX.PaveIR.PPM.Controller
                 Stations =
                 {
                     StartStation = metaData.StartStation,
-                    StartStationOffset = metaData.StartStationOffset,
-                    StationDistance = metaData.StationDistance,
+                    StartStationOffset = Units.getInstance().ConvertHighDistanceToCurrent(metaData.StartStationOffset),
+                    StationDistance = Units.getInstance().ConvertHighDistanceToCurrent(metaData.StationDistance),
                     StationsAscending = metaData.StationsAscending,
                 },
                 SensorsIgnored = formatSensorsIgnoredString(provider.ProjectFile.ProjectSettings.SensorsOffMat),

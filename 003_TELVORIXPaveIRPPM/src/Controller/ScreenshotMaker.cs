@@ -536,8 +536,8 @@ namespace TELVORIX.PaveIR.PPM.Controller
             switch (editorMode)
             {
                 case EProfileEditorMode.Marker:
-                    ((LogfileDataProvider)_projectManager.CurrentProject).AddMarker(new ProfileMarker(ProfileMarkerType.Transparent, 800, 1100, 10, 25));
-                    ((LogfileDataProvider)_projectManager.CurrentProject).AddMarker(new ProfileMarker(ProfileMarkerType.Transparent, 1800, 2300, 13, 30));
+                    ((LogfileDataProvider)_projectManager.CurrentProject).AddMarker(new ProfileMarker(ProfileMarkerType.Index, 800, 1100, 10, 25));
+                    ((LogfileDataProvider)_projectManager.CurrentProject).AddMarker(new ProfileMarker(ProfileMarkerType.Index, 1800, 2300, 13, 30));
                     break;
                 case EProfileEditorMode.Ignore:
                     ((LogfileDataProvider)_projectManager.CurrentProject).AddMarker(new ProfileMarker(ProfileMarkerType.Ignore, 800, 1100, 10, 25));

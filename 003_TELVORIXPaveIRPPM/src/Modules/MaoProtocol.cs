@@ -3,13 +3,9 @@ using System.Windows.Forms;
 using System.Collections;
 using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Data;
-using TELVORIX.PaveIR.PPM.SDK.Filters;
 using TELVORIX.PaveIR.PPM.SDK.Modules;
 using TELVORIX.PaveIR.PPM.SDK.Report;
 using TELVORIX.PaveIR.PPM.SDK.Units;
-using TELVORIX.PaveIR.PPM.SDK.Util;
-using TELVORIX.PaveIR.PPM.SDK.Validation;
-using TELVORIX.PaveIR.PPM.Filters;
 using TELVORIX.PaveIR.PPM.Modules.Forms;
 using M = MathNet.Numerics.LinearAlgebra;
 

@@ -38,8 +38,8 @@ namespace TELVORIX.PaveIR.PPM.Modules
         {
             ProjectMetaInformation metaInfo = this.projectManager.CurrentProjectFilterView.MetaInformation;
             IUnitConverter distanceConverter = this.projectManager.UnitConverterFactory
-                .CreateDistanceConverter(MetricDistanceUnit.Meters, ImperialDistanceUnit.Foot, 1);
-            IUnitConverter temperatureConverter = this.projectManager.UnitConverterFactory.CreateTemperatureConverter(TemperatureScale.Celsius);
+                .CreateDistanceConverter(MetricDistanceUnit.Meter, ImperialDistanceUnit.Feet, 1);
+            IUnitConverter temperatureConverter = this.projectManager.UnitConverterFactory.CreateTemperatureConverter(TemperatureUnit.Celsius);
 
             // create color mapper
             ApplicationSettings settings = this.projectManager.ApplicationSettings;

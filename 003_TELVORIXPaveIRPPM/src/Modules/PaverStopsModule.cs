@@ -6,7 +6,6 @@ using TELVORIX.PaveIR.PPM.SDK.Data;
 using TELVORIX.PaveIR.PPM.SDK.Modules;
 using TELVORIX.PaveIR.PPM.SDK.Modules.Data;
 using TELVORIX.PaveIR.PPM.SDK.Report;
-using TELVORIX.PaveIR.Strings;
 using NLog;
 
 namespace TELVORIX.PaveIR.PPM.Modules

@@ -5,7 +5,6 @@ using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Data;
 using TELVORIX.PaveIR.PPM.SDK.Modules;
 using TELVORIX.PaveIR.PPM.SDK.Units;
-using TELVORIX.PaveIR.PPM.SDK.Util;
 using TELVORIX.PaveIR.PPM.SDK.Report;
 using TELVORIX.PaveIR.PPM.Modules.Diagrams;
 
@@ -38,7 +37,7 @@ namespace TELVORIX.PaveIR.PPM.Modules
         protected override void onInit()
         {
             ProjectManager.CurrentProjectFilterView.OnProjectDataChanged += OnProjectDataChanged;
-            distanceConverter = ProjectManager.UnitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Meter, ImperialDistanceUnit.Foot);
+            distanceConverter = ProjectManager.UnitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Meter, ImperialDistanceUnit.Feet);
             temperatureConverter = ProjectManager.UnitConverterFactory.CreateTemperatureConverter(TemperatureUnit.Celsius);
             sensorDiagram = new TELVORIX.PaveIR.PPM.Modules.Diagrams.SingleSensorDiagram(ProjectManager);
             sensorDiagram.VisibleChanged += SensorDiagram_VisibleChanged;

@@ -2,7 +2,6 @@ using TELVORIX.PaveIR.PPM.Logging;
 using TELVORIX.PaveIR.PPM.Model;
 using TELVORIX.PaveIR.PPM.Modules.Diagrams;
 using TELVORIX.PaveIR.PPM.SDK.Data;
-using TELVORIX.PaveIR.PPM.SDK.Log;
 using TELVORIX.PaveIR.PPM.SDK.Modules.Data;
 using TELVORIX.PaveIR.PPM.SDK.Modules;
 using TELVORIX.PaveIR.PPM.SDK.Report;

@@ -162,7 +162,7 @@ namespace TELVORIX.PaveIR.PPM.Modules
                 BackColor = Color.Black
             };
 
-            var label = new Label
+            var label = new System.Windows.Forms.Label
             {
                 Location = new Point(1, 1),
                 Width = 128,

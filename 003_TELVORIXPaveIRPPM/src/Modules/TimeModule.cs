@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TELVORIX.PaveIR.PPM.Model.Analysis;
 using TELVORIX.PaveIR.PPM.Modules.Diagrams;
 using TELVORIX.PaveIR.PPM.SDK.Data;
-using TELVORIX.PaveIR.PPM.SDK.Log;
 using TELVORIX.PaveIR.PPM.SDK.Modules;
 using TELVORIX.PaveIR.PPM.SDK.Report;
 using TELVORIX.PaveIR.PPM.Strings;

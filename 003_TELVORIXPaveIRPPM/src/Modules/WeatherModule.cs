@@ -35,7 +35,7 @@ namespace TELVORIX.PaveIR.PPM.Modules
             ProjectManager.CurrentProjectFilterView.OnProjectDataChanged += OnProjectDataChanged;
             // Wind speed is shown in km/h or mph depending on the unit system; the last argument
             // is passed through to the converter unchanged.
-            speedConverter = ProjectManager.UnitConverterFactory.CreateSpeedConverter(MetricSpeedUnit.KILOMETER_PER_HOUR, ImperialSpeedUnit.MILE_PER_HOUR, 1);
+            speedConverter = ProjectManager.UnitConverterFactory.CreateSpeedConverter(MetricSpeedUnit.KilometerPerHour, ImperialSpeedUnit.MilesPerHour, 1);
             diagram = new WeatherDiagram(ProjectManager);
             // Redraws when the view becomes visible, as well as on every data change.
             diagram.VisibleChanged += Diagram_VisibleChanged;

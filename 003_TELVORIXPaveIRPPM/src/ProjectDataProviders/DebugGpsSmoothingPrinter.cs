@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using TELVORIX.PaveIR.PPM.SDK.Data;
-using TELVORIX.PaveIR.PPM.SDK.Tools;
 
 namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
 {

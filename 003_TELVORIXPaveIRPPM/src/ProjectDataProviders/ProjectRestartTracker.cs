@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TELVORIX.PaveIR.PPM.Extensions;
 using TELVORIX.PaveIR.PPM.SDK.Data;
-using TELVORIX.PaveIR.PPM.SDK.Logging;
 using TELVORIX.PaveIR.PPM.SDK.Units;
 
 namespace TELVORIX.PaveIR.PPM.ProjectDataProviders

@@ -1,5 +1,4 @@
 using TELVORIX.PaveIR.PPM.SDK.Data;
-using TELVORIX.PaveIR.PPM.SDK.Logging;
 
 namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
 {

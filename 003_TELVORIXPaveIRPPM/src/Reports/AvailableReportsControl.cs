@@ -4,7 +4,6 @@ using System.Data;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using TELVORIX.PaveIR.PPM.Reports.Common;
 using TELVORIX.PaveIR.PPM.Reports.Contract;
 using TELVORIX.PaveIR.PPM.Strings;
 using NLog;

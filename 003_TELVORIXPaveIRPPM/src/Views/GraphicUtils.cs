@@ -48,7 +48,7 @@ namespace TELVORIX.PaveIR.PPM.Views
             // the brightness checks below use the rounded bounds.
             switch (dataMode)
             {
-                case DataMode.Thermal:
+                case DataMode.Temperature:
                     minRawValue = units.ConvertDegreesToCurrent(mapping.MinValue);
                     minString = minRawValue.ToString("0") + units.Degree;
                     maxRawValue = units.ConvertDegreesToCurrent(mapping.MaxValue);
@@ -112,7 +112,7 @@ namespace TELVORIX.PaveIR.PPM.Views
 
         public static void RenderColorMap(Bitmap bitmap, ColorMapping mapping, Units units, bool showTemperatures = true)
         {
-            RenderColorMap(bitmap, mapping, units, DataMode.Thermal, showTemperatures);
+            RenderColorMap(bitmap, mapping, units, DataMode.Temperature, showTemperatures);
         }
 
         public static void RenderProfile(Bitmap bitmap, ColorMapping mapping, IProjectDataProvider data, ProfileRenderingOptions options)
@@ -146,7 +146,7 @@ namespace TELVORIX.PaveIR.PPM.Views
             RenderableSegment[] renderableSegments = new RenderableSegment[0];
             switch (options.DataSource)
             {
-                case ProfileRenderDataSource.ProfileData:
+                case ProfileRenderDataSource.Temperature:
                     renderableSegments = data.ProfileSegments.Select(segment => ConvertTemperatureSegment(segment)).ToArray();
                     break;
                 case ProfileRenderDataSource.ThicknessData:
@@ -184,7 +184,7 @@ namespace TELVORIX.PaveIR.PPM.Views
                     bool[] visibleSensors = Enumerable.Repeat(true, row.Values.Length).ToArray();
                     switch (options.DataSource) 
                     {
-                        case ProfileRenderDataSource.ProfileData:
+                        case ProfileRenderDataSource.Temperature:
                             visibleSensors = ApplyIgnoredAreasToDisplayedSensors(displayedSensors, meta.Markers, lastRow.Distance, row.Distance, options.IsIgnoredAreasVisible);
                             break;
                         case ProfileRenderDataSource.ThicknessData:

@@ -1,15 +1,10 @@
 using System;
 using System.Device.Location;
 using System.Windows.Forms;
-using TELVORIX.PaveIR.PPM.Config.Extensions;
 using TELVORIX.PaveIR.PPM.Controller;
-using TELVORIX.PaveIR.PPM.DataConversion;
-using TELVORIX.PaveIR.PPM.DataConversion.RouteChecking;
 using TELVORIX.PaveIR.PPM.Views.Properties;
 using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Data;
-using TELVORIX.PaveIR.PPM.Settings;
-using TELVORIX.PaveIR.PPM.Strings.Extensions;
 using TELVORIX.PaveIR.PPM.UnitConversion;
 using TELVORIX.PaveIR.PPM.Views.Contract;
 using TELVORIX.PaveIR.PPM.Views.Contract.Data;

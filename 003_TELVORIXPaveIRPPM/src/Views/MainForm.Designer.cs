@@ -834,7 +834,7 @@ namespace TELVORIX.PaveIR.PPM.Views
             dockPaneStripToolWindowGradient2.InactiveTabGradient = tabGradient9;
             dockPaneStripSkin2.ToolWindowGradient = dockPaneStripToolWindowGradient2;
             dockPanelSkin2.DockPaneStripSkin = dockPaneStripSkin2;
-            this.dockPanel1.Skin = dockPanelSkin2;
+            this.dockPanel1.Theme = new DefaultDockTheme(dockPanelSkin2);
             // 
             // dockPanel
             // 
@@ -886,7 +886,7 @@ namespace TELVORIX.PaveIR.PPM.Views
             dockPaneStripToolWindowGradient3.InactiveTabGradient = tabGradient16;
             dockPaneStripSkin3.ToolWindowGradient = dockPaneStripToolWindowGradient3;
             dockPanelSkin3.DockPaneStripSkin = dockPaneStripSkin3;
-            this.dockPanel.Skin = dockPanelSkin3;
+            this.dockPanel.Theme = new DefaultDockTheme(dockPanelSkin3);
             // 
             // statusBar
             // 

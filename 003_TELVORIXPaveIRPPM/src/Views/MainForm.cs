@@ -1,6 +1,5 @@
 using TELVORIX.PaveIR.AppFramework;
 using TELVORIX.PaveIR.PPM.Controller;
-using TELVORIX.PaveIR.PPM.Exceptions;
 using TELVORIX.PaveIR.PPM.Logging;
 using TELVORIX.PaveIR.PPM.Model;
 using TELVORIX.PaveIR.PPM.Model.PropertyAttributes;
@@ -38,9 +37,17 @@ namespace TELVORIX.PaveIR.PPM.Views
 
         /// <summary>
         /// RegisterWindowMessage returns the same id for the same string in every process. A sender
-        /// only needs to post a message registered under exactly this name.
+        /// only needs to post a message registered under exactly this name. Where there is no
+        /// user32 (Mono on Linux), no message can be registered and none ever matches.
         /// </summary>
-        private static readonly uint closeMessage = RegisterWindowMessage("HTTPUPDATE_CLOSE_PAVEPROJECTMANAGER");
+        private static readonly uint closeMessage = RegisterCloseMessage();
+
+        private static uint RegisterCloseMessage()
+        {
+            try { return RegisterWindowMessage("HTTPUPDATE_CLOSE_PAVEPROJECTMANAGER"); }
+            catch (DllNotFoundException) { return uint.MaxValue; }
+            catch (EntryPointNotFoundException) { return uint.MaxValue; }
+        }
 
         #endregion
 
@@ -505,18 +512,18 @@ namespace TELVORIX.PaveIR.PPM.Views
 
                 // A logfile needs at least two data records. For example, one record shows the
                 // "not enough data" error with the count 1, and nothing is loaded.
-                if (result.Logfile.Data.Count < 2)
+                if (((ILogfileData)result.Logfile).Data.Count < 2)
                 {
                     System.Windows.Forms.MessageBox.Show(
-                        string.Format(GetLocalizedString("LogfileError_NotEnoughData"), result.Logfile.Data.Count),
+                        string.Format(GetLocalizedString("LogfileError_NotEnoughData"), ((ILogfileData)result.Logfile).Data.Count),
                         GetLocalizedString("LogfileError"));
                     return;
                 }
 
                 // The colour range is set before the logfile is handed to the profile manager, so
                 // the zoom and flush that follow already use this project's temperatures.
-                ColorMapTemperatureConverter.ProjectMinimumTemperature = result.Logfile.MinTemperature;
-                ColorMapTemperatureConverter.ProjectMaximumTemperature = result.Logfile.MaxTemperature;
+                ColorMapTemperatureConverter.ProjectMinimumTemperature = ((ILogfileData)result.Logfile).MinTemperature;
+                ColorMapTemperatureConverter.ProjectMaximumTemperature = ((ILogfileData)result.Logfile).MaxTemperature;
 
                 ProfileManager.GetInstance().Logfile = result.Logfile;
                 ProfileManager.GetInstance().ZoomFull();
@@ -1172,11 +1179,11 @@ namespace TELVORIX.PaveIR.PPM.Views
 
         private void Menu_Options_Mode_PaveIR_Click(object sender, EventArgs e)
         {
-            this.OnDataModeSelected(DataMode.PaveIR);
+            this.OnDataModeSelected(DataMode.Temperature);
         }
         private void Menu_Options_Mode_PaveTM_Click(object sender, EventArgs e)
         {
-            this.OnDataModeSelected(DataMode.PaveTM);
+            this.OnDataModeSelected(DataMode.Thickness);
         }
 
         /// <summary>
@@ -1276,8 +1283,8 @@ namespace TELVORIX.PaveIR.PPM.Views
         {
             InvokeSafe( () =>
            {
-               this.menu_Options_Mode_PaveIR.Checked = dataMode == DataMode.PaveIR;
-               this.menu_Options_Mode_PaveTM.Checked = dataMode == DataMode.PaveTM;
+               this.menu_Options_Mode_PaveIR.Checked = dataMode == DataMode.Temperature;
+               this.menu_Options_Mode_PaveTM.Checked = dataMode == DataMode.Thickness;
            });
         }
 

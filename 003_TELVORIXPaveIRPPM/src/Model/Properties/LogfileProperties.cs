@@ -1,5 +1,4 @@
 using TELVORIX.PaveIR.PPM.SDK;
-using TELVORIX.PaveIR.PPM.SDK.Log;
 
 using NLog;
 using System;

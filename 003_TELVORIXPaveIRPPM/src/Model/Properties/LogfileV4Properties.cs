@@ -488,7 +488,7 @@ namespace TELVORIX.PaveIR.PPM.Model.Properties
             /// <summary>
             /// Sets the start station.
             /// </summary>
-            set { _StartStation = value; _Parent.EmitChangedEvent(); }
+            set { _StartStation = value; _Parent?.EmitChangedEvent(); }
         }
 
         /// <summary>
@@ -526,7 +526,7 @@ namespace TELVORIX.PaveIR.PPM.Model.Properties
                 }
 
                 _StartStationOffset = importValue;
-                _Parent.EmitChangedEvent();
+                _Parent?.EmitChangedEvent();
             }
         }
 
@@ -561,7 +561,7 @@ namespace TELVORIX.PaveIR.PPM.Model.Properties
                 }
 
                 _StationDistance = importValue;
-                _Parent.EmitChangedEvent();
+                _Parent?.EmitChangedEvent();
             }
         }
 
@@ -575,7 +575,16 @@ namespace TELVORIX.PaveIR.PPM.Model.Properties
         public bool StationsAscending
         {
             get { return _StationsAscending; }
-            set { _StationsAscending = value; _Parent.EmitChangedEvent(); }
+            set { _StationsAscending = value; _Parent?.EmitChangedEvent(); }
+        }
+
+        /// <summary>
+        /// Stations of a project without a logfile header (project properties): values are set
+        /// without validation and no Changed event is raised.
+        /// </summary>
+        public LogfileV4Station()
+        {
+            _ValidationSuspended = true;
         }
 
         public LogfileV4Station(LogfileV4Properties parent)

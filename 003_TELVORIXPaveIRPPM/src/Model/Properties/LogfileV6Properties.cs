@@ -3,6 +3,7 @@ using System.Globalization;
 
 using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.Strings;
+using DraraRen.SDK;
 
 namespace TELVORIX.PaveIR.PPM.Model.Properties
 {

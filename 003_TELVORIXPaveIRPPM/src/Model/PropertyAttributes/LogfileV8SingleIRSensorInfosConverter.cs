@@ -25,14 +25,14 @@ namespace TELVORIX.PaveIR.PPM.Model.PropertyAttributes
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
         {
             // An array yields the "contains" text plus ";" only if at least one element is
-            // LogfileV8SingleIRSensorProperties; otherwise, including an empty array, it yields an
+            // SingleIRSensorProperties; otherwise, including an empty array, it yields an
             // empty string.
             if (destinationType == typeof(string) && value is object[])
             {
                 var containsSingleIRSensorInfos = false;
                 foreach (object current in (value as object[]))
                 {
-                    if (current is LogfileV8SingleIRSensorProperties)
+                    if (current is Views.Properties.SingleIRSensorProperties)
                     {
                         containsSingleIRSensorInfos = true;
                     }

@@ -5,20 +5,11 @@ using GMap.NET;
 using GMap.NET.MapProviders;
 using GMap.NET.WindowsForms;
 using GMap.NET.WindowsForms.Markers;
-using TELVORIX.PaveIR.PPM.Config.Extensions;
-using TELVORIX.PaveIR.PPM.Config.Model;
 using TELVORIX.PaveIR.PPM.Controller;
-using TELVORIX.PaveIR.PPM.DataConversion;
-using TELVORIX.PaveIR.PPM.DataConversion.MergeAlgorithm;
-using TELVORIX.PaveIR.PPM.DataConversion.RouteChecking;
-using TELVORIX.PaveIR.PPM.Helpers.Validation;
-using TELVORIX.PaveIR.PPM.Message;
 using TELVORIX.PaveIR.PPM.Model;
-using TELVORIX.PaveIR.PPM.Model.Configuration;
 using TELVORIX.PaveIR.PPM.ProjectMerger;
 using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Data;
-using TELVORIX.PaveIR.PPM.Settings;
 using TELVORIX.PaveIR.PPM.UnitConversion;
 using TELVORIX.PaveIR.PPM.Views;
 using TELVORIX.PaveIR.PPM.Views.Contract;
@@ -26,7 +17,6 @@ using NLog;
 using Ninject;
 using WeifenLuo.WinFormsUI.Docking;
 using ZedGraph;
-using ValidationResult = TELVORIX.PaveIR.PPM.Helpers.Validation.ValidationResult;
 
 namespace TELVORIX.PaveIR.PPM.Modules.Data
 {

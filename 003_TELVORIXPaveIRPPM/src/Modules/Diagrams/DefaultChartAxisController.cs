@@ -1,10 +1,8 @@
 namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
 {
-    using TELVORIX.PaveIR.PPM.Resources;
     using TELVORIX.PaveIR.PPM.SDK;
     using TELVORIX.PaveIR.PPM.SDK.Data;
     using TELVORIX.PaveIR.PPM.SDK.Modules;
-    using TELVORIX.PaveIR.PPM.SDK.Modules.Reporting;
     using TELVORIX.PaveIR.PPM.Strings;
     using TELVORIX.PaveIR.PPM.Views.Controls;
     using System;

@@ -9,7 +9,7 @@ using TELVORIX.PaveIR.PPM.Model.PropertyAttributes;
 using TELVORIX.PaveIR.PPM.SDK.Modules;
 using TELVORIX.PaveIR.PPM.Strings;
 using TelvorixAccessFileFormat.SDK;
-using SharpMap.Forms;
+using DescriptionAttribute = System.ComponentModel.DescriptionAttribute;
 
 namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
 {

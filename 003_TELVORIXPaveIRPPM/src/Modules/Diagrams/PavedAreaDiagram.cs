@@ -54,8 +54,8 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
             var factory = projectManager.UnitConverterFactory;
             // Distance switches between kilometer and mile, and area between square meter and
             // square yard. Unit supplies the axis title text.
-            distanceConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Kilometer, ImperialDistanceUnit.Mile);
-            areaConverter = factory.CreateAreaConverter(MetricAreaUnit.SquareMeter, ImperialAreaUnit.SquareYard);
+            distanceConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Kilometer, ImperialDistanceUnit.Miles);
+            areaConverter = factory.CreateAreaConverter(MetricAreaUnit.SquareMeter, ImperialAreaUnit.SquareYard, 1);
 
             projectManager.DistanceHoverTransmitter.RegisterDefaultDistanceChart(chart);
 

@@ -123,7 +123,7 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
 
             showAverageLineToolStripMenuItem.Text = Strings.Strings.GetInstance().GetString("QF_ShowAverageLine");
 
-            temperatureConverter = projectManager.UnitConverterFactory.CreateTemperatureConverter(TemperatureUnit.CELSIUS);
+            temperatureConverter = projectManager.UnitConverterFactory.CreateTemperatureConverter(TemperatureUnit.Celsius);
 
             // Must run after the average curve and the menu item exist, since the setter touches
             // both. If the stored value is true, the CheckedChanged handler also writes it back to

@@ -112,8 +112,8 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
                 AutomaticDelay = 10000
             };
 
-            distanceConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Meters, ImperialDistanceUnit.Feet, 1);
-            widthConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Millimeters, ImperialDistanceUnit.Inches, 0);
+            distanceConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Meter, ImperialDistanceUnit.Feet, 1);
+            widthConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Millimeter, ImperialDistanceUnit.Inch, 0);
 
             this.projectManager.DistanceHoverTransmitter.RegisterDefaultDistanceChart(chart);
 

@@ -39,11 +39,11 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
             chart.OnSmoothingLevelChanged += this.Chart_OnSmoothingLevelChanged;
             chart.SmoothingFilterLevel = projectManager.ApplicationSettings.GetFilterLevel(this.GetType().Name);
             
-            this.distanceConverter = projectManager.UnitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Kilometres, ImperialDistanceUnit.Miles, 0);
-            this.speedConverter = projectManager.UnitConverterFactory.CreateSpeedConverter(MetricSpeedUnit.Kmh, ImperialSpeedUnit.Mph, 0);
+            this.distanceConverter = projectManager.UnitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Kilometer, ImperialDistanceUnit.Miles, 0);
+            this.speedConverter = projectManager.UnitConverterFactory.CreateSpeedConverter(MetricSpeedUnit.KilometerPerHour, ImperialSpeedUnit.MilesPerHour, 0);
 
             projectManager.DistanceHoverTransmitter.RegisterDefaultDistanceChart(chart);
-            new DefaultChartAxisController(projectManager, this, DefaultModules.SpeedDiagram, chart);
+            new DefaultChartAxisController(projectManager, this, DefaultModules.Speed, chart);
         }
 
         private void Chart_OnSmoothingLevelChanged(object sender, EventArgs e)

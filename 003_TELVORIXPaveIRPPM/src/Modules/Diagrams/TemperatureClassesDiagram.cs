@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using TELVORIX.PaveIR.PPM.Helper;
 using TELVORIX.PaveIR.PPM.Model;
 using TELVORIX.PaveIR.PPM.Modules.Resources;
 using TELVORIX.PaveIR.PPM.SDK;

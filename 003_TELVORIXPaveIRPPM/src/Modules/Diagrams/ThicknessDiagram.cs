@@ -147,7 +147,7 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
             // Distances along the road are shown in meters or feet.
             this.distanceConverter = factory.CreateDistanceConverter(
                 MetricDistanceUnit.Meter,
-                ImperialDistanceUnit.Foot,
+                ImperialDistanceUnit.Feet,
                 1);
             // Thickness is shown in millimeters or inches.
             this.widthConverter =

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using TELVORIX.PaveIR.PPM.Controller.Contract;
 using TELVORIX.PaveIR.PPM.Model;
-using TELVORIX.PaveIR.PPM.SDK.Formatters;
 using TELVORIX.PaveIR.PPM.SDK.Modules;
 using TELVORIX.PaveIR.PPM.Strings;
 using TELVORIX.PaveIR.PPM.Views.Controls;

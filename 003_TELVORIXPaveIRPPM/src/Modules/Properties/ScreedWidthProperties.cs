@@ -21,8 +21,8 @@ namespace TELVORIX.PaveIR.PPM.Modules.Properties
 
         public event EventHandler OnPropertiesChanged;
 
-        [PropertyAttributes.DisplayName("SWD_BaseScreedWidth")]
-        [PropertyAttributes.Description("SWD_BaseScreedWidthDescription")]
+        [Model.PropertyAttributes.DisplayName("SWD_BaseScreedWidth")]
+        [Model.PropertyAttributes.Description("SWD_BaseScreedWidthDescription")]
         public string BaseScreedWidthFormatted
         {
             get { return distanceConverter.Format(baseScreedWidth); }
@@ -47,8 +47,8 @@ namespace TELVORIX.PaveIR.PPM.Modules.Properties
             set { baseScreedWidth = value; }
         }
 
-        [PropertyAttributes.DisplayName("SWD_FixScreedWidthLeft")]
-        [PropertyAttributes.Description("SWD_FixScreedWidthLeftDescription")]
+        [Model.PropertyAttributes.DisplayName("SWD_FixScreedWidthLeft")]
+        [Model.PropertyAttributes.Description("SWD_FixScreedWidthLeftDescription")]
         public string FixScreedWidthLeftFormatted
         {
             get { return distanceConverter.Format(fixScreedWidthLeft); }
@@ -71,8 +71,8 @@ namespace TELVORIX.PaveIR.PPM.Modules.Properties
             set { fixScreedWidthLeft = value; }
         }
 
-        [PropertyAttributes.DisplayName("SWD_FixScreedWidthRight")]
-        [PropertyAttributes.Description("SWD_FixScreedWidthRightDescription")]
+        [Model.PropertyAttributes.DisplayName("SWD_FixScreedWidthRight")]
+        [Model.PropertyAttributes.Description("SWD_FixScreedWidthRightDescription")]
         public string FixScreedWidthRightFormatted
         {
             get { return distanceConverter.Format(fixScreedWidthRight); }
@@ -98,7 +98,7 @@ namespace TELVORIX.PaveIR.PPM.Modules.Properties
         public ScreedWidthProperties(IUnitConverterFactory factory)
         {
             // Widths are shown in metres or feet with 3 decimals.
-            distanceConverter = factory.CreateDistanceConverter(MetricDistanceUnit.METER, ImperialDistanceUnit.FOOT, 3);
+            distanceConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Meter, ImperialDistanceUnit.Feet, 3);
         }
 
         private void firePropertiesChanged()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using TELVORIX.PaveIR.PPM.Message;
 using TELVORIX.PaveIR.PPM.Model;
 using TELVORIX.PaveIR.PPM.Views;
 using WeifenLuo.WinFormsUI.Docking;
@@ -9,7 +8,6 @@ using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Data;
 using System.Drawing;
 using TELVORIX.PaveIR.PPM.Views.Contract.Data;
-using TELVORIX.PaveIR.PPM.SDK.Data.Settings;
 
 namespace TELVORIX.PaveIR.PPM.Views.Contract
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using TELVORIX.PaveIR.PPM.Views.Properties;
 using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Data;
-using TELVORIX.PaveIR.PPM.SensorGraphs;
 using TelvorixAccessFileFormat.SDK;
 
 namespace TELVORIX.PaveIR.PPM.Views.Contract

@@ -351,7 +351,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Controls
                 {
                     case MouseActionMode.DraggingMarker:
                         if (IsDraggedAreaBigEnough())
-                            FireAreaCreated(ProfileMarkerType.Comment);
+                            FireAreaCreated(ProfileMarkerType.Index);
 
                         mouseActionMode = MouseActionMode.Markers;
 
@@ -360,7 +360,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Controls
 
                     case MouseActionMode.DraggingIgnore:
                         if (IsDraggedAreaBigEnough())
-                            FireAreaCreated(ProfileMarkerType.IgnoreSensor);
+                            FireAreaCreated(ProfileMarkerType.Ignore);
 
                         mouseActionMode = MouseActionMode.IgnoreSensors;
 

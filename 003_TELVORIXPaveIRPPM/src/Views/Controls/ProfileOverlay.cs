@@ -118,7 +118,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Controls
 							{
 								switch (dataMode)
 								{
-									case DataMode.Thermal:
+									case DataMode.Temperature:
 										RenderThermalStripe(g, row, lastRow);
 										break;
 									case DataMode.Thickness:

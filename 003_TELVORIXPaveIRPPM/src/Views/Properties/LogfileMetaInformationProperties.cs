@@ -1,7 +1,6 @@
 using TELVORIX.PaveIR.PPM.Model;
 using TELVORIX.PaveIR.PPM.Model.PropertyAttributes;
 using TELVORIX.PaveIR.PPM.SDK.Modules;
-using TELVORIX.PaveIR.PPM.SDK.Modules.Logfile;
 using TELVORIX.PaveIR.PPM.SDK.Units;
 using System;
 using System.ComponentModel;
@@ -72,7 +71,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Properties
         /// The three converters below are built once from the factory and are not replaced
         /// afterwards, so unit formatting is fixed for this instance.
         /// </summary>
-        private readonly StationProperties stationProperties;
+        private readonly Model.Properties.LogfileV4Station stationProperties;
         private readonly IUnitConverter measureHeightConverter;
         private readonly IUnitConverter segmentLengthConverter;
 
@@ -90,7 +89,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Properties
             // Segment length is stored in metres and shown as inches in imperial.
             segmentLengthConverter = factory.CreateDistanceConverter(SDK.Units.MetricDistanceUnit.Meter,
                 SDK.Units.ImperialDistanceUnit.Inch, 1);
-            stationProperties = new StationProperties(factory);
+            stationProperties = new Model.Properties.LogfileV4Station();
         }
 
         /// <summary>
@@ -290,7 +289,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Properties
         /// <summary>
         /// Station informations of the logfile
         /// </summary>
-        public StationProperties Stations
+        public Model.Properties.LogfileV4Station Stations
         {
             get { return stationProperties; }
         }

@@ -61,7 +61,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Properties
 		{
 			this.markerType = type;
 			// All distances here are stored in meters and are only converted for display.
-			this.distanceConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Meters,ImperialDistanceUnit.Feet, 1);
+			this.distanceConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Meter,ImperialDistanceUnit.Feet, 1);
 		}
 
 		[TELVORIX.PaveIR.PPM.Model.PropertyAttributes.DisplayName("Markers_Longitude")]

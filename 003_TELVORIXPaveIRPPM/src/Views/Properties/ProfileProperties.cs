@@ -425,7 +425,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Properties
             this._ToolTipProperties.OnPropertiesChanged += new EventHandler(OnSubPropertiesChanged);
 
             // Uses two decimal places, unlike the markers, which use one.
-            distanceConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Meters, ImperialDistanceUnit.Feet,		                                                     2);
+            distanceConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Meter, ImperialDistanceUnit.Feet,		                                                     2);
             logger.Trace("ProfileProperties instantiated.");
         }
 
