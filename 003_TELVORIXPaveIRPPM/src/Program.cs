@@ -105,7 +105,7 @@ namespace TELVORIX.PaveIR.PPM
         /// Registration order matters: the main form must exist before its progress display is
         /// bound, and controllers must be resolved before the form is run.
         /// </summary>
-        private static void RegisterComponents(Ninject.IKernel kernel, string[] args)
+        internal static void RegisterComponents(Ninject.IKernel kernel, string[] args)
         {
             kernel.Bind<IMessageHub>().To<MessageHub>().InSingletonScope();
             kernel.Bind<IApplicationSettingsProvider, IUnitLocaleProvider>().To<ApplicationSettingsProvider>().InSingletonScope();

@@ -8,7 +8,7 @@ namespace TELVORIX.PaveIR.PPM.Cloud
     /// </summary>
     public class StartTimeDateTimePicker : Form
     {
-        public DateTimePicker dateTimePicker_StartTime = new DateTimePicker { Format = DateTimePickerFormat.Custom, CustomFormat = "g", Dock = DockStyle.Top, Value = DateTime.Now.AddDays(-1) };
+        public DateTimePicker dateTimePicker_StartTime = new DateTimePicker { Format = DateTimePickerFormat.Custom, CustomFormat = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " " + System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern, Dock = DockStyle.Top, Value = DateTime.Now.AddDays(-1) };
 
         public StartTimeDateTimePicker()
         {

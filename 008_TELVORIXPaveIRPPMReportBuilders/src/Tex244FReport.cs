@@ -465,11 +465,16 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             infoPanel.Controls.Add(textLabel);
             zg1.Controls.Add(infoPanel);
 
-            // Refresh comes before DrawToBitmap so that the axis change and the added info panel
-            // are painted into the captured image.
-            zg1.Refresh();
-            var image = new Bitmap(zg1.Width, zg1.Height);
-            zg1.DrawToBitmap(image, zg1.ClientRectangle);
+            // The pane and the info panel are drawn straight into the image: painting the control
+            // itself (Refresh, DrawToBitmap) on this worker thread blocks for good under Mono.
+            var image = zg1.MasterPane.GetImage();
+            using (Graphics graphics = Graphics.FromImage(image))
+            {
+                var labelBounds = new Rectangle(infoPanel.Left + textLabel.Left, infoPanel.Top + textLabel.Top, textLabel.Width, textLabel.Height);
+                graphics.FillRectangle(Brushes.Black, infoPanel.Bounds);
+                graphics.FillRectangle(Brushes.White, labelBounds);
+                graphics.DrawString(texttext, textLabel.Font, Brushes.Black, labelBounds, new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
+            }
 
             return image;
         }

@@ -43,14 +43,26 @@ namespace TELVORIX.PaveIR.PPM.Controller
         /// </summary>
         public List<MaffEntry> ReadFleetsFromAccessFile() => ReadFleets("PaveIR.maff");
 
+        /// <summary>
+        /// With a status handler a failure is reported to it and null returned (the fetch dialog then stays
+        /// open); without one it is thrown.
+        /// </summary>
         public byte[] FetchProjectData(MaffEntry fleet, Guid projectId, WebServiceStatusHandler statusHandler = null)
         {
-            return Call(fleet, statusHandler, proxy =>
+            try
             {
-                var data = proxy.GetProjectFile(projectId);
-                proxy.MarkProjectAsFetched(projectId, true);
-                return data;
-            });
+                return Call(fleet, statusHandler, proxy =>
+                {
+                    var data = proxy.GetProjectFile(projectId);
+                    proxy.MarkProjectAsFetched(projectId, true);
+                    return data;
+                });
+            }
+            catch (Exception ex) when (statusHandler != null)
+            {
+                statusHandler(ex.Message);
+                return null;
+            }
         }
 
         public Dictionary<Guid, ProjectInfo> FetchProjectsFromTelvorix(MaffEntry fleet, DateTime start, DateTime end)

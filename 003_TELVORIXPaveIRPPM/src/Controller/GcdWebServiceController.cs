@@ -33,7 +33,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
             using (var client = new GCDRestWebServiceClient())
             {
                 client.Open(new Uri(fleet.UrlEntry.Url), fleet.UrlEntry.User, fleet.UrlEntry.Password);
-                var data = client.Proxy.GetDataByMachine(paverId, from.ToUniversalTime(), to.ToUniversalTime());
+                var data = client.Proxy.GetDataByMachine(paverId, from.ToUniversalTime(), to.ToUniversalTime(), limit: 0);
                 var result = new List<SerTypes.Thickness>();
                 foreach (var message in data.GroupBy(d => d.MessageHeader.Id).OrderBy(g => g.First().MessageHeader.DateTimeUTC))
                 {

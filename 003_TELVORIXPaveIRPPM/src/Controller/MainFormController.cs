@@ -43,7 +43,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
 
         public static readonly String DownloadDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Projects";
 
-        private readonly string _DockPanelPersistedFileName = Path.Combine(Application.UserAppDataPath, @"..\", "DockPanel.xml");
+        private readonly string _DockPanelPersistedFileName = Path.Combine(Application.UserAppDataPath, "..", "DockPanel.xml");
         private readonly Logger logger;
         private readonly List<PluginPreferencesView> _plugInPreferencesViews;
         private readonly CommandInputWatcher _commandInputWatcher;
@@ -200,6 +200,10 @@ namespace TELVORIX.PaveIR.PPM.Controller
                     GenerateReport();
                     break;
 
+                case EMenuActions.ManageCloud:
+                    new ManageCloudDialog(CloudsManager.GetInstance().CloudAgents["MINDSCloud"]).ShowDialog();
+                    break;
+
                 default:
                     break;
             }
@@ -228,12 +232,17 @@ namespace TELVORIX.PaveIR.PPM.Controller
             {
                 if (e.MetaInformation != null)
                 {
+                    // CloseProject cleared the live meta; a cloud project keeps it for the live-view button.
+                    if (e.MetaInformation.Fleet != null)
+                        _mainForm.SetLastOpenedMetaInfo(e.MetaInformation);
                     _projectManager.LoadProject(e.MetaInformation);
                     return;
                 }
                 else
                 {
-                    ConfigurationManager.AppSettings["OpenFileInitialDirectory"] = Path.GetDirectoryName(e.FileName);
+                    // Mono keeps AppSettings read-only (NotSupportedException); the folder is then not remembered.
+                    try { ConfigurationManager.AppSettings["OpenFileInitialDirectory"] = Path.GetDirectoryName(e.FileName); }
+                    catch (NotSupportedException) { }
                     OpenProjectFromFile(e.FileName);
                 }
             }

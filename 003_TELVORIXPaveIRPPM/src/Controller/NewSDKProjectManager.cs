@@ -625,7 +625,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
                                     // CreationDate was written with string interpolation.
                                     var date = DateTime.Parse(tokens[5]);
                                     var metaInfo = new ProjectMetaInformationBuilder(id, "", fleet)
-                                            .SetDates(DateTime.MinValue, date, DateTime.MinValue, false, 0)
+                                            .SetDates(date, date, DateTime.MinValue, false, 0)
                                             .SetLocation(GeoCoordinate.Unknown, roadwayId, "", "")
                                             .SetPaverId(paverId, "", "")
                                             .Create();
@@ -811,7 +811,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
                 _progressDisplay?.UpdateProgress(status.PercentSucceeded);
                 if (status.IsCompleted)
                 {
-                    dataProvider = new LogfileDataProvider((ProjectFile)status.ExecutionInstance, fileName, this, _progressDisplay);
+                    dataProvider = new LogfileDataProvider((ProjectFile)status.ExecutionInstance, fileName, this, _progressDisplay, _patternPlugin);
                     dataProvider.ApplyBadSpotFilter(ApplicationSettings.IsBadSpotFilterActive);
                 }
             }
@@ -1204,7 +1204,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
         /// <param name="fileName"></param>
         private void OnProjectLoaded(ProjectFile projectFile, string fileName, bool addToLastOpened)
         {
-            var dataProvider = new LogfileDataProvider(projectFile, fileName, this, _progressDisplay);
+            var dataProvider = new LogfileDataProvider(projectFile, fileName, this, _progressDisplay, _patternPlugin);
             dataProvider.ApplyBadSpotFilter(ApplicationSettings.IsBadSpotFilterActive);
 
             // Skipped when the caller's meta information was already recorded, so the same project

@@ -30,7 +30,8 @@ namespace TELVORIX.PaveIR.PPM.Controller
         private readonly RectLatLng AREA_OF_AIRPORT = new RectLatLng(41.835051460000002, 12.2661, 0.001, 0.001);
         private readonly RectLatLng AREA_OF_GERMANY = new RectLatLng(55.47510100000000, 2.4959720000000, 10, 8);
 
-        private readonly string demoProject = @"..\..\Resources\ExampleProjectForScreenshots.paveproj";
+        // Shipped beside the program (net48/Resources); "..\..\" pointed from bin\Debug to the project folder.
+        private readonly string demoProject = Path.Combine(Program.AssemblyDirectory, "Resources", "ExampleProjectForScreenshots.paveproj");
         private static string imageSaveDirectory = "ScreenShots";
 
         #region Win32 API for mouse input
@@ -587,7 +588,9 @@ namespace TELVORIX.PaveIR.PPM.Controller
             var y = (uint)Cursor.Position.Y;
             // Down and up are sent in one call at the current cursor position. The coordinates are
             // ignored because no absolute or move flag is set.
-            mouse_event(MOUSEEVENTF_LEFTDOWN | MOUSEEVENTF_LEFTUP, x, y, 0, 0);
+            // Where no user32 exists (Mono on Linux) no click is sent and the run goes on without it.
+            try { mouse_event(MOUSEEVENTF_LEFTDOWN | MOUSEEVENTF_LEFTUP, x, y, 0, 0); }
+            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException) { }
         }
 
         private void SetSensorsVisible(int firstVisibleSensor = -1, int lastVisibleSensor = -1)

@@ -141,8 +141,8 @@ namespace TELVORIX.PaveIR.PPM.Modules
         }
 
         /// <summary>
-        /// Hides the chart when no project is loaded; otherwise passes raw distances and row
-        /// averages to the diagram, which, unlike the report, receives unconverted values.
+        /// Hides the chart when no project is loaded; otherwise passes distances and row averages,
+        /// converted to the current units like the sensor curves, to the diagram.
         /// </summary>
         private void UpdateChart()
         {
@@ -166,8 +166,8 @@ namespace TELVORIX.PaveIR.PPM.Modules
 
             foreach (ProfileRow r in ProjectManager.CurrentProjectFilterView.ProfileRows)
             {
-                distances.Add(r.Distance);
-                temperatures.Add(Utils.CalculateAverageRowTemperature(r, ProjectManager.CurrentProjectFilterView.MetaInformation.DisplayedSensors));
+                distances.Add(Model.Units.getInstance().ConvertHighDistanceToCurrent(r.Distance));
+                temperatures.Add(Model.Units.getInstance().ConvertDegreesToCurrent(Utils.CalculateAverageRowTemperature(r, ProjectManager.CurrentProjectFilterView.MetaInformation.DisplayedSensors)));
             }
 
             sensorDiagram.ChartVisible = true;

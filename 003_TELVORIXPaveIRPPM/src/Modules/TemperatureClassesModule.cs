@@ -99,9 +99,8 @@ namespace TELVORIX.PaveIR.PPM.Modules
         {
             bool[] displayedSensors = dataProvider.MetaInformation.DisplayedSensors;
             bool isPercent = tempClassDiagram.Properties.IsPercent;
-            // The target is converted into the current display unit so that it matches the
-            // converted spot temperatures below.
-            double targetTemperatureCelsius = Units.getInstance().ConvertDegreesToCurrent(tempClassDiagram.Properties.TargetTemperature);
+            // The target comes in the current display unit, as the converted spot temperatures below.
+            double targetTemperatureCelsius = tempClassDiagram.Properties.TargetTemperature;
             // The range is a temperature difference, used as the class width and not converted
             // here.
             double rangeCelsius = tempClassDiagram.Properties.TemperatureRange; // relative
@@ -188,7 +187,7 @@ namespace TELVORIX.PaveIR.PPM.Modules
             chartElement.limits.xmin = double.MaxValue;
             chartElement.key = "diagram";
             chartElement.captions.title = "Temperature Classes";
-            chartElement.captions.category = string.Format(Strings.Strings.GetInstance().GetString("TCD_TempRange"), " " + Units.getInstance().ConvertRelativeDegreesToCurrent(tempClassDiagram.Properties.TemperatureRange).ToString(), Units.getInstance().Degree);
+            chartElement.captions.category = string.Format(Strings.Strings.GetInstance().GetString("TCD_TempRange"), " " + tempClassDiagram.Properties.TemperatureRange.ToString(), Units.getInstance().Degree);
             chartElement.captions.axis = string.Format(Strings.Strings.GetInstance().GetString("TCD_TempCount") + (tempClassDiagram.Properties.IsPercent ? " (%)" : ""));
             List<double> categories = new List<double>();
             List<double> values = new List<double>();

@@ -48,9 +48,13 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
         public WeatherInfo[] WeatherData { get; private set; } = new WeatherInfo[0];
         public PaverStop[] PaverStops { get; private set; } = new PaverStop[0];
         public TMData[] ThicknessData { get; private set; } = new TMData[0];
-        public ErrorPattern[] ErrorPatterns { get; } = new ErrorPattern[0];
+        public ErrorPattern[] ErrorPatterns { get; private set; } = new ErrorPattern[0];
 
-        public LogfileDataProvider(ProjectFile projectFile, string fileName, IProjectManagerInternal projectManager, IProgressDisplay progressDisplay)
+        /// <summary>
+        /// The error patterns are recognised once, when the pattern-recognition program is installed.
+        /// </summary>
+        public LogfileDataProvider(ProjectFile projectFile, string fileName, IProjectManagerInternal projectManager, IProgressDisplay progressDisplay,
+            PatternRecognition.Contract.IPatternRecognitionPlugin patternPlugin)
         {
             ProjectFile = projectFile;
             this.fileName = fileName;
@@ -62,6 +66,8 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
                 .ToArray();
             screedWidthBase = settings.PavingWidth;
             Reload();
+            if (patternPlugin.IsInstalled)
+                ErrorPatterns = patternPlugin.RecognizePatterns(this, progressDisplay).ToArray();
         }
 
         /// <summary>
@@ -77,6 +83,9 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
             var rows = new List<ProfileRow>();
             var starts = new List<int>();
             var lastRestart = int.MinValue;
+            // Rows carry local time (UTC plus the V7 time zone bias), as Export segment and the csv
+            // exporters' ProfileDataOrganizer take them.
+            var timeZoneBias = (ProjectFile.ProjectSettings as SerTypes.ProjectSettingsV7)?.TimeZoneBias ?? 0;
             foreach (var row in thermalData)
             {
                 restarts.TrackRow(row);
@@ -86,7 +95,7 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
                     starts.Add(rows.Count);
                     lastRestart = restarts.CurrentPaveStartEventIndex;
                 }
-                rows.Add(new ProfileRow(new ThermalSpot[0], ToGeoCoordinate(row.GPSPosition), row.TimeStamp,
+                rows.Add(new ProfileRow(new ThermalSpot[0], ToGeoCoordinate(row.GPSPosition), row.TimeStamp.AddMinutes(timeZoneBias),
                     restarts.LastDistance / 100.0, row.Speed / 100.0, screedWidths.ScreedWidthLeft, screedWidths.ScreedWidthRight, null));
             }
 
@@ -118,7 +127,7 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
 
             PaverStops = DetectPaverStops(rawRows, projectManager.UserPreferences.PaverStopThreshold);
             WeatherData = ProjectFile.WeatherData.Select(w => new WeatherInfo(w.AirHumidity * 0.01, w.AirPressure, w.AirTemperature * 0.1,
-                w.WindSpeed * 0.036, w.Distance / 100.0, w.TimeStamp, ToGeoCoordinate(w.GPSPosition))).ToArray(); // [0.01%], [hPa], [0.1°C], [cm/s] -> [km/h], [cm]
+                w.WindSpeed * 0.01, w.Distance / 100.0, w.TimeStamp, ToGeoCoordinate(w.GPSPosition))).ToArray(); // [0.01%], [hPa], [0.1°C], [cm/s] -> [m/s], [cm]
             Sensors = ProjectFile.SingleTemperatures.OrderBy(s => s.Key).Select(s => CreateSensor(s.Key, s.Value)).ToArray();
             isFilterActive = false;
             SetRows(rawRows);
@@ -266,7 +275,7 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
                 .SetComment(settings.Comment)
                 .SetUserComment(userComment)
                 .SetPaverId(settings.PaverID, settings.OperatorName, v7?.CrewID ?? "")
-                .SetDates(settings.CreationDate, settings.StartTime, ProfileRows.Length > 0 ? ProfileRows[ProfileRows.Length - 1].TimeStamp : DateTime.MinValue, true, v7?.TimeZoneBias ?? 0)
+                .SetDates(settings.CreationDate, settings.StartTime, ProjectFile.ThermalData.Count > 0 ? ProjectFile.ThermalData[ProjectFile.ThermalData.Count - 1].TimeStamp : DateTime.MinValue, true, v7?.TimeZoneBias ?? 0)
                 .SetProjectStartRange(start, end)
                 .SetRange(start, end)
                 .SetVisibleSensors(visibleSensors)

@@ -168,8 +168,14 @@ namespace TELVORIX.PaveIR.PPM.Reports
 			{
 				((DataRowView)this.listBox_AvailableReports.SelectedItem).Row[this._reportManager.DataSource.LayoutFileNameColumn.ColumnName] = folderBrowserDialog.FileName;
 
-				ConfigurationManager.AppSettings["OpenReportLayoutInitialDirectory"] =
-					Path.GetDirectoryName(folderBrowserDialog.FileName);
+				// Mono keeps AppSettings read-only (NotSupportedException); the directory is then not remembered.
+				try
+				{
+					ConfigurationManager.AppSettings["OpenReportLayoutInitialDirectory"] =
+						Path.GetDirectoryName(folderBrowserDialog.FileName);
+				}
+				catch (NotSupportedException)
+				{ }
 			}
 
 			folderBrowserDialog.Dispose();

@@ -266,7 +266,7 @@ namespace TELVORIX.PaveIR.PPM.Reports
             string text = Path.Combine(Directory.GetParent(Application.UserAppDataPath).FullName, "tempReport.xml");
             reportBuilder.Report.SaveToFile(text);
             Process process = new Process();
-            process.StartInfo.FileName = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\ReportGenerator\\ReportGenerator.exe";
+            process.StartInfo.FileName = Path.Combine(Application.StartupPath, "ReportGenerator", "ReportGenerator.exe");
             string text2 = "";
             if (ReportResolution == OutputResolution.LOW)
             {

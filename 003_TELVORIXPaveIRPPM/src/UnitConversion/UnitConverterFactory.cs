@@ -5,7 +5,7 @@ using TELVORIX.PaveIR.PPM.SDK.Units;
 namespace TELVORIX.PaveIR.PPM.UnitConversion
 {
     /// <summary>
-    /// Creates the converters between stored (metric) values and the unit shown: the metric unit
+    /// Creates the converters between stored values (m, m/s, m²) and the unit shown: the metric unit
     /// or, when the locale is imperial, the imperial unit. Temperatures are stored in °C.
     /// </summary>
     internal class UnitConverterFactory : IUnitConverterFactory
@@ -21,20 +21,20 @@ namespace TELVORIX.PaveIR.PPM.UnitConversion
         {
             var metric = Metric(metricDistance);
             var imperial = Imperial(imperialDistance);
-            return new LocaleConverter(_locale, precision, metric.Item1, imperial.Item1, metric.Item2 / imperial.Item2);
+            return new LocaleConverter(_locale, precision, metric.Item1, imperial.Item1, 1.0 / metric.Item2, 1.0 / imperial.Item2);
         }
 
         public IUnitConverter CreateSpeedConverter(MetricSpeedUnit metricSpeed, ImperialSpeedUnit imperialSpeed, int precision)
         {
             var metric = Metric(metricSpeed);
             var imperial = Imperial(imperialSpeed);
-            return new LocaleConverter(_locale, precision, metric.Item1, imperial.Item1, metric.Item2 / imperial.Item2);
+            return new LocaleConverter(_locale, precision, metric.Item1, imperial.Item1, 1.0 / metric.Item2, 1.0 / imperial.Item2);
         }
 
         public IUnitConverter CreateAreaConverter(MetricAreaUnit metricArea, ImperialAreaUnit imperialArea, int precision)
         {
             var imperial = imperialArea == ImperialAreaUnit.SquareYard ? Tuple.Create("yd²", 0.83612736) : Tuple.Create("ft²", 0.09290304);
-            return new LocaleConverter(_locale, precision, "m²", imperial.Item1, 1.0 / imperial.Item2);
+            return new LocaleConverter(_locale, precision, "m²", imperial.Item1, 1.0, 1.0 / imperial.Item2);
         }
 
         public IUnitConverter CreateTemperatureConverter(TemperatureUnit unit, int precision = 1)
@@ -145,16 +145,18 @@ namespace TELVORIX.PaveIR.PPM.UnitConversion
         {
             private readonly IUnitLocaleProvider _locale;
             private readonly string _imperialUnit;
+            private readonly double _metricFactor;
 
-            public LocaleConverter(IUnitLocaleProvider locale, int precision, string metricUnit, string imperialUnit, double imperialFactor)
+            public LocaleConverter(IUnitLocaleProvider locale, int precision, string metricUnit, string imperialUnit, double metricFactor, double imperialFactor)
                 : base(precision, metricUnit, imperialFactor, 0.0)
             {
                 _locale = locale;
                 _imperialUnit = imperialUnit;
+                _metricFactor = metricFactor;
             }
 
             public override string Unit => _locale.IsMetric ? _unit : _imperialUnit;
-            protected override double Factor => _locale.IsMetric ? 1.0 : _factor;
+            protected override double Factor => _locale.IsMetric ? _metricFactor : _factor;
         }
     }
 }

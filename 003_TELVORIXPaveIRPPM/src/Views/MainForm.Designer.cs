@@ -220,6 +220,7 @@ namespace TELVORIX.PaveIR.PPM.Views
             this.toolStripSeparator6 = new System.Windows.Forms.ToolStripSeparator();
             this.menu_File_Export = new System.Windows.Forms.ToolStripMenuItem();
             this.menu_File_ExportSegment = new System.Windows.Forms.ToolStripMenuItem();
+            this.menu_File_Convert = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparatorBeforeLastOpen = new System.Windows.Forms.ToolStripSeparator();
             this.menu_File_MergeProjects = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
@@ -310,6 +311,7 @@ namespace TELVORIX.PaveIR.PPM.Views
             this.toolStripSeparator6,
             this.menu_File_Export,
             this.menu_File_ExportSegment,
+            this.menu_File_Convert,
             this.toolStripSeparatorBeforeLastOpen,
             this.menu_File_MergeProjects,
             this.toolStripSeparator1,
@@ -367,6 +369,12 @@ namespace TELVORIX.PaveIR.PPM.Views
             this.menu_File_ExportSegment.Name = "menu_File_ExportSegment";
             resources.ApplyResources(this.menu_File_ExportSegment, "menu_File_ExportSegment");
             this.menu_File_ExportSegment.Click += new System.EventHandler(this.Menu_File_ExportSegment_Click);
+            // 
+            // menu_File_Convert
+            // 
+            this.menu_File_Convert.Name = "menu_File_Convert";
+            resources.ApplyResources(this.menu_File_Convert, "menu_File_Convert");
+            this.menu_File_Convert.Click += new System.EventHandler(this.Menu_File_Convert_Click);
             // 
             // toolStripSeparatorBeforeLastOpen
             // 
@@ -570,6 +578,7 @@ namespace TELVORIX.PaveIR.PPM.Views
             // 
             this.menu_Extras_LivePave.Name = "menu_Extras_LivePave";
             resources.ApplyResources(this.menu_Extras_LivePave, "menu_Extras_LivePave");
+            this.menu_Extras_LivePave.Click += new System.EventHandler(this.Menu_Extras_LivePave_Click);
             // 
             // menu_Help
             // 

@@ -263,6 +263,7 @@ namespace TELVORIX.PaveIR.PPM.Views
             ToolStripMenuItem menuItem = new ToolStripMenuItem(displayName, img, new EventHandler(Menu_View_customModuleWindow_Click))
             {
                 Tag = content,
+                Name = displayName,
                 ImageTransparentColor = Color.White
             };
 
@@ -1119,6 +1120,14 @@ namespace TELVORIX.PaveIR.PPM.Views
         }
 
         /// <summary>
+        /// Handles Extras LivePave click: the MINDS cloud download settings.
+        /// </summary>
+        private void Menu_Extras_LivePave_Click(object sender, EventArgs e)
+        {
+            OnMenuActionSelected(EMenuActions.ManageCloud);
+        }
+
+        /// <summary>
         /// Handles English Language menu click.
         /// </summary>
         /// <param name="sender">
@@ -1250,7 +1259,8 @@ namespace TELVORIX.PaveIR.PPM.Views
             {
                 screenLocation = PointToScreen(new Point(x, y));
 
-                SetCursorPos(screenLocation.X, screenLocation.Y);
+                // Cursor.Position does what SetCursorPos does, also where no user32 exists (Mono).
+                Cursor.Position = screenLocation;
             });
         }
 

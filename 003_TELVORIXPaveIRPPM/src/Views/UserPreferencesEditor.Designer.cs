@@ -86,7 +86,7 @@ namespace TELVORIX.PaveIR.PPM.Views
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.buttonCancel;
-            this.ClientSize = new System.Drawing.Size(464, 361);
+            this.ClientSize = new System.Drawing.Size(560, 361);
             this.Controls.Add(this.tabControl);
             this.Controls.Add(this.panelButtons);
             this.MaximizeBox = false;

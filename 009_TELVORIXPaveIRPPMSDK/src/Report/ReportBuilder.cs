@@ -202,7 +202,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Report
                     AddLabel("operator", projectSettings.OperatorName);
                 }
             }
-            AddLabel("projectWidth", units.ConvertHighDistanceFromCurrent(projectSettings.PavingWidth).ToString("0.0 ") + units.HighDistance);
+            AddLabel("projectWidth", units.ConvertHighDistanceToCurrent(projectSettings.PavingWidth).ToString("0.0 ") + units.HighDistance);
             // The length is the distance between the first and last record, and 0 when there are
             // none. It is divided by 100 before unit conversion, so 2500 becomes 25.0 in
             // high-distance units.

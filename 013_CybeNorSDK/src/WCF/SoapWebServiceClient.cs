@@ -748,7 +748,6 @@ namespace CybeNor.SDK.WCF
                 wsHttpsBindingConfig.Security.Transport.ClientCredentialType = m_DefaultWSHttpsBinding_SOAP12Binding.Security.Transport.ClientCredentialType;
                 wsHttpsBindingConfig.Security.Message.ClientCredentialType = m_DefaultWSHttpsBinding_SOAP12Binding.Security.Message.ClientCredentialType;
                 wsHttpsBindingConfig.Security.Message.EstablishSecurityContext = m_DefaultWSHttpsBinding_SOAP12Binding.Security.Message.EstablishSecurityContext; // First GenericSecurityErrorResponse if not negotiated (WSE).
-                wsHttpsBindingConfig.Security.Message.AlgorithmSuite = m_DefaultWSHttpsBinding_SOAP12Binding.Security.Message.AlgorithmSuite; // First AuthorizationError if not Basic256Sha256 (WSE).
                 wsHttpsBindingConfig.Security.Message.NegotiateServiceCredential = m_DefaultWSHttpsBinding_SOAP12Binding.Security.Message.NegotiateServiceCredential; // Has to be disabled due to negotiation issues with WSE.
                 wsHttpsBindingConfig.MessageEncoding = m_DefaultWSHttpsBinding_SOAP12Binding.MessageEncoding;
                 wsHttpsBindingConfig.ReaderQuotas.MaxDepth = m_DefaultWSHttpsBinding_SOAP12Binding.ReaderQuotas.MaxDepth;
@@ -792,7 +791,6 @@ namespace CybeNor.SDK.WCF
                 basicHttpsBindingConfig.Security.Mode = m_DefaultBasicHttpsBinding_SOAP11Binding.Security.Mode;
                 basicHttpsBindingConfig.Security.Transport.ClientCredentialType = m_DefaultBasicHttpsBinding_SOAP11Binding.Security.Transport.ClientCredentialType;
                 basicHttpsBindingConfig.Security.Message.ClientCredentialType = m_DefaultBasicHttpsBinding_SOAP11Binding.Security.Message.ClientCredentialType;
-                basicHttpsBindingConfig.Security.Message.AlgorithmSuite = m_DefaultBasicHttpsBinding_SOAP11Binding.Security.Message.AlgorithmSuite; // First AuthorizationError if not Basic256Sha256 (WSE).
                 basicHttpsBindingConfig.MessageEncoding = m_DefaultBasicHttpsBinding_SOAP11Binding.MessageEncoding;
                 basicHttpsBindingConfig.ReaderQuotas.MaxDepth = m_DefaultBasicHttpsBinding_SOAP11Binding.ReaderQuotas.MaxDepth;
                 basicHttpsBindingConfig.ReaderQuotas.MaxStringContentLength = m_DefaultBasicHttpsBinding_SOAP11Binding.ReaderQuotas.MaxStringContentLength;

@@ -84,8 +84,8 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
             // Each trace needs at least one spot, ordered by distance. The X range runs from the
             // smallest first distance to the largest last distance. For example, traces spanning
             // 0.2–3.0 and 0.5–4.1 give 0.2–4.1.
-            chart.GraphPane.XAxis.Scale.Min = patternTraces.Min(p => p.Spots.First().Distance);
-            chart.GraphPane.XAxis.Scale.Max = patternTraces.Max(p => p.Spots.Last().Distance);
+            chart.GraphPane.XAxis.Scale.Min = Units.getInstance().ConvertHighDistanceToCurrent(patternTraces.Min(p => p.Spots.First().Distance));
+            chart.GraphPane.XAxis.Scale.Max = Units.getInstance().ConvertHighDistanceToCurrent(patternTraces.Max(p => p.Spots.Last().Distance));
 
             // Fixed range with a 0.05 margin around 0..1, so points at exactly 0 or 1 are not
             // drawn on the frame.
@@ -191,7 +191,7 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
         /// </summary>
         private PointPairList Convert(IEnumerable<ErrorPatternSpot> spots)
         {
-            var distances = spots.Select(s => s.Distance).ToArray();
+            var distances = spots.Select(s => Units.getInstance().ConvertHighDistanceToCurrent(s.Distance)).ToArray();
             var qualities = spots.Select(s => s.Quality).ToArray();
             return new PointPairList(distances, qualities);
         }

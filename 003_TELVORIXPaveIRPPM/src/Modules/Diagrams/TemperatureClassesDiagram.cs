@@ -142,7 +142,7 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
         {
             // The class width is converted as a temperature difference, not an absolute
             // temperature.
-            chart.GraphPane.XAxis.Title.Text = string.Format(Strings.Strings.GetInstance().GetString("TCD_TempRange"), " " + Units.getInstance().ConvertRelativeDegreesToCurrent(properties.TemperatureRange), Units.getInstance().Degree); ;
+            chart.GraphPane.XAxis.Title.Text = string.Format(Strings.Strings.GetInstance().GetString("TCD_TempRange"), " " + properties.TemperatureRange, Units.getInstance().Degree); ;
             chart.GraphPane.YAxis.Title.Text = string.Format(Strings.Strings.GetInstance().GetString("TCD_TempCount") + (properties.IsPercent ? " (%)" : "")); 
 
             // Removes the value labels left by the previous call.

@@ -56,7 +56,7 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
             set
             {
                 _TemperatureRange =
-                    Math.Max(1, Math.Min(999, value));
+                    Math.Max(1, Math.Min(999, Units.getInstance().ConvertRelativeDegreesFromCurrent(value)));
                 FirePropertiesChanged();
             }
         }

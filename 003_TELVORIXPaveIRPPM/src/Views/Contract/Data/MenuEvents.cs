@@ -25,6 +25,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Contract.Data
         ConvertToTsiModel,
         InputCustomLocation,
         ManageReports,
-        GenerateReport
+        GenerateReport,
+        ManageCloud
     }
 }
