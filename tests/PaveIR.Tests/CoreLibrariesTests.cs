@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using TELVORIX.Cryptography;
 using TELVORIX.PaveIR.PPM;
 using TELVORIX.PaveIR.TsiAlgorithm;
@@ -73,18 +74,21 @@ namespace PaveIR.Tests
         [Fact]
         public void CommonSettings_KeepsLanguageAcrossSaveAndNewLoad()
         {
-            var settings = CommonSettings.GetInstance();
-            string previous = settings.Language;
-            string language = previous == "de-de" ? "fr-fr" : "de-de";
+            // other tests point the user-data folder elsewhere; this one uses a folder of its own
+            string dir = Path.Combine(Path.GetTempPath(), "CommonSettingsTest_" + Guid.NewGuid().ToString("N"));
+            string previousHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
             try
             {
-                settings.Language = language;
+                var settings = (CommonSettings)Activator.CreateInstance(typeof(CommonSettings), true);
+                settings.Language = "de-de";
                 var reloaded = (CommonSettings)Activator.CreateInstance(typeof(CommonSettings), true);
-                Assert.Equal(language, reloaded.Language);
+                Assert.Equal("de-de", reloaded.Language);
             }
             finally
             {
-                settings.Language = previous;
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", previousHome);
+                if (Directory.Exists(dir)) Directory.Delete(dir, true);
             }
         }
     }
