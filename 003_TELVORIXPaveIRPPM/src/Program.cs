@@ -255,6 +255,13 @@ namespace TELVORIX.PaveIR.PPM
             {
                 Process currentProcess = Process.GetCurrentProcess();
                 Process[] processesByName = Process.GetProcessesByName(currentProcess.ProcessName);
+                // Under Mono every other program is listed under the runtime's name; there the
+                // command line tells which program a process runs.
+                if (Type.GetType("Mono.Runtime") != null)
+                {
+                    string exePath = Assembly.GetEntryAssembly().Location;
+                    processesByName = Process.GetProcesses().Where(p => RunsProgram(p, exePath)).ToArray();
+                }
                 foreach (Process otherProcess in processesByName)
                 {
                     if (otherProcess.Id.Equals(currentProcess.Id))
@@ -272,6 +279,31 @@ namespace TELVORIX.PaveIR.PPM
                 // There is nothing to do in this case and the program can continue here.
             }
             return null;
+        }
+
+        /// <summary>
+        /// True when the process was started with this program file; a relative path on its
+        /// command line is taken from its own working folder.
+        /// </summary>
+        private static bool RunsProgram(Process process, string exePath)
+        {
+            try
+            {
+                string currentDirectory = Directory.GetCurrentDirectory();
+                Directory.SetCurrentDirectory("/proc/" + process.Id + "/cwd");
+                try
+                {
+                    return File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0').Any(arg => arg.Length > 0 && Path.GetFullPath(arg) == exePath);
+                }
+                finally
+                {
+                    Directory.SetCurrentDirectory(currentDirectory);
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         static void SendArgumentsToRunningPPM(string[] ppmArguments)

@@ -54,11 +54,15 @@ namespace TELVORIX.PaveIR.PPM.UIComponents
         }
 
         /// <summary>
-        /// Can be called from the worker; text null keeps the current text.
+        /// Can be called from the worker; text null keeps the current text. Calls after the worker
+        /// has ended (e.g. from a timer still running) are dropped.
         /// </summary>
         public void SetProgress(int percent, string text = null)
         {
-            m_Worker.ReportProgress(percent, text);
+            if (m_Worker.IsBusy)
+            {
+                m_Worker.ReportProgress(percent, text);
+            }
         }
 
         protected override void OnShown(EventArgs e)
