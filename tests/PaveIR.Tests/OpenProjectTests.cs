@@ -54,14 +54,14 @@ namespace PaveIR.Tests
         public void Dispose() => Directory.Delete(dir, true);
 
         /// <summary>30 rows 25 cm and 2 s apart with 6 spots and precise GPS, a cold spot in row 20, a start event and a weather record.</summary>
-        private string MakeProject()
+        private string MakeProject(int rowsPerPosition = 1)
         {
             var project = new ProjectFile { ProjectSettings = new ProjectSettingsV8 { UniqueID = Guid.NewGuid(), CreationDate = t0, NumberOfSensors = 6, PavingWidth = 1.5, SegmentLength = 2500 } };
             project.ThermalData.AddRange(Enumerable.Range(0, 30).Select(i => new ThermalRow
             {
                 TimeStamp = t0.AddSeconds(2 * i), Distance = 25 * i, Speed = 12,
                 Spots = Enumerable.Range(0, 6).Select(k => (short)(i == 20 && k == 2 ? 930 : 1500 + k)).ToArray(),
-                GPSPosition = new GPSPositionPrecise(4810000, 1150000) { GPSLatitudePrecise = 48.1 + i * 2e-6, GPSLongitudePrecise = 11.5 + i * 2e-6, SatelliteCount = 9 }
+                GPSPosition = new GPSPositionPrecise(4810000, 1150000) { GPSLatitudePrecise = 48.1 + i / rowsPerPosition * 2e-6, GPSLongitudePrecise = 11.5 + i / rowsPerPosition * 2e-6, SatelliteCount = 9 }
             }));
             project.PaveEventsV2.Add(new PaveEventV2 { TimeStamp = t0, EventNr = PaveEvents.SCREED_OPERATION_START, Text = "start" });
             project.WeatherData.Add(new WeatherData { TimeStamp = t0, Distance = 100, AirTemperature = 215 });
@@ -93,6 +93,29 @@ namespace PaveIR.Tests
             Assert.Equal(21.5, provider.WeatherData.Single().Temperature);
             Assert.Equal(file, provider.MetaInformation.FileName);
             Assert.Equal(file, manager.LastOpenedProjects.Last().FileName);
+        }
+
+        [Fact]
+        public void RowsRepeatingAGpsPositionStillGiveTheirSpotsAMapPosition()
+        {
+            LoadAndWait(MakeProject(rowsPerPosition: 3));
+
+            Assert.All(manager.CurrentProject.ProfileRows, row => Assert.All(row.Spots, spot => Assert.False(spot.Location.IsUnknown)));
+        }
+
+        [Fact]
+        public void ProfileHoverReachesAChartInItsAxisUnit()
+        {
+            var kilometres = manager.UnitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Kilometer, ImperialDistanceUnit.Miles, 0);
+            var transmitter = new DistanceHoverTransmitter { IsDistanceHoveringEnabled = true };
+            using (var chart = new TELVORIX.PaveIR.PPM.Views.Controls.DefaultChartControl())
+            {
+                transmitter.RegisterDefaultDistanceChart(chart, kilometres);
+                transmitter.NotifyDistanceHoverInProfile(2000);
+
+                Assert.Equal(kilometres.ToCurrent(2000), chart.HoveredDistance, 9);
+                Assert.NotEqual(2000, chart.HoveredDistance);
+            }
         }
 
         [Fact]

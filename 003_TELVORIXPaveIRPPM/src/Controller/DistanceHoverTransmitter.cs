@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 
+using TELVORIX.PaveIR.PPM.SDK.Units;
 using TELVORIX.PaveIR.PPM.Views.Controls;
 
 namespace TELVORIX.PaveIR.PPM.Controller
@@ -10,11 +11,14 @@ namespace TELVORIX.PaveIR.PPM.Controller
     /// The DistanceHoverTransmitter is a helper class to allow synchronous distance hover
     /// highlighting for an arbitrary number of DefaultChartControls and a ProfileDisplayControl.
     /// A change to one of the controls will result in the change of all the other controls.
+    /// Profile, map and events carry stored metres; a chart's X axis is in the current high
+    /// distance unit (m/ft) unless it was registered with the converter of its own axis unit.
     /// </summary>
     public class DistanceHoverTransmitter
     {
         public static readonly        Color HOVER_LINE_COLOR = Color.Blue;
         private readonly List<DefaultChartControl> _managedCharts = new List<DefaultChartControl>();
+        private readonly Dictionary<DefaultChartControl, IUnitConverter> _distanceConverters = new Dictionary<DefaultChartControl, IUnitConverter>();
         private bool _isDistanceHoveringEnabled = false;
 
         public event EventHandler<DistanceHoverEventArgs> OnDistanceHoveredInChart;
@@ -45,10 +49,12 @@ namespace TELVORIX.PaveIR.PPM.Controller
         /// <summary>
         /// Registering the same chart twice subscribes it twice; there is no way to unregister.
         /// </summary>
-        public void RegisterDefaultDistanceChart(DefaultChartControl chart)
+        public void RegisterDefaultDistanceChart(DefaultChartControl chart, IUnitConverter distanceConverter = null)
         {
             chart.OnDistanceHovered += chart_OnDistanceHovered;
             _managedCharts.Add(chart);
+            if (distanceConverter != null)
+                _distanceConverters[chart] = distanceConverter;
         }
 
         void chart_OnDistanceHovered(object sender, EventArgs e)
@@ -56,7 +62,8 @@ namespace TELVORIX.PaveIR.PPM.Controller
             DefaultChartControl chart = sender as DefaultChartControl;
             if (chart == null)
                 return;
-            NotifyDistanceHoverInChart(sender, chart.HoveredDistance);
+            NotifyDistanceHoverInChart(sender, _distanceConverters.TryGetValue(chart, out var converter)
+                ? converter.ToBase(chart.HoveredDistance) : Model.Units.getInstance().ConvertHighDistanceFromCurrent(chart.HoveredDistance));
         }
 
         /// <summary>
@@ -81,7 +88,8 @@ namespace TELVORIX.PaveIR.PPM.Controller
             if (!_isDistanceHoveringEnabled)
                 return;
             foreach (DefaultChartControl chart in _managedCharts)
-                chart.HoveredDistance = distance;
+                chart.HoveredDistance = _distanceConverters.TryGetValue(chart, out var converter)
+                    ? converter.ToCurrent(distance) : Model.Units.getInstance().ConvertHighDistanceToCurrent(distance);
             if (OnDistanceHoveredInProfile != null)
                 OnDistanceHoveredInProfile(this, new DistanceHoverEventArgs(distance));
         }

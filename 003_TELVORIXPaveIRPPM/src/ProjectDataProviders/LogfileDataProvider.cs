@@ -111,14 +111,22 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
 
             // Spots are laid out across the paving width, perpendicular to the driving direction.
             var pavingWidth = ProjectFile.ProjectSettings.PavingWidth;
+            // The direction runs to the next row at another position (GPS at 1e-5° repeats a
+            // position over several rows); rows at the end look back to the last other position.
+            var nextOther = new int[rows.Count];
+            for (var i = rows.Count - 1; i >= 0; i--)
+                nextOther[i] = i + 1 < rows.Count && smoothed[i + 1] == smoothed[i] ? nextOther[i + 1] : i + 1;
+            var runStart = 0;
             rawRows = new ProfileRow[rows.Count];
             for (var i = 0; i < rows.Count; i++)
             {
                 var raw = thermalData[i].Spots ?? new short[0];
                 var location = smoothed[i] ?? GeoCoordinate.Unknown;
-                var points = i + 1 < rows.Count
-                    ? GPSUtils.CalculateVerticalPoints(location, smoothed[i + 1] ?? GeoCoordinate.Unknown, raw.Length, pavingWidth)
-                    : i > 0 ? GPSUtils.CalculateVerticalPoints(location, smoothed[i - 1] ?? GeoCoordinate.Unknown, raw.Length, pavingWidth, true) : new GeoCoordinate[0];
+                if (i > 0 && smoothed[i] != smoothed[i - 1])
+                    runStart = i;
+                var points = nextOther[i] < rows.Count
+                    ? GPSUtils.CalculateVerticalPoints(location, smoothed[nextOther[i]] ?? GeoCoordinate.Unknown, raw.Length, pavingWidth)
+                    : runStart > 0 ? GPSUtils.CalculateVerticalPoints(location, smoothed[runStart - 1] ?? GeoCoordinate.Unknown, raw.Length, pavingWidth, true) : new GeoCoordinate[0];
                 var spots = raw.Select((t, s) => new ThermalSpot(s, t / 10.0, s < points.Length ? points[s] : null)).ToArray();
                 var r = rows[i];
                 rawRows[i] = new ProfileRow(spots, r.Location, r.TimeStamp, r.Distance, r.Speed, r.VarioScreedLeft, r.VarioScreedRight, null, location);

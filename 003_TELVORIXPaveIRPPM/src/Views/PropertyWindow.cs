@@ -9,7 +9,7 @@ namespace TELVORIX.PaveIR.PPM.Views
     /// Docking window with a property grid on the properties of the last activated window that has
     /// any (<see cref="IWindowProperties"/>); edits in the grid go straight into that object.
     /// </summary>
-    public partial class PropertyWindow : DockContent
+    public partial class PropertyWindow : DockContent, IMessageFilter
     {
         private IWindowProperties shownWindow;
 
@@ -18,6 +18,28 @@ namespace TELVORIX.PaveIR.PPM.Views
             InitializeComponent();
             Text = Strings.Strings.GetInstance().GetString("WindowName_Properties");
             TabText = Text;
+            if (Win32Helper.IsRunningOnMono)
+                Application.AddMessageFilter(this);
+        }
+
+        /// <summary>
+        /// Under Mono the dock panel tracks no active content (its focus hook is Windows-only), so a
+        /// mouse press on a window's body or pane caption shows its properties as activating it does.
+        /// </summary>
+        bool IMessageFilter.PreFilterMessage(ref Message m)
+        {
+            if (m.Msg != 0x201 && m.Msg != 0x204)
+                return false;
+            for (var control = FromChildHandle(m.HWnd); control != null; control = control.Parent)
+            {
+                var content = control as IDockContent ?? (control as DockPane)?.ActiveContent;
+                if (content == null)
+                    continue;
+                if (content is IWindowProperties windowProperties && windowProperties != shownWindow)
+                    ShowProperties(windowProperties);
+                break;
+            }
+            return false;
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
             distanceConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Kilometer, ImperialDistanceUnit.Miles);
             areaConverter = factory.CreateAreaConverter(MetricAreaUnit.SquareMeter, ImperialAreaUnit.SquareYard, 1);
 
-            projectManager.DistanceHoverTransmitter.RegisterDefaultDistanceChart(chart);
+            projectManager.DistanceHoverTransmitter.RegisterDefaultDistanceChart(chart, distanceConverter);
 
             var axisUpdater = new DefaultChartAxisController(projectManager, this, DefaultModules.PavedArea, chart);
         }

@@ -42,7 +42,7 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
             this.distanceConverter = projectManager.UnitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Kilometer, ImperialDistanceUnit.Miles, 0);
             this.speedConverter = projectManager.UnitConverterFactory.CreateSpeedConverter(MetricSpeedUnit.KilometerPerHour, ImperialSpeedUnit.MilesPerHour, 0);
 
-            projectManager.DistanceHoverTransmitter.RegisterDefaultDistanceChart(chart);
+            projectManager.DistanceHoverTransmitter.RegisterDefaultDistanceChart(chart, distanceConverter);
             new DefaultChartAxisController(projectManager, this, DefaultModules.Speed, chart);
         }
 
