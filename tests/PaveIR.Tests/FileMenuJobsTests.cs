@@ -57,15 +57,6 @@ namespace PaveIR.Tests
             return file;
         }
 
-        private class NoProgress : IProgressDisplay
-        {
-            public void StartProgress(bool showAnimation, string message) { }
-            public void UpdateProgress(double percent) { }
-            public void UpdateMessage(string message) { }
-            public void FinishProgress() { }
-            public void FinishProgressWithError(string message) { }
-            public void FinishProgressWithError(string message, Exception ex) { }
-        }
 
         /// <summary>The project manager as Program binds it, with the made project loaded.</summary>
         private IProjectManagerInternal LoadProject()
@@ -73,7 +64,7 @@ namespace PaveIR.Tests
             var kernel = new StandardKernel();
             kernel.Bind<IApplicationSettingsProvider, IUnitLocaleProvider>().To<ApplicationSettingsProvider>().InSingletonScope();
             kernel.Bind<IUnitConverterFactory>().To<UnitConverterFactory>().InSingletonScope();
-            kernel.Bind<IProgressDisplay>().To<NoProgress>();
+            kernel.Bind<IProgressDisplay>().To<TestProgress>();
             TELVORIX.PaveIR.PPM.PatternRecognition.ServiceRegistrator.RegisterServices(kernel);
             var manager = kernel.Get<NewSDKProjectManager>();
             manager.LoadProject(MakeProject("x.paveproj", 0, 12));

@@ -25,19 +25,9 @@ namespace PaveIR.Tests
     {
         private static readonly DateTime t0 = new DateTime(2024, 6, 12, 7, 30, 0, DateTimeKind.Utc);
         private readonly string dir = Path.Combine(Path.GetTempPath(), "OpenProjectTests_" + Guid.NewGuid().ToString("N"));
-        private readonly Progress progress = new Progress();
+        private readonly TestProgress progress = new TestProgress();
         private readonly NewSDKProjectManager manager;
 
-        private class Progress : IProgressDisplay
-        {
-            public string Error;
-            public void StartProgress(bool showAnimation, string message) { }
-            public void UpdateProgress(double percent) { }
-            public void UpdateMessage(string message) { }
-            public void FinishProgress() { }
-            public void FinishProgressWithError(string message) => Error = message;
-            public void FinishProgressWithError(string message, Exception ex) => Error = message + ": " + ex.Message;
-        }
 
         public OpenProjectTests()
         {

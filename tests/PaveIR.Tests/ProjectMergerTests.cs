@@ -39,15 +39,6 @@ namespace PaveIR.Tests
             }).ToList()
         };
 
-        private class NoProgress : IProgressDisplay
-        {
-            public void StartProgress(bool showAnimation, string message) { }
-            public void UpdateProgress(double percent) { }
-            public void UpdateMessage(string message) { }
-            public void FinishProgress() { }
-            public void FinishProgressWithError(string message) { }
-            public void FinishProgressWithError(string message, Exception ex) { }
-        }
 
         [Fact]
         public void TwoPartialProjectsAreLoadedSortedAndMergedIntoOneRunningOn()
@@ -63,7 +54,7 @@ namespace PaveIR.Tests
             Assert.True(SpinWait.SpinUntil(() => !loader.IsInProgress, 10000));
             Assert.Equal(new[] { 6.0, 3.0 }, projects.PartialProjects.Select(p => p.StationEnd));
             string output = Path.Combine(dir, "merged.paveproj");
-            var merged = kernel.Get<IProjectMerger>().MergeProjects(projects.PartialProjects, output, new NoProgress());
+            var merged = kernel.Get<IProjectMerger>().MergeProjects(projects.PartialProjects, output, new TestProgress());
             LogfileManager.SaveLogFileSync(merged);
 
             var read = Assert.IsType<LogfileV8>(LogfileManager.LoadLogFileSync(output));

@@ -34,17 +34,6 @@ namespace PaveIR.Tests
         private readonly string dir = Path.Combine(Path.GetTempPath(), "ReportJobsTests_" + Guid.NewGuid().ToString("N"));
         private readonly NewSDKProjectManager manager;
 
-        private class NoProgress : IProgressDisplay, IReportProgressListener
-        {
-            public int Percentage;
-            public void StartProgress(bool showAnimation, string message) { }
-            public void UpdateProgress(double percent) { }
-            public void UpdateMessage(string message) { }
-            public void FinishProgress() { }
-            public void FinishProgressWithError(string message) { }
-            public void FinishProgressWithError(string message, Exception ex) { }
-            public void SetProgressPercentage(int percentage) => Percentage = percentage;
-        }
 
         private class NoModules : IModuleManager
         {
@@ -60,7 +49,7 @@ namespace PaveIR.Tests
             var kernel = new StandardKernel();
             kernel.Bind<IApplicationSettingsProvider, IUnitLocaleProvider>().To<ApplicationSettingsProvider>().InSingletonScope();
             kernel.Bind<IUnitConverterFactory>().To<UnitConverterFactory>().InSingletonScope();
-            kernel.Bind<IProgressDisplay>().ToConstant(new NoProgress());
+            kernel.Bind<IProgressDisplay>().ToConstant(new TestProgress());
             TELVORIX.PaveIR.PPM.PatternRecognition.ServiceRegistrator.RegisterServices(kernel);
             manager = kernel.Get<NewSDKProjectManager>();
 
@@ -103,7 +92,7 @@ namespace PaveIR.Tests
         [Fact]
         public void BmviReportOnTheProgramsRendererWritesAProfilePage()
         {
-            var progress = new NoProgress();
+            var progress = new TestProgress();
             var creator = new ReportCreator();
             string pdf = Path.Combine(dir, "bmvi.pdf");
 
