@@ -148,6 +148,15 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
                 return;
             }
 
+            // The module hands over metres; they are plotted in the unit the axis titles name.
+            var units = Units.getInstance();
+            distances = distances.Select(units.ConvertHighDistanceToCurrent).ToArray();
+            leftVariableWidths = leftVariableWidths.Select(units.ConvertHighDistanceToCurrent).ToArray();
+            rightVariableWidths = rightVariableWidths.Select(units.ConvertHighDistanceToCurrent).ToArray();
+            centerWidth = units.ConvertHighDistanceToCurrent(centerWidth);
+            leftFixedWidth = units.ConvertHighDistanceToCurrent(leftFixedWidth);
+            rightFixedWidth = units.ConvertHighDistanceToCurrent(rightFixedWidth);
+
             chart.GraphPane.XAxis.Title.Text = String.Format(Strings.Strings.GetInstance().GetString("DistanceIn"), Units.getInstance().HighDistance);
             chart.GraphPane.YAxis.Title.Text = String.Format(Strings.Strings.GetInstance().GetString("SWD_WidthIn"), Units.getInstance().HighDistance);
 
@@ -234,7 +243,8 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
         protected override void OnMouseMove(MouseEventArgs e)
         {
             // The chart is docked to fill this control at (0, 0), so the chart's pixel coordinates
-            // apply unchanged. ReverseTransform turns them into distance and width in axis units.
+            // apply unchanged. ReverseTransform turns them into distance and width in axis units; the
+            // distance goes back to metres for the module and the tooltip.
             chart.GraphPane.ReverseTransform(new PointF(e.X, e.Y), out double distance, out double width);
 
             // Check boundaries
@@ -249,6 +259,7 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
                 return;
             }
 
+            distance = Units.getInstance().ConvertHighDistanceFromCurrent(distance);
             var screedWidth = screedWidthModule.GetTotalScreedWidthAtDistance(distance);
 
             // A width of zero or less gets no tooltip.
