@@ -87,9 +87,11 @@ namespace PaveIR.Tests
             agent.Init();
             using (var finished = new ManualResetEventSlim())
             {
-                agent.DownloadFinished += (s, e) => finished.Set();
-                agent.ScheduleDownloads(true, 300000);
-                Assert.True(finished.Wait(60000));
+                // Mono's listener sometimes drops the connection of a first request on a busy
+                // machine; the agent then tries again at its next period
+                agent.DownloadFinished += (s, e) => { if (Directory.GetFiles(downloads).Length > 0) finished.Set(); };
+                agent.ScheduleDownloads(true, 2000);
+                Assert.True(finished.Wait(60000), File.ReadAllText(cloudFile));
             }
             agent.StopDownloads();
             agent.DeInit();
