@@ -71,6 +71,10 @@ namespace TELVORIX.PaveIR.PPM.ProjectMerger.View
             this.groupBoxProjects.TabStop = false;
             this.groupBoxProjects.Text = "Projects to merge";
             // 
+            // bindingSourceProjects
+            // 
+            this.bindingSourceProjects.DataSource = typeof(TELVORIX.PaveIR.PPM.ProjectMerger.Data.PartialProject);
+            // 
             // dataGridViewProjects
             // 
             this.dataGridViewProjects.AllowUserToAddRows = false;
