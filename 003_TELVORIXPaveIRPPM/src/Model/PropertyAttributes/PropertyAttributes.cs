@@ -43,8 +43,8 @@ namespace TELVORIX.PaveIR.PPM.Model.PropertyAttributes
     }
 
     /// <summary>
-    /// For objects implementing IFormattedProperties, display text and parsing are delegated to the
-    /// object; for all others the normal double conversion is used.
+    /// For objects implementing IFormattedProperties, the display text is delegated to the object;
+    /// input is parsed as a number in the unit shown, which the property's setter converts back.
     /// </summary>
     public class FormattedDoubleConverter : DoubleConverter
     {
