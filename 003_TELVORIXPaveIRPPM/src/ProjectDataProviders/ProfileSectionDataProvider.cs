@@ -63,6 +63,7 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
         private SingleIRSensor[] singleIrSensors = new SingleIRSensor[0];
         private bool isShutDown;
         private Thread currentActiveThread;
+        private ProjectChangedEventArgs currentArgs;
         private readonly IProjectManager projectManager;
         private double zoomFactor = 1.0;
         private double scrollOffset;
@@ -305,12 +306,19 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
                         // resulting ThreadAbortException.
                         t.Abort();
                         t.Join();
+                        // A project change that the aborted worker had not handed on yet goes
+                        // with the next computation, so that every subscriber still receives it.
+                        if (currentArgs?.ProjectChanged == true && args?.ProjectChanged != true)
+                        {
+                            args = currentArgs;
+                        }
                     }
 
                     // The parameters are passed boxed in an object array, because
                     // ParameterizedThreadStart takes a single object.
                     var thread = new Thread(CreateSectionDataSync) { Name = "ProfileSectionDataProvider - Create sections" };
                     currentActiveThread = thread;
+                    currentArgs = args;
                     thread.Start(new object[] { zoom, offsetFactor, args });
                     NewSDKProjectManager.AddLastAction("ProfileSectionDataProvider_createSectionData: started new Thread");
                 }
@@ -455,12 +463,14 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
                         .Where(p => start <= p.Distance && p.Distance <= end).ToArray();
 
 
-                    // The event is raised from the worker thread, not the UI thread.
-                    FireProjectDataChanged(args);
+                    // Cleared first, so that a computation started by a subscriber does not abort
+                    // this worker while it hands the finished data on.
                     lock (threadAccessSemaphore)
                     {
                         currentActiveThread = null;
                     }
+                    // The event is raised from the worker thread, not the UI thread.
+                    FireProjectDataChanged(args);
                 }
                 catch (ThreadAbortException ex)
                 {

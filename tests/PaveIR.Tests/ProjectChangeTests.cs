@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DraraRen.SDK.Formatting;
+using Ninject;
+using SerTypes;
+using TELVORIX.PaveIR.PPM;
+using TELVORIX.PaveIR.PPM.Controller;
+using TELVORIX.PaveIR.PPM.Controller.Contract;
+using TELVORIX.PaveIR.PPM.Modules;
+using TELVORIX.PaveIR.PPM.Modules.Data;
+using TELVORIX.PaveIR.PPM.PatternRecognition.Contract;
+using TELVORIX.PaveIR.PPM.SDK.Data;
+using TELVORIX.PaveIR.PPM.Views;
+using Xunit;
+
+namespace PaveIR.Tests
+{
+    /// <summary>
+    /// Projects opened one after another in the program as Program.RegisterComponents composes it, with the
+    /// TSat stand-in installed where the pattern-recognition plugin looks for it.
+    /// </summary>
+    [Collection(nameof(ProgramTests))]
+    public class ProjectChangeTests
+    {
+        private static readonly FieldInfo analysedPatterns = typeof(PatternRecognitionModule).GetField("_analysedPatterns", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        /// <summary>Rows 1 m apart whose first three spots run 30 °C colder in every third block of 25 rows.</summary>
+        private static string MakeProject(string dir, string name, int rows, double layerThickness)
+        {
+            var project = new ProjectFile { ProjectSettings = new ProjectSettingsV8 { UniqueID = Guid.NewGuid(), NumberOfSensors = 10, SpotSpace = 0.25, PavingWidth = 2.5, SegmentLength = 4572, LayerThickness = layerThickness } };
+            project.ThermalData.AddRange(Enumerable.Range(0, rows).Select(i => new ThermalRow
+            {
+                TimeStamp = new DateTime(2024, 5, 1, 8, 0, 0).AddSeconds(2 * i), Distance = 100 * i, Speed = 150,
+                Spots = Enumerable.Range(0, 10).Select(k => (short)(i / 25 % 3 == 0 && k < 3 ? 1200 : 1500)).ToArray()
+            }));
+            var file = Path.Combine(dir, name);
+            ProjectFile.Write(file, project);
+            return file;
+        }
+
+        /// <summary>The last distance with a recognised pattern; the test thread, which made the windows, runs their queued calls meanwhile.</summary>
+        private static double? LastPatternDistance(PatternRecognitionModule module)
+        {
+            Application.DoEvents();
+            var patterns = (List<RecognizedErrorPatternChartData>)analysedPatterns.GetValue(module);
+            return patterns?.SelectMany(p => p.Spots).Max(s => s.Distance);
+        }
+
+        [Fact]
+        public void SecondProjectEndsWithItsPatternsInThePatternRecognitionModule()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "ProjectChangeTests_" + Guid.NewGuid().ToString("N"));
+            var configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            var tsat = Path.Combine(Path.GetDirectoryName(typeof(IPatternRecognitionPlugin).Assembly.Location), "PatternRecognition", "TSat_Application.exe");
+            Directory.CreateDirectory(Path.GetDirectoryName(tsat));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TSat_Application.exe"), tsat, true);
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+            var kernel = new StandardKernel();
+            try
+            {
+                Program.RegisterComponents(kernel, new string[0]);
+                // MainFormController adapts the thickness range to each project, which reloads the section.
+                kernel.Get<IMainFormController>();
+                var manager = kernel.Get<IProjectManagerInternal>();
+                var module = kernel.Get<ModuleManager>().Modules.OfType<PatternRecognitionModule>().Single();
+
+                manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, MakeProject(dir, "a.paveproj", 50, 4), null).Create());
+                Assert.True(SpinWait.SpinUntil(() => LastPatternDistance(module) > 0, 60000));
+                Assert.True(LastPatternDistance(module) < 50);
+
+                manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, MakeProject(dir, "b.paveproj", 150, 5), null).Create());
+                Assert.True(SpinWait.SpinUntil(() => LastPatternDistance(module) > 100, 60000), "the module kept the first project's patterns");
+            }
+            finally
+            {
+                kernel.Get<IProjectManagerInternal>().ShutDown();
+                kernel.Get<MainForm>().Dispose();
+                File.Delete(tsat);
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
