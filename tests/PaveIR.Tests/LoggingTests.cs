@@ -11,6 +11,8 @@ using Xunit;
 
 namespace PaveIR.Tests
 {
+    /// <summary>Runs alone: every project opened elsewhere resets LogfileManager's log file.</summary>
+    [Collection(nameof(ProgramTests))]
     public class LoggingTests : IDisposable
     {
         private static readonly DateTime t0 = new DateTime(2024, 5, 6, 8, 0, 0, DateTimeKind.Utc);

@@ -11,18 +11,22 @@ using SerTypes;
 using TELVORIX.PaveIR.PPM;
 using TELVORIX.PaveIR.PPM.Controller;
 using TELVORIX.PaveIR.PPM.Controller.Contract;
+using TELVORIX.PaveIR.PPM.Logging;
 using TELVORIX.PaveIR.PPM.Modules;
 using TELVORIX.PaveIR.PPM.Modules.Data;
 using TELVORIX.PaveIR.PPM.PatternRecognition.Contract;
+using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Data;
+using TELVORIX.PaveIR.PPM.SDK.Units;
+using TELVORIX.PaveIR.PPM.UnitConversion;
 using TELVORIX.PaveIR.PPM.Views;
 using Xunit;
 
 namespace PaveIR.Tests
 {
     /// <summary>
-    /// Projects opened one after another in the program as Program.RegisterComponents composes it, with the
-    /// TSat stand-in installed where the pattern-recognition plugin looks for it.
+    /// Projects opened one after another in the program as it composes them; runs alone, as LogfileManager is
+    /// one for the whole process.
     /// </summary>
     [Collection(nameof(ProgramTests))]
     public class ProjectChangeTests
@@ -51,6 +55,7 @@ namespace PaveIR.Tests
             return patterns?.SelectMany(p => p.Spots).Max(s => s.Distance);
         }
 
+        /// <summary>The TSat stand-in is put where the pattern-recognition plugin looks for it, for this test only.</summary>
         [Fact]
         public void SecondProjectEndsWithItsPatternsInThePatternRecognitionModule()
         {
@@ -83,6 +88,44 @@ namespace PaveIR.Tests
                 kernel.Get<MainForm>().Dispose();
                 File.Delete(tsat);
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void OpenLegacyLogStaysWithLogfileManagerForConvertUntilItsProjectCloses()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "ProjectChangeTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                var log = Path.Combine(dir, "old.log");
+                LogfileManager.SaveLogFileSync(new LogfileV5Text { FileName = log, NumberOfSensors = 3, Data = Enumerable.Range(0, 40).Select(i =>
+                {
+                    var row = new SampleRow(i + 1);
+                    row.SetDistance(i * 0.5);
+                    row.SetTimeStamp(new DateTime(2024, 5, 6, 8, 0, 0, DateTimeKind.Utc).AddSeconds(i));
+                    row.CreateSampleSpots(new short[] { 1400, 1450, 1500 });
+                    return (ISampleRow)row;
+                }).ToList() });
+                var kernel = new StandardKernel();
+                kernel.Bind<IApplicationSettingsProvider, IUnitLocaleProvider>().To<ApplicationSettingsProvider>().InSingletonScope();
+                kernel.Bind<IUnitConverterFactory>().To<UnitConverterFactory>().InSingletonScope();
+                kernel.Bind<IProgressDisplay>().To<TestProgress>();
+                TELVORIX.PaveIR.PPM.PatternRecognition.ServiceRegistrator.RegisterServices(kernel);
+                var manager = kernel.Get<NewSDKProjectManager>();
+
+                manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, log, null).Create());
+                Assert.True(SpinWait.SpinUntil(() => manager.CurrentProject != null, 20000));
+
+                Assert.Equal(40, manager.CurrentProject.ProfileRows.Length);
+                var held = Assert.IsType<LogfileV5Text>(LogfileManager.GetInstance().Logfile);
+                Assert.Equal(log, held.FileName);
+                manager.CloseProject();
+                Assert.Null(LogfileManager.GetInstance().Logfile);
+            }
+            finally
+            {
                 Directory.Delete(dir, true);
             }
         }

@@ -321,6 +321,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
             // Clearing the provider before raising the event means listeners that read
             // CurrentProject see null.
             _currentLogfileProvider = null;
+            LogfileManager.GetInstance().UnloadLogfile();
             FireCurrentProjectChanged();
         }
 
@@ -1128,6 +1129,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
                             if (status.IsCompleted)
                             {
                                 var project = (ProjectFile)status.ExecutionInstance;
+                                LogfileManager.GetInstance().UnloadLogfile();
                                 OnProjectLoaded(project, fileName, useMetaFromFile);
                             }
                         }
@@ -1174,6 +1176,8 @@ namespace TELVORIX.PaveIR.PPM.Controller
                         if (streamingResult.IsFinished)
                         {
                             var project = LegacyLogfileConverter.Convert(streamingResult.Logfile);
+                            // LogfileManager holds the read log file while its project is open, for File > Convert.
+                            LogfileManager.GetInstance().LoadLogfile(streamingResult.Logfile, null);
                             // Legacy files are always added to the recent list from the converted
                             // meta information, because the caller supplied only a file name.
                             OnProjectLoaded(project, fileName, true);
