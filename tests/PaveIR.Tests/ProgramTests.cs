@@ -178,9 +178,55 @@ namespace PaveIR.Tests
             {
                 TimeStamp = new DateTime(2024, 5, 1, 10, 0, i), Distance = 50 * i, Spots = new short[] { 1500, (short)(i == 4 ? 900 : 1500), 1500 }
             }));
+            return Open(project);
+        }
+
+        /// <summary>The provider as NewSDKProjectManager makes it for the project read back from a file.</summary>
+        private LogfileDataProvider Open(ProjectFile project)
+        {
             var file = Path.Combine(program.Dir, "p.paveproj");
             ProjectFile.Write(file, project);
             return new LogfileDataProvider(ProjectFile.Read(file), file, kernel.Get<IProjectManagerInternal>(), kernel.Get<IProgressDisplay>(), kernel.Get<IPatternRecognitionPlugin>());
+        }
+
+        [Fact]
+        public void GpsBasedDistanceSumsTheTrackFromTheFirstRowWhenTheOptionIsSet()
+        {
+            // Rows logged 0.1 m apart from 5 m; GPS 0.001° of latitude apart, the third row without a position.
+            var project = new ProjectFile { ProjectSettings = new ProjectSettingsV8 { UniqueID = Guid.NewGuid(), NumberOfSensors = 1, PavingWidth = 3, SegmentLength = 1000 } };
+            var latitudes = new int?[] { 4800000, 4800100, null, 4800200, 4800300 };
+            project.ThermalData.AddRange(latitudes.Select((lat, i) => new ThermalRow
+            {
+                TimeStamp = new DateTime(2024, 5, 1, 10, 0, i), Distance = 500 + 10 * i, Spots = new short[] { 1500 },
+                GPSPosition = lat.HasValue ? new GPSPosition(lat.Value, 1150000) : null
+            }));
+            var settings = kernel.Get<IProjectManagerInternal>().ApplicationSettings;
+            Assert.Equal(new[] { 5, 5.1, 5.2, 5.3, 5.4 }, Open(project).ProfileRows.Select(r => Math.Round(r.Distance, 6)));
+            try
+            {
+                settings.IsGpsPostProcessingUsed = true;
+                double step = 6376500 * Math.PI / 180 * 0.001;
+                Assert.Equal(new[] { 5, 5 + step, 5 + step, 5 + 2 * step, 5 + 3 * step }.Select(d => Math.Round(d, 3)),
+                    Open(project).ProfileRows.Select(r => Math.Round(r.Distance, 3)));
+            }
+            finally
+            {
+                settings.IsGpsPostProcessingUsed = false;
+            }
+        }
+
+        [Fact]
+        public void ScreedWidthsComeFromTheV8SettingsWhereSet()
+        {
+            var settings = new ProjectSettingsV8 { UniqueID = Guid.NewGuid(), NumberOfSensors = 1, PavingWidth = 2.5, SegmentLength = 1000, BaseScreedWidth = 3000, FixScreedWidthLeft = 250, FixScreedWidthRight = 500 };
+            var project = new ProjectFile { ProjectSettings = settings };
+            project.ThermalData.AddRange(Enumerable.Range(0, 3).Select(i => new ThermalRow { TimeStamp = new DateTime(2024, 5, 1, 10, 0, i), Distance = 50 * i, Spots = new short[] { 1500 } }));
+
+            var meta = Open(project).MetaInformation;
+            Assert.Equal(new[] { 3.0, 0.25, 0.5 }, new[] { meta.ScreedWidthBase, meta.ScreedWidthFixedLeft, meta.ScreedWidthFixedRight });
+
+            settings.BaseScreedWidth = 0;
+            Assert.Equal(2.5, Open(project).MetaInformation.ScreedWidthBase);
         }
 
         [Fact]

@@ -65,6 +65,14 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
                 .Select(i => !(settings.ShouldIgnoreSensors && settings.SensorsOffMat != null && i < settings.SensorsOffMat.Length && settings.SensorsOffMat[i]))
                 .ToArray();
             screedWidthBase = settings.PavingWidth;
+            // V8 projects carry their screed widths [mm]; each one set replaces the default.
+            if (settings is SerTypes.ProjectSettingsV8 v8)
+            {
+                if (v8.BaseScreedWidth != 0)
+                    screedWidthBase = v8.BaseScreedWidth / 1000.0;
+                screedWidthFixedLeft = v8.FixScreedWidthLeft / 1000.0;
+                screedWidthFixedRight = v8.FixScreedWidthRight / 1000.0;
+            }
             Reload();
             if (patternPlugin.IsInstalled)
                 ErrorPatterns = patternPlugin.RecognizePatterns(this, progressDisplay).ToArray();
@@ -86,6 +94,9 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
             // Rows carry local time (UTC plus the V7 time zone bias), as Export segment and the csv
             // exporters' ProfileDataOrganizer take them.
             var timeZoneBias = (ProjectFile.ProjectSettings as SerTypes.ProjectSettingsV7)?.TimeZoneBias ?? 0;
+            var gpsPostProcessing = projectManager.ApplicationSettings.IsGpsPostProcessingUsed;
+            var gpsDistance = 0.0;
+            GeoCoordinate lastKnownLocation = null;
             foreach (var row in thermalData)
             {
                 restarts.TrackRow(row);
@@ -95,8 +106,24 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
                     starts.Add(rows.Count);
                     lastRestart = restarts.CurrentPaveStartEventIndex;
                 }
-                rows.Add(new ProfileRow(new ThermalSpot[0], ToGeoCoordinate(row.GPSPosition), row.TimeStamp.AddMinutes(timeZoneBias),
-                    restarts.LastDistance / 100.0, row.Speed / 100.0, screedWidths.ScreedWidthLeft, screedWidths.ScreedWidthRight, null));
+                var location = ToGeoCoordinate(row.GPSPosition);
+                var distance = restarts.LastDistance / 100.0;
+                // With GPS post-processing a row lies at the first row's distance plus the GPS track up
+                // to it; a row without a position keeps the distance reached so far.
+                if (gpsPostProcessing)
+                {
+                    if (rows.Count == 0)
+                        gpsDistance = distance;
+                    if (!location.IsUnknown)
+                    {
+                        if (lastKnownLocation != null)
+                            gpsDistance += lastKnownLocation.GetDistanceTo(location);
+                        lastKnownLocation = location;
+                    }
+                    distance = gpsDistance;
+                }
+                rows.Add(new ProfileRow(new ThermalSpot[0], location, row.TimeStamp.AddMinutes(timeZoneBias),
+                    distance, row.Speed / 100.0, screedWidths.ScreedWidthLeft, screedWidths.ScreedWidthRight, null));
             }
 
             List<GeoCoordinate> smoothed = null;
