@@ -4,11 +4,11 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using DraraRen.SDK.Formatting;
 using Ninject;
 using SerTypes;
-using TELVORIX.PaveIR.PPM;
 using TELVORIX.PaveIR.PPM.Controller;
 using TELVORIX.PaveIR.PPM.Controller.Contract;
 using TELVORIX.PaveIR.PPM.Logging;
@@ -19,13 +19,12 @@ using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Data;
 using TELVORIX.PaveIR.PPM.SDK.Units;
 using TELVORIX.PaveIR.PPM.UnitConversion;
-using TELVORIX.PaveIR.PPM.Views;
 using Xunit;
 
 namespace PaveIR.Tests
 {
     /// <summary>
-    /// Projects opened one after another in the program as it composes them; runs alone, as LogfileManager is
+    /// Projects opened one after another through the program's project manager; runs alone, as LogfileManager is
     /// one for the whole process.
     /// </summary>
     [Collection(nameof(ProgramTests))]
@@ -67,14 +66,28 @@ namespace PaveIR.Tests
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
             var kernel = new StandardKernel();
+            kernel.Bind<IApplicationSettingsProvider, IUnitLocaleProvider>().To<ApplicationSettingsProvider>().InSingletonScope();
+            kernel.Bind<IUnitConverterFactory>().To<UnitConverterFactory>().InSingletonScope();
+            kernel.Bind<IProgressDisplay>().To<TestProgress>();
+            TELVORIX.PaveIR.PPM.PatternRecognition.ServiceRegistrator.RegisterServices(kernel);
+            var manager = kernel.Get<NewSDKProjectManager>();
+            // As ModuleManager joins a module. Its view gets its window on this thread, as in the shown program, so
+            // that the module's updates run here, one at a time, which Mono's text drawing needs.
+            var module = kernel.Get<PatternRecognitionModule>();
+            module.Init(manager);
+            var view = (Control)module.Views.Single();
+            Assert.NotEqual(IntPtr.Zero, view.Handle);
+            // As MainFormController does, each new project's layer thickness becomes the thickness range, which
+            // reloads the section while the project change is being handed on.
+            manager.OnProjectsChanged += (s, e) =>
+            {
+                if (e.ProjectChanged && manager.CurrentProject != null)
+                {
+                    manager.ApplicationSettings.ProfileMinThickness = manager.CurrentProject.MetaInformation.LayerThickness;
+                }
+            };
             try
             {
-                Program.RegisterComponents(kernel, new string[0]);
-                // MainFormController adapts the thickness range to each project, which reloads the section.
-                kernel.Get<IMainFormController>();
-                var manager = kernel.Get<IProjectManagerInternal>();
-                var module = kernel.Get<ModuleManager>().Modules.OfType<PatternRecognitionModule>().Single();
-
                 manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, MakeProject(dir, "a.paveproj", 50, 4), null).Create());
                 Assert.True(SpinWait.SpinUntil(() => LastPatternDistance(module) > 0, 60000));
                 Assert.True(LastPatternDistance(module) < 50);
@@ -84,8 +97,13 @@ namespace PaveIR.Tests
             }
             finally
             {
-                kernel.Get<IProjectManagerInternal>().ShutDown();
-                kernel.Get<MainForm>().Dispose();
+                // Section workers still hand data to the view this thread made; it runs their calls until they are joined.
+                var shutDown = Task.Run(() => manager.ShutDown());
+                while (!shutDown.Wait(10))
+                {
+                    Application.DoEvents();
+                }
+                view.Dispose();
                 File.Delete(tsat);
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
                 Directory.Delete(dir, true);

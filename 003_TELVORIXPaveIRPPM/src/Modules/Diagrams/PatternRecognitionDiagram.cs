@@ -64,6 +64,13 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
 
         internal void DisplayData(IEnumerable<RecognizedErrorPatternChartData> patternTraces)
         {
+            // Section workers and the analysis continuation call this; the chart is updated on the UI thread.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(() => this.DisplayData(patternTraces)));
+                return;
+            }
+
             // Every known curve is emptied first, so a pattern missing from the new data shows no
             // points rather than stale ones. Curves are never removed, so their legend entries
             // remain.
