@@ -478,6 +478,9 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
                     // Cleared so that Busy reports false after an abort. This is set without
                     // threadAccessSemaphore.
                     currentActiveThread = null;
+                    // Ends the abort here, so that it does not reach the restore of the thread's culture context,
+                    // where an exception ends the process.
+                    Thread.ResetAbort();
                 }
                 NewSDKProjectManager.AddLastAction("ProfileSectionDataProvider_createSectionDataSync: Exit Thread");
             }
