@@ -63,6 +63,7 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
         private SingleIRSensor[] singleIrSensors = new SingleIRSensor[0];
         private bool isShutDown;
         private Thread currentActiveThread;
+        private Thread computingThread;
         private ProjectChangedEventArgs currentArgs;
         private readonly IProjectManager projectManager;
         private double zoomFactor = 1.0;
@@ -303,9 +304,14 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
                     if (t != null)
                     {
                         // Thread.Abort is supported on .NET Framework. The worker catches the
-                        // resulting ThreadAbortException.
-                        t.Abort();
-                        t.Join();
+                        // resulting ThreadAbortException. A worker that has not begun computing is
+                        // not aborted: it finds itself replaced and ends, as an abort outside its
+                        // catch would end the process when the thread's culture context is restored.
+                        if (t == computingThread)
+                        {
+                            t.Abort();
+                            t.Join();
+                        }
                         // A project change that the aborted worker had not handed on yet goes
                         // with the next computation, so that every subscriber still receives it.
                         if (currentArgs?.ProjectChanged == true && args?.ProjectChanged != true)
@@ -342,6 +348,14 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
             {
                 try
                 {
+                    lock (threadAccessSemaphore)
+                    {
+                        if (currentActiveThread != Thread.CurrentThread)
+                        {
+                            return;
+                        }
+                        computingThread = Thread.CurrentThread;
+                    }
                     var distanceStart = projectManager.CurrentProject.MetaInformation.StartDistance;
                     var distance = (double)projectManager.CurrentProject.MetaInformation.EndDistance - distanceStart;
 
@@ -478,8 +492,7 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
                     // Cleared so that Busy reports false after an abort. This is set without
                     // threadAccessSemaphore.
                     currentActiveThread = null;
-                    // Ends the abort here, so that it does not reach the restore of the thread's culture context,
-                    // where an exception ends the process.
+                    // Ends the abort here, so that it does not reach the restore of the thread's culture context.
                     Thread.ResetAbort();
                 }
                 NewSDKProjectManager.AddLastAction("ProfileSectionDataProvider_createSectionDataSync: Exit Thread");
