@@ -58,15 +58,21 @@ namespace PaveIR.Tests
         }
 
 
-        /// <summary>The project manager as Program binds it, with the made project loaded.</summary>
-        private IProjectManagerInternal LoadProject()
+        /// <summary>The kernel with the bindings the project manager takes, as Program binds them.</summary>
+        internal static IKernel CreateKernel()
         {
             var kernel = new StandardKernel();
             kernel.Bind<IApplicationSettingsProvider, IUnitLocaleProvider>().To<ApplicationSettingsProvider>().InSingletonScope();
             kernel.Bind<IUnitConverterFactory>().To<UnitConverterFactory>().InSingletonScope();
             kernel.Bind<IProgressDisplay>().To<TestProgress>();
             TELVORIX.PaveIR.PPM.PatternRecognition.ServiceRegistrator.RegisterServices(kernel);
-            var manager = kernel.Get<NewSDKProjectManager>();
+            return kernel;
+        }
+
+        /// <summary>The project manager as Program binds it, with the made project loaded.</summary>
+        private IProjectManagerInternal LoadProject()
+        {
+            var manager = CreateKernel().Get<NewSDKProjectManager>();
             manager.LoadProject(MakeProject("x.paveproj", 0, 12));
             Assert.True(SpinWait.SpinUntil(() => manager.CurrentProject != null, 20000));
             return manager;

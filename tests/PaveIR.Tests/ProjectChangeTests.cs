@@ -10,15 +10,12 @@ using DraraRen.SDK.Formatting;
 using Ninject;
 using SerTypes;
 using TELVORIX.PaveIR.PPM.Controller;
-using TELVORIX.PaveIR.PPM.Controller.Contract;
 using TELVORIX.PaveIR.PPM.Logging;
 using TELVORIX.PaveIR.PPM.Modules;
 using TELVORIX.PaveIR.PPM.Modules.Data;
 using TELVORIX.PaveIR.PPM.PatternRecognition.Contract;
 using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Data;
-using TELVORIX.PaveIR.PPM.SDK.Units;
-using TELVORIX.PaveIR.PPM.UnitConversion;
 using Xunit;
 
 namespace PaveIR.Tests
@@ -65,11 +62,7 @@ namespace PaveIR.Tests
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TSat_Application.exe"), tsat, true);
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
-            var kernel = new StandardKernel();
-            kernel.Bind<IApplicationSettingsProvider, IUnitLocaleProvider>().To<ApplicationSettingsProvider>().InSingletonScope();
-            kernel.Bind<IUnitConverterFactory>().To<UnitConverterFactory>().InSingletonScope();
-            kernel.Bind<IProgressDisplay>().To<TestProgress>();
-            TELVORIX.PaveIR.PPM.PatternRecognition.ServiceRegistrator.RegisterServices(kernel);
+            var kernel = FileMenuJobsTests.CreateKernel();
             var manager = kernel.Get<NewSDKProjectManager>();
             // As ModuleManager joins a module. Its view gets its window on this thread, as in the shown program, so
             // that the module's updates run here, one at a time, which Mono's text drawing needs.
@@ -126,12 +119,7 @@ namespace PaveIR.Tests
                     row.CreateSampleSpots(new short[] { 1400, 1450, 1500 });
                     return (ISampleRow)row;
                 }).ToList() });
-                var kernel = new StandardKernel();
-                kernel.Bind<IApplicationSettingsProvider, IUnitLocaleProvider>().To<ApplicationSettingsProvider>().InSingletonScope();
-                kernel.Bind<IUnitConverterFactory>().To<UnitConverterFactory>().InSingletonScope();
-                kernel.Bind<IProgressDisplay>().To<TestProgress>();
-                TELVORIX.PaveIR.PPM.PatternRecognition.ServiceRegistrator.RegisterServices(kernel);
-                var manager = kernel.Get<NewSDKProjectManager>();
+                var manager = FileMenuJobsTests.CreateKernel().Get<NewSDKProjectManager>();
 
                 manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, log, null).Create());
                 Assert.True(SpinWait.SpinUntil(() => manager.CurrentProject != null, 20000));
