@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -16,6 +17,7 @@ using TELVORIX.PaveIR.PPM.Modules.Data;
 using TELVORIX.PaveIR.PPM.PatternRecognition.Contract;
 using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Data;
+using TELVORIX.PaveIR.PPM.Views.Controls;
 using Xunit;
 
 namespace PaveIR.Tests
@@ -99,6 +101,70 @@ namespace PaveIR.Tests
                 view.Dispose();
                 File.Delete(tsat);
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>The modules joined by the program's ModuleManager on this thread, as on the UI thread: the section worker's
+        /// project change is drawn into the risk-factor chart on this thread, though its window was never shown.</summary>
+        [Fact]
+        public void SectionWorkersDataReachesTheQualityDiagramOnTheThreadThatMadeIt()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "ProjectChangeTests_" + Guid.NewGuid().ToString("N"));
+            var configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+            var kernel = FileMenuJobsTests.CreateKernel();
+            var manager = kernel.Get<NewSDKProjectManager>();
+            var view = new ModuleManager(manager, kernel).Modules.OfType<QualityModule>().Single().Views.Single().View;
+            var chart = view.Controls.OfType<DefaultChartControl>().Single();
+            var drawingThreads = new ConcurrentQueue<Thread>();
+            chart.Invalidated += (s, e) => drawingThreads.Enqueue(Thread.CurrentThread);
+            var title = chart.GraphPane.Title.Text;
+            try
+            {
+                manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, MakeProject(dir, "a.paveproj", 50, 4), null).Create());
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return chart.GraphPane.Title.Text != title; }, 20000));
+
+                Assert.NotEmpty(drawingThreads);
+                Assert.All(drawingThreads, t => Assert.Same(Thread.CurrentThread, t));
+            }
+            finally
+            {
+                var shutDown = Task.Run(() => manager.ShutDown());
+                while (!shutDown.Wait(10))
+                {
+                    Application.DoEvents();
+                }
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>File > Quit during a computation: ShutDown also waits for the worker that hands its data on, so that
+        /// it ends while the UI thread still runs the views' updates.</summary>
+        [Fact]
+        public void ShutDownWaitsForTheSectionWorkerThatHandsItsDataOn()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "ProjectChangeTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var manager = FileMenuJobsTests.CreateKernel().Get<NewSDKProjectManager>();
+            var handingOn = new ManualResetEventSlim();
+            var release = new ManualResetEventSlim();
+            manager.CurrentProjectFilterView.OnProjectDataChanged += (s, e) => { handingOn.Set(); release.Wait(); };
+            try
+            {
+                manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, MakeProject(dir, "a.paveproj", 50, 4), null).Create());
+                Assert.True(handingOn.Wait(20000));
+
+                var shutDown = Task.Run(() => manager.ShutDown());
+                Assert.False(shutDown.Wait(500));
+                release.Set();
+                Assert.True(shutDown.Wait(20000));
+            }
+            finally
+            {
+                release.Set();
                 Directory.Delete(dir, true);
             }
         }

@@ -67,6 +67,12 @@ namespace TELVORIX.PaveIR.PPM.Controller
                     IProjectAnalyserModule module = (IProjectAnalyserModule) _kernel.Get(t);
                     _modules.Add(module);
                     module.Init(_manager);
+                    // Each view gets its window here, on the UI thread, so that its InvokeRequired guards hand
+                    // a worker's update to this thread also while the view was never shown.
+                    foreach (IModuleView view in module.Views)
+                    {
+                        _ = view.View.Handle;
+                    }
                 }
                 catch (Exception ex)
                 {

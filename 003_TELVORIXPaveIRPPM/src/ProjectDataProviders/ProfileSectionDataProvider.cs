@@ -219,6 +219,9 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
             // shutdown has begun.
             isShutDown = true;
             currentActiveThread?.Join();
+            // The worker that hands its data on is no longer the active one; it is joined as well, so that
+            // it ends while the UI thread still runs the views' updates.
+            computingThread?.Join();
         }
 
         /// <summary>

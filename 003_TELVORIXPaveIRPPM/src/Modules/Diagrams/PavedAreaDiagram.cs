@@ -66,6 +66,12 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
 
         internal void DisplayData(double[] distances, double[] areas)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(() => this.DisplayData(distances, areas)));
+                return;
+            }
+
             // Titles are rebuilt on every call so they follow a unit change made between calls.
             chart.XAxisTitle = string.Format(Strings.Strings.GetInstance().GetString("DistanceIn"), distanceConverter.Unit);
             chart.YAxisTitle = string.Format(Strings.Strings.GetInstance().GetString("PAD_AreaIn"), areaConverter.Unit);

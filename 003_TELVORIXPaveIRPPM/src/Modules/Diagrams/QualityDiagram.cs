@@ -136,12 +136,18 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
         }
 
         /// <summary>
-        /// Unlike the property setters, this method does not marshal to the UI thread, so call it
-        /// there. Every value array pairs with distances by index.
+        /// Like the property setters, this method runs on the UI thread. Every value array pairs
+        /// with distances by index.
         /// </summary>
         internal void DisplayData(double[] distances, double[] upperLimit, double[] average, double[] lowerLimit,
                                   double[] minValues, double[] maxValues, int paverStops, double qualityFactor)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(() => this.DisplayData(distances, upperLimit, average, lowerLimit, minValues, maxValues, paverStops, qualityFactor)));
+                return;
+            }
+
             chart.GraphPane.XAxis.Title.Text = String.Format(Strings.Strings.GetInstance().GetString("DistanceIn"),
                                                     Units.getInstance().HighDistance);
             chart.GraphPane.YAxis.Title.Text = String.Format(Strings.Strings.GetInstance().GetString("TemperatureIn"), Units.getInstance().Degree);

@@ -79,6 +79,12 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
 
         internal void DisplayData(double[] distances, double[] speeds)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(() => this.DisplayData(distances, speeds)));
+                return;
+            }
+
             // Titles are rebuilt on each call so they show the converters' current unit, the same
             // unit ToCurrent converts into.
             chart.XAxisTitle = string.Format(Strings.GetInstance().GetString("DistanceIn"), distanceConverter.Unit);

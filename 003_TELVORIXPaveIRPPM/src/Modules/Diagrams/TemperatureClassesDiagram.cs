@@ -140,6 +140,12 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
 
         internal void DisplayData(double[] temperatures, double[] counts)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(() => this.DisplayData(temperatures, counts)));
+                return;
+            }
+
             // The class width is converted as a temperature difference, not an absolute
             // temperature.
             chart.GraphPane.XAxis.Title.Text = string.Format(Strings.Strings.GetInstance().GetString("TCD_TempRange"), " " + properties.TemperatureRange, Units.getInstance().Degree); ;

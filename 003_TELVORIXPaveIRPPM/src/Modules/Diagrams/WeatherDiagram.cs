@@ -116,6 +116,12 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
                 return;
             }
 
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(() => this.DisplayData(distances, temps, humidities, pressures, windSpeeds)));
+                return;
+            }
+
             // Values are plotted unconverted, and each array is paired with distances by index.
             // The axis titles take their units from Units.
             chartLineAmbient.RawData = new PointPairList(distances, temps);
