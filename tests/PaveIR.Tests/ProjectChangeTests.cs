@@ -53,6 +53,16 @@ namespace PaveIR.Tests
             return patterns?.SelectMany(p => p.Spots).Max(s => s.Distance);
         }
 
+        /// <summary>Section workers still hand data to the views this thread made; it runs their calls until they are joined.</summary>
+        private static void ShutDownWhileRunningTheViewsCalls(NewSDKProjectManager manager)
+        {
+            var shutDown = Task.Run(() => manager.ShutDown());
+            while (!shutDown.Wait(10))
+            {
+                Application.DoEvents();
+            }
+        }
+
         /// <summary>The TSat stand-in is put where the pattern-recognition plugin looks for it, for this test only.</summary>
         [Fact]
         public void SecondProjectEndsWithItsPatternsInThePatternRecognitionModule()
@@ -92,12 +102,7 @@ namespace PaveIR.Tests
             }
             finally
             {
-                // Section workers still hand data to the view this thread made; it runs their calls until they are joined.
-                var shutDown = Task.Run(() => manager.ShutDown());
-                while (!shutDown.Wait(10))
-                {
-                    Application.DoEvents();
-                }
+                ShutDownWhileRunningTheViewsCalls(manager);
                 view.Dispose();
                 File.Delete(tsat);
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
@@ -131,11 +136,7 @@ namespace PaveIR.Tests
             }
             finally
             {
-                var shutDown = Task.Run(() => manager.ShutDown());
-                while (!shutDown.Wait(10))
-                {
-                    Application.DoEvents();
-                }
+                ShutDownWhileRunningTheViewsCalls(manager);
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
                 Directory.Delete(dir, true);
             }
