@@ -17,6 +17,8 @@ using TELVORIX.PaveIR.PPM.Modules.Data;
 using TELVORIX.PaveIR.PPM.PatternRecognition.Contract;
 using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Data;
+using TELVORIX.PaveIR.PPM.SDK.Units;
+using TELVORIX.PaveIR.PPM.Views;
 using TELVORIX.PaveIR.PPM.Views.Controls;
 using Xunit;
 
@@ -139,6 +141,80 @@ namespace PaveIR.Tests
                 ShutDownWhileRunningTheViewsCalls(manager);
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
                 Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>The profile window and its controller as Program joins them, the window made on this thread as in the
+        /// shown program: the section worker's redraw reaches the profile and its properties on this thread.</summary>
+        [Fact]
+        public void SectionWorkersRedrawReachesTheProfileWindowOnTheThreadThatMadeIt()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "ProjectChangeTests_" + Guid.NewGuid().ToString("N"));
+            var configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+            var kernel = FileMenuJobsTests.CreateKernel();
+            var manager = kernel.Get<NewSDKProjectManager>();
+            var mainForm = new MainForm();
+            var window = new ProfileWindow(kernel.Get<IUnitConverterFactory>());
+            new ProfileWindowController(mainForm, window, manager);
+            Assert.NotEqual(IntPtr.Zero, window.Handle);
+            var redrawThreads = new ConcurrentQueue<Thread>();
+            window.PropertiesChanged += (s, e) => redrawThreads.Enqueue(Thread.CurrentThread);
+            try
+            {
+                manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, MakeProject(dir, "a.paveproj", 50, 4), null).Create());
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return window.Properties.ProfileLength > 0; }, 20000));
+
+                Assert.NotEmpty(redrawThreads);
+                Assert.All(redrawThreads, t => Assert.Same(Thread.CurrentThread, t));
+            }
+            finally
+            {
+                ShutDownWhileRunningTheViewsCalls(manager);
+                window.Dispose();
+                mainForm.Dispose();
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>A project loaded while another loads: the UI thread waits for the first loader, so that loader's project
+        /// change queues its updates of the main form and the colour map to the UI thread instead of waiting for them.</summary>
+        [Fact]
+        public void LoadersProjectChangeDoesNotWaitForTheWaitingUiThread()
+        {
+            var kernel = FileMenuJobsTests.CreateKernel();
+            var manager = kernel.Get<NewSDKProjectManager>();
+            var settings = manager.ApplicationSettings;
+            settings.DataMode = DataMode.Thickness;
+            var mainForm = new MainForm();
+            var colourMap = new ColourMapWindow();
+            new ColorMapWindowController(colourMap, manager);
+            Assert.NotEqual(IntPtr.Zero, mainForm.Handle);
+            Assert.NotEqual(IntPtr.Zero, colourMap.Handle);
+            try
+            {
+                // As MainFormController and the settings' change do on the loader thread.
+                var loader = Task.Run(() =>
+                {
+                    mainForm.SetProjectRelatedButtonsEnabled(true);
+                    mainForm.EnableAllModuleViews();
+                    mainForm.SetTitle("a.paveproj");
+                    mainForm.SetLastUsedProjects(manager.LastOpenedProjects);
+                    settings.DataMode = DataMode.Temperature;
+                });
+                Assert.True(loader.Wait(5000), "the loader waited for the UI thread");
+
+                var caption = TELVORIX.PaveIR.PPM.Strings.Strings.GetInstance().GetString("WindowName_ColorMap");
+                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return colourMap.Text == caption; }, 5000));
+                Assert.Same(colourMap.Properties, colourMap.GetProperties());
+                Assert.Contains("a.paveproj", mainForm.Text);
+            }
+            finally
+            {
+                colourMap.Dispose();
+                mainForm.Dispose();
             }
         }
 

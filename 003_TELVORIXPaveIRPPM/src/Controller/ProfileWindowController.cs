@@ -379,11 +379,18 @@ namespace TELVORIX.PaveIR.PPM.Controller
 
         /// <summary>
         /// Renders the profile bitmap and then copies the current settings and section state back
-        /// into the properties panel. This also runs on resize, on setting changes and on project
-        /// or data changes.
+        /// into the properties panel, on the UI thread. This also runs on resize, on setting
+        /// changes and on project or data changes.
         /// </summary>
         public void DrawDataImage()
         {
+            // The section worker and the redraw notifier hand the redraw to the UI thread, which
+            // owns the profile control, its bars and the properties panel.
+            if (_profileWindow.InvokeRequired)
+            {
+                _profileWindow.Invoke(new MethodInvoker(DrawDataImage), null);
+                return;
+            }
             // A zero-size control, such as a minimised window, is skipped. A Bitmap cannot be
             // created with zero width or height.
             if (_profileWindow.ProfileControlSize == Size.Empty)

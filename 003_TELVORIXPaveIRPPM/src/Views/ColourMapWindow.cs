@@ -57,8 +57,14 @@ namespace TELVORIX.PaveIR.PPM.Views
             set
             {
                 // Setting the mode always refreshes the caption and repaints, even when the value
-                // is unchanged.
+                // is unchanged. Off the UI thread (the project loader) the refresh is queued to it
+                // without waiting.
                 _dataMode = value;
+                if (InvokeRequired)
+                {
+                    BeginInvoke(new MethodInvoker(() => DataMode = _dataMode));
+                    return;
+                }
                 setWindowCaption();
                 Invalidate();
             }
@@ -246,8 +252,8 @@ namespace TELVORIX.PaveIR.PPM.Views
         {
             if (this.InvokeRequired)
             {
-                // Re-runs on the UI thread; Invoke waits for it to finish.
-                this.Invoke(new MethodInvoker(() => this.UpdateSettings(tmin, tmax, colorScheme, units)));
+                // Re-runs on the UI thread; the caller (the project loader) does not wait for it.
+                this.BeginInvoke(new MethodInvoker(() => this.UpdateSettings(tmin, tmax, colorScheme, units)));
                 return;
             }
 

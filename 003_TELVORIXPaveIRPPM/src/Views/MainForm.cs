@@ -274,7 +274,7 @@ namespace TELVORIX.PaveIR.PPM.Views
         {
             if (this.InvokeRequired)
             {
-                this.Invoke((MethodInvoker)delegate
+                this.BeginInvoke((MethodInvoker)delegate
                     {
                         SetProjectRelatedButtonsEnabled(enable);
                     });
@@ -304,7 +304,7 @@ namespace TELVORIX.PaveIR.PPM.Views
         {
             if (this.InvokeRequired)
             {
-                Invoke((MethodInvoker)delegate
+                BeginInvoke((MethodInvoker)delegate
                     {
                         SetTitle(title);
                     });
@@ -333,7 +333,7 @@ namespace TELVORIX.PaveIR.PPM.Views
         {
             if (this.InvokeRequired)
             {
-                this.Invoke((MethodInvoker)delegate
+                this.BeginInvoke((MethodInvoker)delegate
                     {
                         EnableAllModuleViews();
                     });
@@ -385,9 +385,11 @@ namespace TELVORIX.PaveIR.PPM.Views
         {
             if (this.InvokeRequired)
             {
-                this.Invoke((MethodInvoker)delegate
+                // The loader does not wait; the UI thread gets the list as it is now.
+                var current = projects.ToArray();
+                this.BeginInvoke((MethodInvoker)delegate
                     {
-                        SetLastUsedProjects(projects);
+                        SetLastUsedProjects(current);
                     });
                 return;
             }

@@ -11,7 +11,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Contract
     /// Profile window contract; the controller renders the profile image and passes it in through
     /// SetProfileDataImage.
     /// </summary>
-    internal interface IProfileWindow
+    internal interface IProfileWindow : System.ComponentModel.ISynchronizeInvoke
     {
         /// <summary>
         /// Asks the controller to render and supply a new image.
