@@ -189,6 +189,13 @@ namespace TELVORIX.PaveIR.PPM
             {
                 MessageBox.Show(e.FormatStackedExceptions(), "Could not load window layout", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
+
+            // The default windows get their handles here, on the UI thread, as ModuleManager gives the module views
+            // theirs: a project named on the command line starts loading before the main form has shown them.
+            foreach (Control window in new Control[] { mapWindow, profileWindow, colourMapWindow, projectPropertiesWindow })
+            {
+                _ = window.Handle;
+            }
         }
 
         private static void CheckForUpdate()

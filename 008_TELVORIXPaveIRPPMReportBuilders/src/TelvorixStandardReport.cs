@@ -424,10 +424,25 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
         }
         #endregion
 
+        /// <summary>
+        /// Builders run on the report thread, while a modal prompt disables the program's windows:
+        /// the prompt is made and shown on their UI thread, which waits for the answer.
+        /// </summary>
+        internal static T ShowOnUiThread<T>(Func<T> createPrompt) where T : Form
+        {
+            Form window = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+            if (window != null && window.InvokeRequired)
+            {
+                return (T)window.Invoke(new Func<T>(() => ShowOnUiThread(createPrompt)));
+            }
+            T prompt = createPrompt();
+            prompt.ShowDialog();
+            return prompt;
+        }
+
         private bool RequestPartialReport(UserPreferences prefs, TelvorixStandardReportPreferencesView.Settings reportSettings)
         {
-            var prompt = new PartialReportPrompt();
-            prompt.ShowDialog();
+            var prompt = ShowOnUiThread(() => new PartialReportPrompt());
 
             // Remembering the choice turns the prompt off and stores the answer as the fixed
             // setting, persisted through the user preferences.
@@ -443,11 +458,11 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
 
         private string RequestUserNameForReport(string defaultValue = null)
         {
-            var textPrompt = new TextPrompt(
+            var textPrompt = ShowOnUiThread(() => new TextPrompt(
                 Strings.Strings.GetInstance().GetString("TelvorixDefaultReport_ReportAuthor"),
                 Strings.Strings.GetInstance().GetString("TelvorixDefaultReport_EnterNameForReport"),
-                defaultValue);
-            if (textPrompt.ShowDialog() == DialogResult.OK)
+                defaultValue));
+            if (textPrompt.DialogResult == DialogResult.OK)
             {
                 return textPrompt.UserInput;
             }
@@ -461,8 +476,8 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
 
         private double RequestSegmentLengthForReport(bool metric, double initialSegmentLength)
         {
-            var prompt = new SegmentLengthPrompt(metric, initialSegmentLength);
-            if (prompt.ShowDialog() == DialogResult.OK)
+            var prompt = ShowOnUiThread(() => new SegmentLengthPrompt(metric, initialSegmentLength));
+            if (prompt.DialogResult == DialogResult.OK)
             {
                 return prompt.SelectedDistance;
             }

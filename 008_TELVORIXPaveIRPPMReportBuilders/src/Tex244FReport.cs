@@ -125,9 +125,12 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             // placeholder values instead of the form's fields.
             if (IsUserInteractionEnabled)
             {
-                var inputFormWindow = new Forms.InputForm();
-                inputFormWindow.SetProjectMeta(projectManager.CurrentProject.MetaInformation);
-                inputFormWindow.ShowDialog();
+                var inputFormWindow = TelvorixStandardReport.ShowOnUiThread(() =>
+                {
+                    var form = new Forms.InputForm();
+                    form.SetProjectMeta(projectManager.CurrentProject.MetaInformation);
+                    return form;
+                });
                 inputForm = inputFormWindow.Result;
             }
 

@@ -414,9 +414,10 @@ namespace TELVORIX.PaveIR.PPM.Views
                                                   Cursor.Current = Cursors.Default;
                                                   // The dialog only closes with OK when project data
                                                   // arrived; otherwise it stays open for another try.
+                                                  // It closes on the UI thread, which owns it.
                                                   if (this.m_ResultFileData != null)
                                                   {
-                                                      this.DialogResult = DialogResult.OK;
+                                                      this.Invoke((MethodInvoker) delegate { this.DialogResult = DialogResult.OK; });
                                                   }
                                               };
 
