@@ -425,19 +425,27 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
         #endregion
 
         /// <summary>
-        /// Builders run on the report thread, while a modal prompt disables the program's windows:
-        /// the prompt is made and shown on their UI thread, which waits for the answer.
+        /// Builders run on the report thread, while controls belong to the program's UI thread (a modal
+        /// prompt disables its windows, and a chart control gets its window when it is made): such work
+        /// is handed to that thread, and the report thread waits for its result.
+        /// </summary>
+        internal static T OnUiThread<T>(Func<T> work)
+        {
+            Form window = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
+            return window != null && window.InvokeRequired ? (T)window.Invoke(work) : work();
+        }
+
+        /// <summary>
+        /// Makes and shows a prompt on the UI thread; its DialogResult holds the answer.
         /// </summary>
         internal static T ShowOnUiThread<T>(Func<T> createPrompt) where T : Form
         {
-            Form window = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
-            if (window != null && window.InvokeRequired)
+            return OnUiThread(() =>
             {
-                return (T)window.Invoke(new Func<T>(() => ShowOnUiThread(createPrompt)));
-            }
-            T prompt = createPrompt();
-            prompt.ShowDialog();
-            return prompt;
+                T prompt = createPrompt();
+                prompt.ShowDialog();
+                return prompt;
+            });
         }
 
         private bool RequestPartialReport(UserPreferences prefs, TelvorixStandardReportPreferencesView.Settings reportSettings)

@@ -363,7 +363,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             }
 
             var tempSpots = thermalData.AnalysedResults.SelectMany(ar => ar.AnalysedSpots).ToList();
-            var tempImage = CreateTemperatureDistributionImage(tempSpots, temperatureConverter);
+            var tempImage = TelvorixStandardReport.OnUiThread(() => CreateTemperatureDistributionImage(tempSpots, temperatureConverter));
 
             var position = TEMP_DIST_IMG_LOCATION_BELOW;
             // If the table has filled past the middle of the page, the chart moves to the top of a
@@ -469,7 +469,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             zg1.Controls.Add(infoPanel);
 
             // The pane and the info panel are drawn straight into the image: painting the control
-            // itself (Refresh, DrawToBitmap) on this worker thread blocks for good under Mono.
+            // itself (Refresh, DrawToBitmap) on the report's worker thread blocked for good under Mono.
             var image = zg1.MasterPane.GetImage();
             using (Graphics graphics = Graphics.FromImage(image))
             {
