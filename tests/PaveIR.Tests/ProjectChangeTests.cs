@@ -112,10 +112,9 @@ namespace PaveIR.Tests
             }
         }
 
-        /// <summary>The modules joined by the program's ModuleManager on this thread, as on the UI thread: the section worker's
-        /// project change is drawn into the risk-factor chart on this thread, though its window was never shown.</summary>
-        [Fact]
-        public void SectionWorkersDataReachesTheQualityDiagramOnTheThreadThatMadeIt()
+        /// <summary>The program's project manager, its user data in a temp folder; afterwards it is shut down while this thread
+        /// runs the views' queued calls.</summary>
+        private static void WithProjectManager(Action<IKernel, NewSDKProjectManager, string> test)
         {
             var dir = Path.Combine(Path.GetTempPath(), "ProjectChangeTests_" + Guid.NewGuid().ToString("N"));
             var configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
@@ -123,61 +122,53 @@ namespace PaveIR.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
             var kernel = FileMenuJobsTests.CreateKernel();
             var manager = kernel.Get<NewSDKProjectManager>();
+            try
+            {
+                test(kernel, manager, dir);
+            }
+            finally
+            {
+                ShutDownWhileRunningTheViewsCalls(manager);
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>The modules joined by the program's ModuleManager on this thread, as on the UI thread: the section worker's
+        /// project change is drawn into the risk-factor chart on this thread, though its window was never shown.</summary>
+        [Fact]
+        public void SectionWorkersDataReachesTheQualityDiagramOnTheThreadThatMadeIt() => WithProjectManager((kernel, manager, dir) =>
+        {
             var view = new ModuleManager(manager, kernel).Modules.OfType<QualityModule>().Single().Views.Single().View;
             var chart = view.Controls.OfType<DefaultChartControl>().Single();
             var drawingThreads = new ConcurrentQueue<Thread>();
             chart.Invalidated += (s, e) => drawingThreads.Enqueue(Thread.CurrentThread);
             var title = chart.GraphPane.Title.Text;
-            try
-            {
-                manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, MakeProject(dir, "a.paveproj", 50, 4), null).Create());
-                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return chart.GraphPane.Title.Text != title; }, 20000));
 
-                Assert.NotEmpty(drawingThreads);
-                Assert.All(drawingThreads, t => Assert.Same(Thread.CurrentThread, t));
-            }
-            finally
-            {
-                ShutDownWhileRunningTheViewsCalls(manager);
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
-                Directory.Delete(dir, true);
-            }
-        }
+            manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, MakeProject(dir, "a.paveproj", 50, 4), null).Create());
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return chart.GraphPane.Title.Text != title; }, 20000));
+
+            Assert.NotEmpty(drawingThreads);
+            Assert.All(drawingThreads, t => Assert.Same(Thread.CurrentThread, t));
+        });
 
         /// <summary>The profile window and its controller as Program joins them, the window made on this thread as in the
         /// shown program: the section worker's redraw reaches the profile and its properties on this thread.</summary>
         [Fact]
-        public void SectionWorkersRedrawReachesTheProfileWindowOnTheThreadThatMadeIt()
+        public void SectionWorkersRedrawReachesTheProfileWindowOnTheThreadThatMadeIt() => WithProjectManager((kernel, manager, dir) =>
         {
-            var dir = Path.Combine(Path.GetTempPath(), "ProjectChangeTests_" + Guid.NewGuid().ToString("N"));
-            var configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Directory.CreateDirectory(dir);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
-            var kernel = FileMenuJobsTests.CreateKernel();
-            var manager = kernel.Get<NewSDKProjectManager>();
-            var mainForm = new MainForm();
             var window = new ProfileWindow(kernel.Get<IUnitConverterFactory>());
-            new ProfileWindowController(mainForm, window, manager);
+            new ProfileWindowController(new MainForm(), window, manager);
             Assert.NotEqual(IntPtr.Zero, window.Handle);
             var redrawThreads = new ConcurrentQueue<Thread>();
             window.PropertiesChanged += (s, e) => redrawThreads.Enqueue(Thread.CurrentThread);
-            try
-            {
-                manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, MakeProject(dir, "a.paveproj", 50, 4), null).Create());
-                Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return window.Properties.ProfileLength > 0; }, 20000));
 
-                Assert.NotEmpty(redrawThreads);
-                Assert.All(redrawThreads, t => Assert.Same(Thread.CurrentThread, t));
-            }
-            finally
-            {
-                ShutDownWhileRunningTheViewsCalls(manager);
-                window.Dispose();
-                mainForm.Dispose();
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
-                Directory.Delete(dir, true);
-            }
-        }
+            manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, MakeProject(dir, "a.paveproj", 50, 4), null).Create());
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return window.Properties.ProfileLength > 0; }, 20000));
+
+            Assert.NotEmpty(redrawThreads);
+            Assert.All(redrawThreads, t => Assert.Same(Thread.CurrentThread, t));
+        });
 
         /// <summary>A project loaded while another loads: the UI thread waits for the first loader, so that loader's project
         /// change queues its updates of the main form and the colour map to the UI thread instead of waiting for them.</summary>
