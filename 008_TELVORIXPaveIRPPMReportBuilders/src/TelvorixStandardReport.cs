@@ -429,7 +429,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
         /// prompt disables its windows, and a chart control gets its window when it is made): such work
         /// is handed to that thread, and the report thread waits for its result.
         /// </summary>
-        internal static T OnUiThread<T>(Func<T> work)
+        public static T OnUiThread<T>(Func<T> work)
         {
             Form window = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
             return window != null && window.InvokeRequired ? (T)window.Invoke(work) : work();

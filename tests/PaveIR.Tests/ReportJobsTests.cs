@@ -90,6 +90,22 @@ namespace PaveIR.Tests
         }
 
         [Fact]
+        public void ThermalProfileReportDataDrawsTheStatisticsBoxIntoTheDistributionImage()
+        {
+            var module = new ThermalProfileModule();
+            module.Init(manager);
+
+            var image = module.CreateReportData().Items.OfType<ImageElement>().Single(e => e.key == "imgDistribution");
+
+            using (var bitmap = new System.Drawing.Bitmap(new MemoryStream(Convert.FromBase64String(image.Value))))
+            {
+                // The Mean/Median/σ box: a black frame at (85, 65) around its white label.
+                Assert.Equal(System.Drawing.Color.Black.ToArgb(), bitmap.GetPixel(85, 100).ToArgb());
+                Assert.Equal(System.Drawing.Color.White.ToArgb(), bitmap.GetPixel(87, 67).ToArgb());
+            }
+        }
+
+        [Fact]
         public void BmviReportOnTheProgramsRendererWritesAProfilePage()
         {
             var progress = new TestProgress();

@@ -177,10 +177,18 @@ namespace TELVORIX.PaveIR.PPM.Modules
 
             textbox.Controls.Add(label);
             zedGraphControl.Controls.Add(textbox);
-            zedGraphControl.Refresh();
 
-            var distribution = new Bitmap(zedGraphControl.Width, zedGraphControl.Height);
-            zedGraphControl.DrawToBitmap(distribution, zedGraphControl.ClientRectangle);
+            // The pane and the box are drawn straight into the image: Mono's DrawToBitmap leaves the
+            // control's child panel out.
+            var distribution = zedGraphControl.MasterPane.GetImage();
+            using (Graphics graphics = Graphics.FromImage(distribution))
+            {
+                var labelBounds = new Rectangle(textbox.Left + label.Left, textbox.Top + label.Top, label.Width, label.Height);
+                graphics.FillRectangle(Brushes.Black, textbox.Bounds);
+                graphics.FillRectangle(Brushes.White, labelBounds);
+                graphics.DrawString(label.Text, label.Font, Brushes.Black, labelBounds, new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
+            }
+
             return distribution;
         }
 
@@ -225,7 +233,8 @@ namespace TELVORIX.PaveIR.PPM.Modules
                 distributionSpots.AddRange(analyzed.AnalysedSpots);
             }
 
-            var distributionImg = createDistributionImage(distributionSpots);
+            // The chart control belongs to the UI thread; the report thread waits for its image.
+            var distributionImg = ReportBuilders.TelvorixStandardReport.OnUiThread(() => createDistributionImage(distributionSpots));
             result.Items.Add(ReportBuilder.CreateImageElement("imgDistribution", distributionImg));
 
             const int paletteWidth = 40;
