@@ -436,6 +436,21 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
         }
 
         /// <summary>
+        /// Draws a chart's statistics box (a black panel framing one white label) into the chart's image,
+        /// which is taken from its pane: Mono paints neither the control nor its child panel into it.
+        /// </summary>
+        public static void DrawInfoBox(Image image, Panel box, System.Windows.Forms.Label label)
+        {
+            using (Graphics graphics = Graphics.FromImage(image))
+            {
+                var labelBounds = new Rectangle(box.Left + label.Left, box.Top + label.Top, label.Width, label.Height);
+                graphics.FillRectangle(Brushes.Black, box.Bounds);
+                graphics.FillRectangle(Brushes.White, labelBounds);
+                graphics.DrawString(label.Text, label.Font, Brushes.Black, labelBounds, new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
+            }
+        }
+
+        /// <summary>
         /// Makes and shows a prompt on the UI thread; its DialogResult holds the answer.
         /// </summary>
         internal static T ShowOnUiThread<T>(Func<T> createPrompt) where T : Form

@@ -471,13 +471,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             // The pane and the info panel are drawn straight into the image: painting the control
             // itself (Refresh, DrawToBitmap) on the report's worker thread blocked for good under Mono.
             var image = zg1.MasterPane.GetImage();
-            using (Graphics graphics = Graphics.FromImage(image))
-            {
-                var labelBounds = new Rectangle(infoPanel.Left + textLabel.Left, infoPanel.Top + textLabel.Top, textLabel.Width, textLabel.Height);
-                graphics.FillRectangle(Brushes.Black, infoPanel.Bounds);
-                graphics.FillRectangle(Brushes.White, labelBounds);
-                graphics.DrawString(texttext, textLabel.Font, Brushes.Black, labelBounds, new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
-            }
+            TelvorixStandardReport.DrawInfoBox(image, infoPanel, textLabel);
 
             return image;
         }

@@ -181,13 +181,7 @@ namespace TELVORIX.PaveIR.PPM.Modules
             // The pane and the box are drawn straight into the image: Mono's DrawToBitmap leaves the
             // control's child panel out.
             var distribution = zedGraphControl.MasterPane.GetImage();
-            using (Graphics graphics = Graphics.FromImage(distribution))
-            {
-                var labelBounds = new Rectangle(textbox.Left + label.Left, textbox.Top + label.Top, label.Width, label.Height);
-                graphics.FillRectangle(Brushes.Black, textbox.Bounds);
-                graphics.FillRectangle(Brushes.White, labelBounds);
-                graphics.DrawString(label.Text, label.Font, Brushes.Black, labelBounds, new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center });
-            }
+            ReportBuilders.TelvorixStandardReport.DrawInfoBox(distribution, textbox, label);
 
             return distribution;
         }
