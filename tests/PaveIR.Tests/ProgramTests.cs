@@ -12,6 +12,8 @@ using TELVORIX.PaveIR.PPM.Controller.Contract;
 using TELVORIX.PaveIR.PPM.PatternRecognition.Contract;
 using TELVORIX.PaveIR.PPM.ProjectDataProviders;
 using TELVORIX.PaveIR.PPM.ProjectMerger.Contract;
+using TELVORIX.PaveIR.PPM.Reports;
+using TELVORIX.PaveIR.PPM.Reports.Contract;
 using TELVORIX.PaveIR.PPM.SDK;
 using TELVORIX.PaveIR.PPM.SDK.Data;
 using TELVORIX.PaveIR.PPM.SDK.Messaging;
@@ -106,6 +108,30 @@ namespace PaveIR.Tests
                 File.Delete(file);
                 layout.ClearDockContents();
                 layout.RestoreDefaultView();
+            }
+        }
+
+        [Fact]
+        public void ReportsAcceptedInManageAreReadAtTheNextStart()
+        {
+            var reports = kernel.Get<IReportManager>();
+            Assert.StartsWith(program.Dir, Path.GetFullPath(ReportsDataTable.ReportsSerializationFileName));
+            try
+            {
+                var row = reports.DataSource.NewRowWithUniqueName();
+                row[reports.DataSource.LayoutFileNameColumn] = "layout.xml";
+                reports.DataSource.Rows.Add(row);
+                reports.AcceptChanges();
+
+                var next = new ReportManager(null, null, null);
+                next.InitializeDataSource();
+                next.RejectChanges();
+                Assert.Equal("layout.xml", next.DataSource.Rows.Find(row[reports.DataSource.NameColumn])[next.DataSource.LayoutFileNameColumn]);
+            }
+            finally
+            {
+                File.Delete(ReportsDataTable.ReportsSerializationFileName);
+                reports.DataSource.Clear();
             }
         }
 

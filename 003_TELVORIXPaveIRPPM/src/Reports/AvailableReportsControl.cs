@@ -72,7 +72,7 @@ namespace TELVORIX.PaveIR.PPM.Reports
 		private void DisplayReportDetails(DataRow reportRow)
 		{
 			logger.Trace("BEGIN AvailableReportsControl.DisplayReportDetails");
-			int index = reportRow.Table.Rows.IndexOf(reportRow);
+			int index = reportRow.Table.DefaultView.Find(reportRow[_reportManager.DataSource.NameColumn]);
 			this.textBox_ReportLayoutFileName.DataBindings[0].BindingManagerBase.Position = index;
 			logger.Trace("END AvailableReportsControl.DisplayReportDetails");
 		}
@@ -84,6 +84,7 @@ namespace TELVORIX.PaveIR.PPM.Reports
 			var newRow = _reportManager.DataSource.NewRowWithUniqueName();
 			_reportManager.DataSource.Rows.Add(newRow);
 			_reportManager.DataSource.AcceptChanges();
+			DisplayReportDetails(newRow);
 
 			this.button_Delete.Enabled = true;
 			this.button_Rename.Enabled = true;
@@ -100,6 +101,10 @@ namespace TELVORIX.PaveIR.PPM.Reports
 			DataRowView currentRow = (DataRowView)this.listBox_AvailableReports.SelectedItem;
 			_reportManager.DataSource.Rows.Remove(currentRow.Row);
 			_reportManager.DataSource.AcceptChanges();
+			if (this.listBox_AvailableReports.Items.Count > 0)
+			{
+				this.listBox_AvailableReports.SelectedIndex = this.textBox_ReportLayoutFileName.DataBindings[0].BindingManagerBase.Position;
+			}
 			this.logger.Trace("END AvailableReportsControl.button_Delete_Click");
 		}
 

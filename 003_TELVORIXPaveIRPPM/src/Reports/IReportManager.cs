@@ -21,7 +21,8 @@ namespace TELVORIX.PaveIR.PPM.Reports.Contract
         IEnumerable<IReportBuilder> ReportBuilders { get; }
 
         /// <summary>
-        /// RejectChanges and AcceptChanges discard or commit pending edits to DataSource.
+        /// RejectChanges and AcceptChanges discard or commit pending edits to DataSource; AcceptChanges also
+        /// saves DataSource to the user's report settings file.
         /// </summary>
         void RejectChanges();
         void AcceptChanges();

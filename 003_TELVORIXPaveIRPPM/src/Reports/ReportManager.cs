@@ -108,11 +108,20 @@ namespace TELVORIX.PaveIR.PPM.Reports
         public void InitializeDataSource()
         {
             _DataSource = ReportsDataTable.CreateNewInstance();
+            try
+            {
+                _DataSource.ReadXml(ReportsDataTable.ReportsSerializationFileName);
+            }
+            catch (Exception ex)
+            {
+                _logger.Warn("ReadXml exception: " + ex.Message);
+            }
             _DataSource.AcceptChanges();
         }
 
         public void PersistDataSource()
         {
+            _DataSource.Persist();
         }
 
         /// <summary>
@@ -189,6 +198,7 @@ namespace TELVORIX.PaveIR.PPM.Reports
         public void AcceptChanges()
         {
             DataSource.AcceptChanges();
+            PersistDataSource();
         }
 
         /// <summary>
