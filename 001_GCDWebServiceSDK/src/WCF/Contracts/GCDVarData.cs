@@ -251,8 +251,8 @@ namespace GCDWebService.SDK.WCF.Contracts
                {
                case VariableDataType.UTF8_STRING:
                   // Double quotes are turned into single quotes so the value can be wrapped in
-                  // double quotes. Separators inside the text are not escaped.
-                  dataStr = VarData.ToString().Replace('\"', '\'');
+                  // double quotes. Separators inside the text are turned into spaces.
+                  dataStr = VarData.ToString().Replace('\"', '\'').Replace(separator, ' ');
                   result.Append("\"" + dataStr + "\"");
                   break;
                // RAW and INVALID leave the decoded column empty. The bytes still appear in the VD
@@ -394,11 +394,13 @@ namespace GCDWebService.SDK.WCF.Contracts
                         {
                            dataClass = (GCDDataClass) Enum.Parse(typeof (GCDDataClass), strVars[pos]);
                            ++pos;
+                           // Skips the SSID and AppID columns.
+                           ++pos;
+                           ++pos;
                         }
 
-                        // This reads the DT column directly after the data class. Lines written by
-                        // SerializeToCSVLine also contain SSID and AppID before DT, so this offset
-                        // and the writer must agree.
+                        // This reads the DT column. Lines written by SerializeToCSVLine contain
+                        // SSID and AppID before DT, so this offset and the writer must agree.
                         DateTime dt = DateTime.Parse(strVars[pos], CultureInfo.InvariantCulture,
                                                      DateTimeStyles.AdjustToUniversal);
                         ++pos;
