@@ -37,7 +37,7 @@ namespace GCDWebService.SDK.WCF.Contracts
          this.m_DataTimeUTCOffset = dateTimeOffset;
          // Removes the milliseconds so the stored time is second-resolution. For example,
          // 12:00:05.789 becomes 12:00:05.000.
-         this.m_DateTimeUTC = dateTimeUTC.AddMilliseconds(-dateTimeUTC.Millisecond);
+         this.m_DateTimeUTC = dateTimeUTC.AddTicks(-(dateTimeUTC.Ticks % TimeSpan.TicksPerSecond));
          this.m_ErrorCode = errorCode;
       }
 
