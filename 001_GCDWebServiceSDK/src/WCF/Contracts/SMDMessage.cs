@@ -61,8 +61,8 @@ namespace GCDWebService.SDK.WCF.Contracts
          this.m_MessageId = messageId;
          this.m_CPID = cpid;
          this.m_Truck = truck;
-         // Milliseconds are dropped to keep second resolution, as in SMDAnswer.
-         this.m_DateTimeUTC = dateTimeUTC.AddMilliseconds(-dateTimeUTC.Millisecond);
+         // Sub-second ticks are dropped to keep second resolution, as in SMDAnswer.
+         this.m_DateTimeUTC = dateTimeUTC.AddTicks(-(dateTimeUTC.Ticks % TimeSpan.TicksPerSecond));
          this.m_DataTimeUTCOffset = dataTimeUTCOffset;
          this.m_Message = message;
          this.m_Sender = sender;
