@@ -184,8 +184,6 @@ namespace TELVORIX.PaveIR.PPM.Controller
 				infoList = infoList.Where(project => project.PaverID == lastUsedPaver).ToList();
 			}
 
-			// Cached before the loop, so even a cancelled load keeps this month cached.
-			fetchedProjectsInMonths[monthKey] = infoList;
 			foreach (ProjectInfo projectInfo in infoList)
 			{
 				if (availableProjectLoader.CancellationPending)
@@ -201,6 +199,8 @@ namespace TELVORIX.PaveIR.PPM.Controller
 				}
 			}
 
+			// Cached after the loop, so a cancelled load leaves this month uncached.
+			fetchedProjectsInMonths[monthKey] = infoList;
 			e.Result = infoList;
 		}
 
@@ -208,6 +208,14 @@ namespace TELVORIX.PaveIR.PPM.Controller
 		{
 			if (e.Cancelled)
 				return;
+			if (e.Error != null)
+			{
+				fetchProjectWindow.UpdateStatus(e.Error.Message);
+				System.Windows.Forms.MessageBox.Show(e.Error.FormatStackedExceptions(),
+					Strings.Strings.GetLocalizedString("Error"));
+				return;
+			}
+
 			fetchProjectWindow.UpdateStatus("Projects Loaded");
 			fetchProjectWindow.IsBusy = false;
 			if (e.Result is List<ProjectInfo> projects)
@@ -256,6 +264,11 @@ namespace TELVORIX.PaveIR.PPM.Controller
 		{
 			if (availablePaverLoader.IsBusy) return;
 			fetchProjectWindow.UpdateStatus("Reading pavers");
+			if (lastUsedFleet != fleet)
+			{
+				fetchedProjectsInMonths.Clear();
+				allProjects.Clear();
+			}
 			SetLastUsedFleetAndFindGcdFleet(fleet);
 			availablePaverLoader.RunWorkerAsync();
 		}
