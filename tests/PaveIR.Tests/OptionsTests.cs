@@ -65,6 +65,10 @@ namespace PaveIR.Tests
             Assert.Equal(rows.Length, smoothed.Count);
             double offLine = smoothed[10].GetDistanceTo(new GeoCoordinate(smoothed[10].Latitude, 11));
             Assert.InRange(offLine, 1.4, 1.6);
+
+            // A first row without a GPS fix does not turn the whole trace into NaN.
+            rows[0] = new ProfileRow(new ThermalSpot[0], GeoCoordinate.Unknown, DateTime.MinValue, 0, 1, 0, 0, null);
+            Assert.DoesNotContain(GPSUtils.SmoothGpsTrace(rows, 0.5, 0.5), c => double.IsNaN(c.Latitude));
         }
     }
 }

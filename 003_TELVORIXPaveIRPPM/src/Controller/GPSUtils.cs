@@ -94,11 +94,11 @@ namespace TELVORIX.PaveIR.PPM.Controller
             List<double> locationValues = new List<double>();
             double currentLocationValue = 0;
 
-            // The first node is the raw first row, so if data[0] has an unknown location its NaN
-            // coordinates enter the spline.
-            List<GeoCoordinate> newLocations = new List<GeoCoordinate>() { data[0].Location };
-            lat.Add(data[0].Location.Latitude);
-            lon.Add(data[0].Location.Longitude);
+            // The first node is the first raw row with a known location, which is data[0] unless
+            // that row's location is unknown.
+            List<GeoCoordinate> newLocations = new List<GeoCoordinate>() { consecutiveTraces[0][0].Location };
+            lat.Add(consecutiveTraces[0][0].Location.Latitude);
+            lon.Add(consecutiveTraces[0][0].Location.Longitude);
             locationValues.Add(currentLocationValue++);
             for (int i = 1; i < sampledGpsTrace.Length; i++)
             {
