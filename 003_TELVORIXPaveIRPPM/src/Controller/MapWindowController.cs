@@ -16,6 +16,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
     class MapWindowController : IMapWindowController
     {
         private readonly BackgroundWorker worker;
+        private ProjectChangedEventArgs pendingChange;
         private readonly IMapWindow mapWindow;
         private readonly IProjectManagerInternal projectManager;
 
@@ -30,6 +31,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
             
             worker = new BackgroundWorker();
             worker.DoWork += worker_DoWork;
+            worker.RunWorkerCompleted += worker_RunWorkerCompleted;
             
             mapWindow.MapProjectSelected += MapWindow_MapProjectSelected;
             mapWindow.MarkerAdded += MapWindow_MarkerAdded;
@@ -77,17 +79,27 @@ namespace TELVORIX.PaveIR.PPM.Controller
         }
         
         /// <summary>
-        /// Changes that arrive while a redraw is running are dropped rather than queued, so the map
-        /// can show the state from the change before the last one.
+        /// Changes that arrive while a redraw is running are coalesced into one follow-up redraw
+        /// that starts once the current one has finished.
         /// </summary>
         private void OnProjectsChanged(object sender, ProjectChangedEventArgs e)
         {
             if (worker.IsBusy)
             {
+                if (pendingChange == null || !pendingChange.ProjectChanged)
+                    pendingChange = e;
                 return;
             }
 
             worker.RunWorkerAsync(e);
+        }
+
+        private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            var next = pendingChange;
+            pendingChange = null;
+            if (next != null && !worker.IsBusy)
+                worker.RunWorkerAsync(next);
         }
 
         private void OnAvailableProjectsChanged(object sender, EventArgs e)
