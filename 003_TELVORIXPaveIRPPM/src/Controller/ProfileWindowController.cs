@@ -434,10 +434,12 @@ namespace TELVORIX.PaveIR.PPM.Controller
                 {
                     return;
                 }
-                Graphics graphics = Graphics.FromImage(_dataImage);
-                // Paver stops are drawn after RenderProfile so they appear on top of the profile
-                // colours.
-                RenderPaverStops(graphics, projectDataProvider);
+                using (Graphics graphics = Graphics.FromImage(_dataImage))
+                {
+                    // Paver stops are drawn after RenderProfile so they appear on top of the profile
+                    // colours.
+                    RenderPaverStops(graphics, projectDataProvider);
+                }
                 _profileWindow.SetProfileDataImage(_dataImage);
             }
             // Events are suspended so that writing Zoom, ProfileLength and ProfileStart here does
