@@ -420,7 +420,7 @@ namespace TELVORIX.PaveIR.PPM.Controller
             // applied, while the size stays the same. An offsetY of -30 therefore nets a 20-pixel
             // shift down from the view bounds.
             bounds = new Rectangle(new Point(bounds.Left + offsetX, bounds.Top + 50 + offsetY), bounds.Size);
-            TakeScreenShot(imageIndex, imageName, bounds);
+            TakeScreenShot(imageIndex, imageName, bounds, false);
         }
 
         private void LoadProject(string projectFileName)
