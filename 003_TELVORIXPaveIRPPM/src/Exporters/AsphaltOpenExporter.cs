@@ -1,5 +1,6 @@
 using System;
 using System.Device.Location;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -54,7 +55,7 @@ namespace TELVORIX.PaveIR.PPM.Exporters
                     var timeStamp = row.TimeStamp.ToString(DateTimeFormatGps);
                     locationOutput.WriteLine("{0},{1},{2},{3},,{4}", id,
                         convertGpsDecimalToDegreeMinuteSecond(row.Location.Latitude, false),
-                        convertGpsDecimalToDegreeMinuteSecond(row.Location.Longitude, true), altitude,
+                        convertGpsDecimalToDegreeMinuteSecond(row.Location.Longitude, true), altitude.ToString(CultureInfo.InvariantCulture),
                         timeStamp);
 
                     id++;
