@@ -145,8 +145,8 @@ namespace TELVORIX.PaveIR.PPM.Exporters
       bool bFirst = true;
       if (settings.SensorsOffMat != null && settings.SensorsOffMat.Length > 0)
       {
-        // The loop starts at index 1, so the flag at index 0 is never listed.
-        for (int i = 1; i < settings.SensorsOffMat.Length; i++)
+        // The loop starts at index 0, so every flag is listed.
+        for (int i = 0; i < settings.SensorsOffMat.Length; i++)
         {
           if (settings.SensorsOffMat[i])
           {
