@@ -55,6 +55,7 @@ namespace TELVORIX.PaveIR.PPM
 		public void WriteString(string Section, string Key, string Value)
 		{
 			List<List<string>> strs = new List<List<string>>();
+			List<string> leadingLines = new List<string>();
 			StreamReader streamReader = new StreamReader(this.m_FileName);
 			while (true)
 			{
@@ -67,9 +68,16 @@ namespace TELVORIX.PaveIR.PPM
 				if (!str1.StartsWith("[") || !str1.EndsWith("]"))
 				{
 					int count = strs.Count - 1;
-					// A line before any section header has no group to join, and indexing at -1
-					// throws here.
-					strs[count].Add(str1);
+					// A line before any section header has no group to join, so it is kept apart
+					// and written back first.
+					if (count < 0)
+					{
+						leadingLines.Add(str1);
+					}
+					else
+					{
+						strs[count].Add(str1);
+					}
 				}
 				else
 				{
@@ -116,6 +124,10 @@ namespace TELVORIX.PaveIR.PPM
 				strs[count1].Add(Key + "=" + Value);
 			}
 			StreamWriter streamWriter = new StreamWriter(this.m_FileName);
+			foreach (string leadingLine in leadingLines)
+			{
+				streamWriter.WriteLine(leadingLine);
+			}
 			for (int k = 0; k < strs.Count; k++)
 			{
 				streamWriter.WriteLine("[" + strs[k][0] + "]");
