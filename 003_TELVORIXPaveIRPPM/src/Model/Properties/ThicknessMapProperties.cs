@@ -203,11 +203,11 @@ namespace TELVORIX.PaveIR.PPM.Model.Properties
         {
             // Only the first number in the text is used, so a unit suffix is ignored. If nothing
             // matches, -1000 is passed through the conversion as a fallback.
-            Match match = Regex.Match(value.ToString(), @"(-?\d+\.?\d*)");
+            Match match = Regex.Match(value.ToString(), @"(-?\d+[\.,]?\d*)");
             double stringToDoubleValue = -1000;
             if (match.Success)
             {
-                stringToDoubleValue = double.Parse(match.Groups[1].Value, CultureInfo.GetCultureInfo("en-us"));
+                stringToDoubleValue = double.Parse(match.Groups[1].Value.Replace(',', '.'), CultureInfo.GetCultureInfo("en-us"));
                 // Converting from and back to the current unit leaves the number unchanged apart
                 // from rounding. The result is a reformatted display string with one decimal and
                 // the unit, in the given culture.
