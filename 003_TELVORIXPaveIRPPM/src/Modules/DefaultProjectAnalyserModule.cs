@@ -19,6 +19,7 @@ namespace TELVORIX.PaveIR.PPM.Modules
         private readonly string moduleName;
         private IProjectManagerInternal projectManager;
         private BackgroundWorker worker;
+        private bool restartPending;
 
         public event EventHandler OnNoDataAvailable;
 
@@ -89,8 +90,15 @@ namespace TELVORIX.PaveIR.PPM.Modules
 
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Only a thrown exception counts as failure here; a cancelled run with no error still
-            // goes on to display its result.
+            // Data changed during the run -> start over with the current data
+            if (this.restartPending)
+            {
+                this.restartPending = false;
+                this.worker.RunWorkerAsync();
+                return;
+            }
+            // Only a thrown exception counts as failure here; a cancelled run with no error and no
+            // pending restart still goes on to display its result.
             if (e.Error != null) // an error occured -> no data available
             {
                 fireNoDataAvailable();
@@ -102,14 +110,15 @@ namespace TELVORIX.PaveIR.PPM.Modules
         private void CurrentProjectFilterView_OnProjectDataChanged(object source, ProjectChangedEventArgs evt)
         {
             // worker is busy -> cancel
-            while (this.worker.IsBusy)
+            if (this.worker.IsBusy)
             {
+                this.restartPending = true;
                 this.worker.CancelAsync();
-                System.Threading.Thread.Sleep(1);
+                return;
             }
 
-            // RunWorkerAsync throws while the worker is busy, which is why the loop above has to
-            // wait for it to finish first.
+            // RunWorkerAsync throws while the worker is busy, which is why a busy worker is
+            // restarted from its completion handler instead.
             this.worker.RunWorkerAsync();
         }
 
