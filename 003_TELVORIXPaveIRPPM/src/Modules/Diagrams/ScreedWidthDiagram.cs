@@ -105,11 +105,11 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
             // Register for mouse hover
             toolTip = new ToolTip
             {
+                AutomaticDelay = 10000,
                 InitialDelay = 0,
                 ShowAlways = true,
                 AutoPopDelay = Int32.MaxValue,
-                ReshowDelay = 0,
-                AutomaticDelay = 10000
+                ReshowDelay = 0
             };
 
             distanceConverter = factory.CreateDistanceConverter(MetricDistanceUnit.Meter, ImperialDistanceUnit.Feet, 1);
