@@ -203,6 +203,7 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
 
                 chartLines.Clear();
                 chart.ClearAllCurves();
+                averageLineItem = null;
             }
 
             if (projectManager.CurrentProject != null)
