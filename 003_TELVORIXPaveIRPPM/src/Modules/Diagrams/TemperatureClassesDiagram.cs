@@ -167,7 +167,7 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
                     // by the degree unit.
                     chart.GraphPane.XAxis.Scale.TextLabels[i] = String.Format("{0} - {1}{2}", temperatures[i] - properties.TemperatureRange / 2, temperatures[i] + properties.TemperatureRange / 2, Units.getInstance().Degree);
                     // Percentages show two decimals; plain counts show whole numbers.
-                    TextObj text = new TextObj(string.Format("{0}{1}",properties.IsPercent? counts[i].ToString("0.00") : counts[i].ToString("0"), (properties.IsPercent?"%":"")), i + 1, temperatures[i]);
+                    TextObj text = new TextObj(string.Format("{0}{1}",properties.IsPercent? counts[i].ToString("0.00") : counts[i].ToString("0"), (properties.IsPercent?"%":"")), i + 1, counts[i]);
                     text.Location.AlignH = AlignH.Center;
                     text.Location.AlignV = AlignV.Top;
                     text.FontSpec.Fill = new Fill(Color.White, Color.PowderBlue, 45);
