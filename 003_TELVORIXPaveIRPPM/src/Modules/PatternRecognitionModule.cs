@@ -125,6 +125,7 @@ namespace TELVORIX.PaveIR.PPM.Modules
         {
             if (ProjectManager.CurrentProject == null)
             {
+                _cancellationTokenSource?.Cancel();
                 _diagram.ChartVisible = false;
                 return;
             }
@@ -133,15 +134,21 @@ namespace TELVORIX.PaveIR.PPM.Modules
             // the new analysis finishes.
             _analysedPatterns = null;
 
-            // The old source is disposed without being cancelled, so a previous analysis is not
-            // stopped by this.
+            // The old source is cancelled and disposed, so a previous analysis is stopped by this.
+            _cancellationTokenSource?.Cancel();
             _cancellationTokenSource?.Dispose();
             _cancellationTokenSource = new CancellationTokenSource();
             var token = _cancellationTokenSource.Token;
 
             _pendingPatternAnalysis = _patternRecognitionPlugin.RecognizePatternsAsync(ProjectManager.CurrentProject, this, token);
             // The continuation runs for both success and failure. Its thread is not the UI thread.
-            _pendingPatternAnalysis.ContinueWith(OnAnalysisFinished);
+            _pendingPatternAnalysis.ContinueWith(t =>
+            {
+                if (!token.IsCancellationRequested)
+                {
+                    OnAnalysisFinished(t);
+                }
+            });
 
             _diagram.ChartVisible = true;
         }
