@@ -47,6 +47,8 @@ namespace TELVORIX.PaveIR.PPM.Modules
             var module = new ModuleElement() {key = Name};
 
             var qualityResult = getQualityResult();
+            if (qualityResult == null)
+                return module;
             // Chart aufbauen
             var reportChart = new ChartElement();
             // QualityFactor is already a percentage from 0 to 100 (see getQualityResult).
