@@ -116,7 +116,7 @@ namespace TELVORIX.PaveIR.PPM.Modules
                 ReportBuilder.AddSeriesToChart(chart, x_list.ToArray(), smoothedY, Strings.Strings.GetInstance().GetString("ScannerAverageTemperature"), "gray");
             }
 
-            foreach (SingleIRSensor sensor in ProjectManager.CurrentProjectFilterView.Sensors)
+            foreach (SingleIRSensor sensor in ProjectManager.CurrentProjectFilterView.Sensors ?? new SingleIRSensor[0])
             {
                 List<double> x_list = new List<double>();
                 List<double> y_list = new List<double>();
