@@ -219,9 +219,9 @@ namespace TELVORIX.PaveIR.PPM.Modules
                 addRowEntry(row, "startLong", analyzed.ProfileBeginning.Location.Longitude.ToString());
                 addRowEntry(row, "endLat", analyzed.ProfileEnding.Location.Latitude.ToString());
                 addRowEntry(row, "endLong", analyzed.ProfileEnding.Location.Longitude.ToString());
-                addRowEntry(row, "maxTemp", analyzed.TemperatureMax.ToString("0.0"));
-                addRowEntry(row, "minTemp", analyzed.TemperatureMin.ToString("0.0"));
-                addRowEntry(row, "diffTemp", analyzed.TemperatureDifferential.ToString("0.0"));
+                addRowEntry(row, "maxTemp", Units.getInstance().ConvertDegreesToCurrent(analyzed.TemperatureMax).ToString("0.0"));
+                addRowEntry(row, "minTemp", Units.getInstance().ConvertDegreesToCurrent(analyzed.TemperatureMin).ToString("0.0"));
+                addRowEntry(row, "diffTemp", Units.getInstance().ConvertRelativeDegreesToCurrent(analyzed.TemperatureDifferential).ToString("0.0"));
                 table.row.Add(row);
 
                 distributionSpots.AddRange(analyzed.AnalysedSpots);
