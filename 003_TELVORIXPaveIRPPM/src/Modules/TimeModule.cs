@@ -64,7 +64,7 @@ namespace TELVORIX.PaveIR.PPM.Modules
         {
             ModuleElement module = new ModuleElement();
             module.key = "Time";
-            // With no segments the result is null and data.Item1 below throws.
+            // With no segments the result is null and the chart gets no series.
             Tuple<double[], double[], string> data = createTimeChart(ProjectManager.CurrentProjectFilterView);
 
             ChartElement chart = new ChartElement();
@@ -72,8 +72,9 @@ namespace TELVORIX.PaveIR.PPM.Modules
             chart.key = "diagram";
             chart.captions.title = "Paver Stops";
             chart.captions.category = "Distance " + Model.Units.getInstance().HighDistance;
-            chart.captions.axis = "Time min";
-            ReportBuilder.AddSeriesToChart(chart, data.Item1, data.Item2, "Time", "blue");
+            chart.captions.axis = data != null ? "Time " + data.Item3 : "Time min";
+            if (data != null)
+                ReportBuilder.AddSeriesToChart(chart, data.Item1, data.Item2, "Time", "blue");
             
 
             module.Items.Add(chart);
