@@ -253,9 +253,9 @@ namespace TELVORIX.PaveIR.PPM.Views.Controls
             markerOverlay.Clear();
             markerOverlay.Markers.Add(distanceHoverMarker);
 
-            // currentProject is dereferenced here without a null check, while the check above does
-            // allow it to be null.
-            if (currentProject.MetaInformation != null)
+            // currentProject is null when the current project is cleared, and then has no points of
+            // interest.
+            if (currentProject != null && currentProject.MetaInformation != null)
             {
                 foreach (PointOfInterest pointOfInterest in currentProject.MetaInformation.PointsOfInterest)
                 {
@@ -280,6 +280,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Controls
             else
                 createMapMarker = (s) => CreateSegmentRouteNotSmoothed(s);
 
+            if (currentProject != null)
             foreach (ProfileSegment segment in currentProject.ProfileSegments)
             {
                 MapRoute route = createMapMarker(segment);
