@@ -400,6 +400,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Controls
             {
                 lock (semaphore)
                 {
+                    var previousImage = profileDataImage;
                     if (value == null)
                     {
                         profileDataImage = null;
@@ -408,6 +409,7 @@ namespace TELVORIX.PaveIR.PPM.Views.Controls
                     {
                         profileDataImage = (Bitmap) value.Clone();
                     }
+                    previousImage?.Dispose();
 
                     rulersSet = false;
 
@@ -779,14 +781,14 @@ namespace TELVORIX.PaveIR.PPM.Views.Controls
             var posX  = (Width  - size.Width)  / 2;
             var posY  = (Height - size.Height) / 2;
 
-            g.FillRectangle(Brushes.Black, Bounds);
+            g.FillRectangle(Brushes.Black, ClientRectangle);
             g.DrawString(txt, FONT_NO_DATA, Brushes.DarkGray, posX, posY);
         }
 
         private void DrawProfileImage(Graphics g)
         {
             if (profileDataImage != null)
-                g.DrawImage(profileDataImage, Bounds);
+                g.DrawImage(profileDataImage, ClientRectangle);
         }
 
         private void DrawIgnoreEdges(Graphics g)
