@@ -183,6 +183,12 @@ namespace TELVORIX.PaveIR.PPM.Cloud
         }
       } catch (Exception ex) {
         CloudsManager.logger.Error("Handle_DownloadTimer_Tick failed." + ex.Message);
+        lock (this) {
+          // Restart the download timer to tick again at the desired time.
+          if (m_DownloadTimer != null)
+            m_DownloadTimer.Change(m_DownloadTimerPeriod, m_DownloadTimerPeriod);
+        }
+        m_IsDownloading = false;
       }
       finally {
         // Update the agent current action state.
