@@ -465,11 +465,16 @@ namespace TELVORIX.PaveIR.PPM.Cloud
                 Thread.Sleep(100);
             }
 
-            // A write error is only logged in the batch download; in the browser download it goes
-            // unreported here.
-            if (asyncStatus.IsError && writeStatusToManageCloudsDialog)
+            // A write error is only logged in the batch download; in both downloads it is then
+            // thrown to the caller.
+            if (asyncStatus.IsError)
             {
-                Data.AddLogEntry(CloudData.LogEntryType.Error, DateTime.Now, string.Format(Strings.GetInstance().GetString("Cloud_ProjectWriteError"), fileName, asyncStatus.Error.Message));
+                if (writeStatusToManageCloudsDialog)
+                {
+                    Data.AddLogEntry(CloudData.LogEntryType.Error, DateTime.Now, string.Format(Strings.GetInstance().GetString("Cloud_ProjectWriteError"), fileName, asyncStatus.Error.Message));
+                }
+
+                throw new ApplicationException(asyncStatus.Error.Message, asyncStatus.Error);
             }
         }
 
@@ -551,7 +556,7 @@ namespace TELVORIX.PaveIR.PPM.Cloud
 #pragma warning disable CC0091 // Use static method
                 // Fires every second while the blocking call runs: it aborts the channel on cancel
                 // and moves the bar from 10 to 100, then wraps to 0.
-                var timeoutTimer = new System.Threading.Timer(state =>
+                using var timeoutTimer = new System.Threading.Timer(state =>
                 {
                     // Check for cancellation:
                     if ((statusForm != null) && (statusForm.CancellationPending))
