@@ -983,14 +983,14 @@ namespace TELVORIX.PaveIR.PPM.Logging
                     builder.Append(s_ValueSeperator);
                     builder.Append(m_WeatherSnapshots[i].TimeStamp.ToLocalTime().ToString());
                     builder.Append(s_ValueSeperator);
-                    // Here the cm value is turned into feet before ConvertHighDistanceToCurrent.
-                    // For example, 1000 cm × 0.0328084 gives 32.81 ft.
-                    builder.Append(units.ConvertHighDistanceToCurrent(m_WeatherSnapshots[i].Distance * 0.0328084)); // [cm] -> [feet]
+                    // Here the cm value is turned into metres, and ConvertHighDistanceToCurrent
+                    // turns it into feet.
+                    builder.Append(units.ConvertHighDistanceToCurrent(m_WeatherSnapshots[i].Distance * 0.01)); // [cm] -> [m] -> [feet]
                     builder.Append(s_ValueSeperator);
                     builder.Append(m_WeatherSnapshots[i].GPSPosition);
                     builder.Append(s_ValueSeperator);
-                    // Tenths of °C go directly to °F. For example, 215 × 0.18 + 32 = 70.7 °F.
-                    builder.Append(units.ConvertDegreesToCurrent(m_WeatherSnapshots[i].AirTemperature * 0.18 + 32.0)); // [0.1°C] -> [°F]
+                    // Tenths of °C become °C, and ConvertDegreesToCurrent turns them into °F.
+                    builder.Append(units.ConvertDegreesToCurrent(m_WeatherSnapshots[i].AirTemperature * 0.1)); // [0.1°C] -> [°C] -> [°F]
                     builder.Append(s_ValueSeperator);
                     builder.Append(m_WeatherSnapshots[i].AirPressure); // [hPa]
                     builder.Append(s_ValueSeperator);
