@@ -148,10 +148,10 @@ namespace TELVORIX.PaveIR.PPM.Logging
 		{
 			StringBuilder builder = new StringBuilder();
 			builder.AppendLine("{");
-			builder.AppendLine("\"isMetric\":" + _IsMetric.ToString() + ",");
-			builder.AppendLine("\"useDistanceCorrection\":" + _UseDistanceCorrection.ToString() + ",");
+			builder.AppendLine("\"isMetric\":" + _IsMetric.ToString().ToLowerInvariant() + ",");
+			builder.AppendLine("\"useDistanceCorrection\":" + _UseDistanceCorrection.ToString().ToLowerInvariant() + ",");
 			builder.AppendLine("\"comment\":\"" + Comment + "\",");
-			builder.AppendLine("\"creationDate\":" + CreationDate.ToString() + ",");
+			builder.AppendLine("\"creationDate\":\"" + CreationDate.ToString() + "\",");
 			builder.AppendLine("\"crewId\":\"" + CrewID + "\",");
 			builder.AppendLine("\"data\":" + getJsonDataString() + ",");
 			builder.AppendLine("\"deviceId\":\"" + DeviceID + "\",");
@@ -164,11 +164,11 @@ namespace TELVORIX.PaveIR.PPM.Logging
 			builder.AppendLine("\"gpsLong\":" + this.GPSCoordinates.GPSLongitude.ToString() + ",");
 			builder.AppendLine("\"gpsType\":" + this.GPSCoordinates.TypeID.ToString() + ",");
 			builder.AppendLine("\"jobId\":\"" + JobID + "\",");
-			builder.AppendLine("\"lastThermalRow\":" + this.LastThermalRowTimeStamp.ToString() + ",");
+			builder.AppendLine("\"lastThermalRow\":\"" + this.LastThermalRowTimeStamp.ToString() + "\",");
 			builder.AppendLine("\"thickness\":" + LayerThickness.ToString() + ",");
 			builder.AppendLine("\"thickness2\":" + LayerThickness2.ToString() + ",");
 			builder.AppendLine("\"lift\":" + Lift.ToString() + ",");
-			builder.AppendLine("\"lastHourMinSec\":" + m_LastHourMinSec.ToString() + ",");
+			builder.AppendLine("\"lastHourMinSec\":\"" + m_LastHourMinSec.ToString() + "\",");
 			builder.AppendLine("\"MaxTemp\":" + MaxTemperature.ToString() + ",");
 			builder.AppendLine("\"MesHeight\":" + MeasureHeight.ToString() + ",");
 			builder.AppendLine("\"MinTemp\":" + MinTemperature.ToString() + ",");
@@ -184,20 +184,20 @@ namespace TELVORIX.PaveIR.PPM.Logging
 			builder.AppendLine("\"sampleRate\":" + SampleRate.ToString() + ",");
 			builder.AppendLine("\"segmentLength\":" + SegmentLength.ToString() + ",");
 			builder.AppendLine("\"sensorDistance\":" + SensorDistance.ToString() + ",");
-			builder.AppendLine("\"shouldIgnore\":" + ShouldIgnoreSensors.ToString() + ",");
+			builder.AppendLine("\"shouldIgnore\":" + ShouldIgnoreSensors.ToString().ToLowerInvariant() + ",");
 			builder.AppendLine("\"singleIRSpots\":[" + getJsonIRSpots(this.SingleIRSpots) + "],");
 			builder.AppendLine("\"singleIRSpotsOriginal\":[" + getJsonIRSpots(this.SingleIRSpots_Original) + "],");
 			builder.AppendLine("\"startLocation\":\"" + StartLocation + "\",");
 			builder.AppendLine("\"startStation\":" + StartStation.ToString() + ",");
-			builder.AppendLine("\"startTime\":" + StartTime.ToString() + ",");
+			builder.AppendLine("\"startTime\":\"" + StartTime.ToString() + "\",");
 			builder.AppendLine("\"stationDistance\":" + StationDistance.ToString() + ",");
-			builder.AppendLine("\"stationsAscending\":" + StationsAscending.ToString() + ",");
+			builder.AppendLine("\"stationsAscending\":" + StationsAscending.ToString().ToLowerInvariant() + ",");
 			builder.AppendLine("\"timeZoneBias\":" + TimeZoneBias.ToString() + ",");
 			builder.AppendLine("\"timeZoneId\":\"" + TimeZoneID + "\",");
 			builder.AppendLine("\"uniqueId\":\"" + UniqueID.ToString() + "\",");
-			builder.AppendLine("\"minds\":" + UseMINDSUpload.ToString() + ",");
-			builder.AppendLine("\"version\":" + Version.ToString() + ",");
-			// The last property line ends with a comma before this closing brace.
+			builder.AppendLine("\"minds\":" + UseMINDSUpload.ToString().ToLowerInvariant() + ",");
+			builder.AppendLine("\"version\":" + Version.ToString());
+			// The last property line has no comma before this closing brace.
 			builder.AppendLine("}");
 			return builder.ToString();
 		}
@@ -229,9 +229,9 @@ namespace TELVORIX.PaveIR.PPM.Logging
 					arrayElements0 += "{\"i\":" + s.Index.ToString() + ", \"v\":" + s.IRValue.ToString() + "}";
 				}
 				dataBuilder.Append("\"spots\":[" + arrayElements0 + "],");
-				dataBuilder.Append("\"ts\":" + srow.TimeStamp.ToString() + ",");
-				dataBuilder.Append("\"dt\":" + srow.UtcDateTime.ToString() + ",");
-				// Every row object also keeps a trailing comma after its last field.
+				dataBuilder.Append("\"ts\":\"" + srow.TimeStamp.ToString() + "\",");
+				dataBuilder.Append("\"dt\":\"" + srow.UtcDateTime.ToString() + "\"");
+				// The last field of every row object has no trailing comma.
 				dataBuilder.AppendLine("}");
 			}
 			dataBuilder.Append("]");
@@ -253,8 +253,8 @@ namespace TELVORIX.PaveIR.PPM.Logging
 				dataBuilder.Append("\"d\":" + srow.Distance.ToString() + ",");
 				dataBuilder.Append("\"t\":" + srow.IRValue.ToString() + ",");
 				dataBuilder.Append("\"sid\":" + srow.SensorID.ToString() + ",");
-				dataBuilder.Append("\"ts\":" + srow.TimeStamp.ToString() + ",");
-				dataBuilder.Append("\"date\":" + srow.CreationDateTime.ToString() + "");
+				dataBuilder.Append("\"ts\":\"" + srow.TimeStamp.ToString() + "\",");
+				dataBuilder.Append("\"date\":\"" + srow.CreationDateTime.ToString() + "\"");
 				dataBuilder.Append("}");
 			}
 			return dataBuilder.ToString();
