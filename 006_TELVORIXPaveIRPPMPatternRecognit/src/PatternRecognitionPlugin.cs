@@ -43,6 +43,7 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
     /// the finally, so only one analyser process at a time goes through the async path.
     /// </summary>
     private readonly AutoResetEvent _semaphore = new AutoResetEvent(true);
+    private readonly SemaphoreSlim _analysisLock = new SemaphoreSlim(1, 1);
 
     public PatternRecognitionPlugin()
     {
@@ -90,6 +91,9 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
 
     private List<ErrorPattern> AnalyseSegment(ProfileSegment segment)
     {
+      _analysisLock.Wait();
+      try
+      {
       if (File.Exists(_inputFilePath))
       {
         File.Delete(_inputFilePath);
@@ -102,6 +106,11 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
       InvokeApplication();
       var resultXmlData = DeserializeResultFile();
       return resultXmlData.Rows.Select(ConvertPatterResult).ToList();
+      }
+      finally
+      {
+        _analysisLock.Release();
+      }
     }
 
     private void SerializeSegmentToXml(ProfileSegment segment)
@@ -125,6 +134,8 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
     private void InvokeApplication()
     {
       var process = StartProcess();
+      var outputTask      = process.StandardOutput.ReadToEndAsync();
+      var errorOutputTask = process.StandardError.ReadToEndAsync();
 
       // On timeout the process is left running and a TimeoutException ends the whole analysis.
       var hasFinished = process.WaitForExit(TIMEOUT_MS);
@@ -133,10 +144,10 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
         throw new TimeoutException("Pattern analyser application took too long");
       }
 
-      // Both output streams are read only after exit; the sync path treats a non-zero exit code as
-      // a warning and still reads the result file.
-      var output      = process.StandardOutput.ReadToEnd();
-      var errorOutput = process.StandardError.ReadToEnd();
+      // Both output streams are drained while the process runs; the sync path treats a non-zero
+      // exit code as a warning and still reads the result file.
+      var output      = outputTask.Result;
+      var errorOutput = errorOutputTask.Result;
       var exitCode    = process.ExitCode;
       if (exitCode != 0)
       {
@@ -236,11 +247,19 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
 
     private async Task<List<ErrorPattern>> AnalyseSegmentAsync(ProfileSegment segment, IProgressDisplay progressDisplay, int currentStep, int totalStepCount)
     {
+      await _analysisLock.WaitAsync();
+      try
+      {
       ClearInputAndOutputFiles();
       SerializeSegmentToXml(segment);
       await InvokeApplicationAsync(progressDisplay, currentStep, totalStepCount);
       var resultXmlData = DeserializeResultFile();
       return resultXmlData.Rows.Select(ConvertPatterResult).ToList();
+      }
+      finally
+      {
+        _analysisLock.Release();
+      }
     }
 
     private async Task InvokeApplicationAsync(IProgressDisplay progressDisplay, int currentStep, int totalStepCount)
@@ -250,6 +269,7 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
         // Blocks the calling thread until the previous async run has released the event.
         _semaphore.WaitOne();
       var process           = StartProcess();
+      var errorOutputTask   = process.StandardError.ReadToEndAsync();
       _logger.Info("Starting waiting for TSAT process");
       // Created before waiting so stdout is drained while the process runs, letting progress lines
       // arrive live.
@@ -262,7 +282,7 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
         }
 
         var output      = outputListener.GetOutputString();
-        var errorOutput = process.StandardError.ReadToEnd();
+        var errorOutput = await errorOutputTask;
         var exitCode    = process.ExitCode;
 
         _logger.Info("TSAT process finished with Exitcode " + exitCode);
