@@ -41,12 +41,12 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
 
     private async void ListenForInputAsync()
     {
-      do
+      // Reads line by line without blocking until the process closes stdout.
+      string line;
+      while ((line = await _stdOutReader.ReadLineAsync()) != null)
       {
-        // Reads until end of stream, so on a live pipe this waits for the process to close stdout.
-        ReadAllAvailableLines();
-        await Task.Delay(10);
-      } while (!_process.HasExited);
+        HandleTsatProcessOutput(line);
+      }
     }
 
     private void ReadAllAvailableLines()
