@@ -99,6 +99,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
         private Color _maxScaleColor;
         private Bitmap _tempScaleImage;
         private IUnitConverter _distanceConverter;
+        private IUnitConverter _highDistanceConverter;
         private IUnitConverter _speedConverter;
         private IUnitConverter _windSpeedConverter;
         private IUnitConverter _temperatureConverter;
@@ -223,6 +224,9 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
                 ImperialSpeedUnit.MilesPerHour, 0);
             _distanceConverter = projectManager.UnitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Meter,
                 ImperialDistanceUnit.Yard, 1);
+            // Module results such as the quality module's distances come in m or ft.
+            _highDistanceConverter = projectManager.UnitConverterFactory.CreateDistanceConverter(MetricDistanceUnit.Meter,
+                ImperialDistanceUnit.Feet, 1);
             _temperatureConverter =
                 projectManager.UnitConverterFactory.CreateTemperatureConverter(TemperatureUnit.Celsius);
             _projectUserSettings = projectManager.CurrentProject.ProjectUserSettings;
@@ -1094,7 +1098,7 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             var sensorMin = new DiagramSeries() { Color = Color.Blue, Name = "Min" };
             for (int index = 0; index < qualityResult.DistanceArray.Length; ++index)
             {
-                float distanceValue = (float)qualityResult.DistanceArray[index];
+                float distanceValue = (float)_distanceConverter.ToCurrent(_highDistanceConverter.ToBase(qualityResult.DistanceArray[index]));
                 sensorMax.DataPoints.Add(new PointF(distanceValue, (float)qualityResult.MaxValues[index]));
                 sensorUpper.DataPoints.Add(new PointF(distanceValue, (float)qualityResult.UpperAverages[index]));
                 sensorAvg.DataPoints.Add(new PointF(distanceValue, (float)qualityResult.Average[index]));
@@ -1885,8 +1889,9 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
             // a CoTaskMem block of the same length.
             IntPtr pFont = Marshal.AllocCoTaskMem(fontBytes.Length);
             Marshal.Copy(fontBytes, 0, pFont, fontBytes.Length);
+            // The block stays allocated, because the shared collection keeps reading from it for
+            // the rest of the process.
             _pfc.AddMemoryFont(pFont, fontBytes.Length);
-            Marshal.FreeCoTaskMem(pFont);
         }
 
         private static Font CreateOswaldFont(float size, FontStyle fontStyle)
