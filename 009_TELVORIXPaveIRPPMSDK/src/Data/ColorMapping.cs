@@ -185,7 +185,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
 
             }
             // calculate color index
-            int val = (int)((temp - MinValue) / valueRange * (colorMap.Length - 1));
+            int val = valueRange == 0 ? 0 : (int)((temp - MinValue) / valueRange * (colorMap.Length - 1));
 
             Color c = colorMap[val];
 
@@ -228,7 +228,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
 
             }
             // calculate color index
-            int val = (int)((temp - MinValue) / valueRange * (colorMap.Length - 1));          
+            int val = valueRange == 0 ? 0 : (int)((temp - MinValue) / valueRange * (colorMap.Length - 1));          
 
             // if we need grayscale, return pre-calculated values
             if(grayScale)
