@@ -120,7 +120,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
             var foundDistance = double.MaxValue;
             
             foreach(var row in profileRows) {
-                if (row.Location == GeoCoordinate.Unknown)
+                if (row.Location == GeoCoordinate.Unknown || row.Spots == null)
                     continue;
                 // Rows more than 0.6 of that width away are skipped; with a 5 m width only rows
                 // within 3 m are searched.
