@@ -416,8 +416,8 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
     public object Clone()
     {
       // The arrays displayedSensors, markers and pointsOfInterest are assigned by reference, so
-      // the copy shares them with the original. The stations array is not copied from the source;
-      // it is rebuilt below from the filter range and station settings.
+      // the copy shares them with the original. The stations array is taken from the source and is
+      // rebuilt below when the filter range and station settings allow it.
       ProjectMetaInformation copy = new ProjectMetaInformation
       {
         comment = comment,
@@ -452,6 +452,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
         startStation = startStation,
         startStationOffset = startStationOffset,
         stationDistance = stationDistance,
+        stations = stations,
         stationsAscending = stationsAscending,
         timeZoneBias = timeZoneBias,
         totalDistance = totalDistance,
