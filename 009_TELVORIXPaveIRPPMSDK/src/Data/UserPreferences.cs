@@ -69,9 +69,8 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
 			var type = pluginDataObject.GetType();
 			foreach (var propertyInfo in type.GetProperties())
 			{
-				// Only primitive types pass this check; String is not primitive, so the String
-				// branch never runs and string properties are not persisted.
-				if (propertyInfo.PropertyType.IsPrimitive) {
+				// Only primitive types and String pass this check.
+				if (propertyInfo.PropertyType.IsPrimitive || propertyInfo.PropertyType == typeof(String)) {
 					var attrs = propertyInfo.GetCustomAttributes(typeof(PersistAsPluginUserSettingAttribute), true);
 					if (attrs.Length > 0) {
 						var setting = new PluginUserPreferenceSetting();
