@@ -86,10 +86,15 @@ namespace TELVORIX.PaveIR.PPM.SDK.Modules
 
         private void DoActualWork()
         {
-            // If ProcessData throws, busy stays true and later DoWork calls all return without
-            // running.
-            workResult = ProcessData(dataAccess, args);
-            busy = false;
+            // If ProcessData throws, busy is still cleared so later DoWork calls can run.
+            try
+            {
+                workResult = ProcessData(dataAccess, args);
+            }
+            finally
+            {
+                busy = false;
+            }
         }
 
         protected double[] SmoothValues(double[] rawValues)
