@@ -55,13 +55,15 @@ namespace TELVORIX.PaveIR.PPM.SDK.Modules
             if (analyser == null)
                 return;
 
-            // The busy flag is set only inside DoWork on the new thread, so calls made in quick
-            // succession can each start a thread.
+            // The busy flag is set only inside DoWork on the new thread, so a module-level flag
+            // keeps calls made in quick succession from each starting a thread.
             if (analyser.IsBusy)
                 return;
+            if (Interlocked.CompareExchange(ref analysisRunning, 1, 0) != 0)
+                return;
 
-            // Stored in shared fields; a later call can replace them before an earlier thread
-            // reads them.
+            // Stored in shared fields; no later call can replace them until this analysis has
+            // finished with them.
             this.dataAccess = dataAccess;
 
             analysisParameters = parameters;
@@ -76,23 +78,36 @@ namespace TELVORIX.PaveIR.PPM.SDK.Modules
 
         private IDataAccess dataAccess;
         private object[] analysisParameters;
+        private int analysisRunning;
 
         private void doAnalysis()
         {
             // Checked again because another thread may have started in the meantime.
             if (analyser.IsBusy)
+            {
+                Interlocked.Exchange(ref analysisRunning, 0);
                 return;
+            }
+            IDataAccess data = dataAccess;
+            ModuleData result = null;
+            bool validResult = true;
             try
             {
-                analyser.DoWork(dataAccess, analysisParameters);
+                analyser.DoWork(data, analysisParameters);
+                result = (ModuleData)analyser.Result;
             }
             catch (Exception ex)
             { 
                 Console.WriteLine(ex.Message + ": " + ex.StackTrace);
+                validResult = false;
             }
-            // Always reports true; after an exception Result is null.
+            finally
+            {
+                Interlocked.Exchange(ref analysisRunning, 0);
+            }
+            // Reports false after an exception.
             if (OnAnalysisFinished != null)
-                OnAnalysisFinished((ModuleData)analyser.Result, true, dataAccess);
+                OnAnalysisFinished(result, validResult, data);
         }
     }
 }
