@@ -86,6 +86,8 @@ namespace PaveIR.Tests
             Assert.Equal(97, received.DataIndexStart);
             Assert.Equal(3, received.DataIndexCount);
             Assert.Equal(99, received.GetProfileSampleRows().Last().Distance);
+            // The start of the view is its own first row, not a row counted from the log's start.
+            Assert.Equal(97, received.GetSampleRow(0).Distance);
         }
 
         [Fact]

@@ -211,7 +211,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Profile
             }
             // This fallback is reached only when no row lies before the search position, such as a
             // factor of 0.
-            int returnIndex = _DataIndexStart + (int)(_DataIndexCount * locationFactor);
+            int returnIndex = (int)(_DataIndexCount * locationFactor);
             if (returnIndex >= rows.Count)
             {
                 return rows.Last<ISampleRow>();
