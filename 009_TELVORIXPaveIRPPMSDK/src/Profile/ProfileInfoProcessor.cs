@@ -12,7 +12,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Profile
         #region Private Fields
 
         /// <summary>
-        /// The queue is filled by callers and drained by the pool thread without a lock.
+        /// The queue is filled by callers and drained by the pool thread under a lock on the queue.
         /// </summary>
         private readonly Queue<ProfileAction> _ActionQueue;
         private bool _StopQueuing;
@@ -40,14 +40,14 @@ namespace TELVORIX.PaveIR.PPM.SDK.Profile
         /// <param name="action">The action.</param>
         public void QueueProfileAction(ProfileAction action)
         {
-            // Actions that arrive before the thread has started, or after a stop, are dropped
+            // Actions that arrive before StartQueuing, or after a stop, are dropped
             // without any notice.
             if (_StopQueuing || !_IsRunning)
             {
                 return;
             }
             ProfileManager.Logger.Trace("Enqueue {0}, Time = {1}.", action.GetType().Name, System.DateTime.Now.ToLongTimeString());
-            _ActionQueue.Enqueue(action);
+            lock (_ActionQueue) { _ActionQueue.Enqueue(action); }
         }
 
         /// <summary>
@@ -60,8 +60,6 @@ namespace TELVORIX.PaveIR.PPM.SDK.Profile
             // later actions never change an instance they already hold.
             ProfileInfo profileInfo = new ProfileInfo();
 
-            _StopQueuing = false;
-            _IsRunning = true;
             ProfileManager.Logger.Debug("ObserveQueue Thread running.");
             while (!_StopQueuing)
             {
@@ -77,7 +75,8 @@ namespace TELVORIX.PaveIR.PPM.SDK.Profile
                     // burst of input produces one ProfileChanged.
                     while (_ActionQueue.Count > 0)
                     {
-                        ProfileAction currentAction = _ActionQueue.Dequeue();
+                        ProfileAction currentAction;
+                        lock (_ActionQueue) { currentAction = _ActionQueue.Dequeue(); }
                         // A ProfileSetView replaces the profileInfo reference with its own
                         // instance.
                         currentAction?.RecursivePerform(ref profileInfo);
@@ -86,7 +85,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Profile
                     ProfileManager.GetInstance().Dispatch(this, (ProfileInfo)profileInfo.Clone());
                 }
             }
-            _ActionQueue.Clear();
+            lock (_ActionQueue) { _ActionQueue.Clear(); }
             _IsRunning = false;
             ProfileManager.Logger.Debug("ObserveQueue Thread terminated.");
         }
@@ -100,8 +99,10 @@ namespace TELVORIX.PaveIR.PPM.SDK.Profile
             {
                 return;
             }
-            // _IsRunning becomes true only once the pool thread runs. A second call before that
-            // can start a second observer.
+            // _IsRunning is set here, before the pool thread runs, so actions queued right away
+            // are kept and a second call does not start a second observer.
+            _StopQueuing = false;
+            _IsRunning = true;
             ThreadPool.QueueUserWorkItem(new WaitCallback(this.ObserveQueue));
         }
 
