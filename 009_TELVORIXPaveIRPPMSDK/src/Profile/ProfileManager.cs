@@ -109,8 +109,8 @@ namespace TELVORIX.PaveIR.PPM.SDK.Profile
         public void ShutDown()
         {
             Logger.Trace("BEGIN ShutDown.");
-            // Only the singleton reference is cleared. The processor thread keeps running, because
-            // StopQueuing is not called here.
+            // The processor thread is stopped and the singleton reference is cleared.
+            _ProfileInfoProcessor?.StopQueuing();
             _Instance = null;
             Logger.Trace("END ShutDown.");
         }
