@@ -237,8 +237,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.ReportCreation
                     }
                 }
 
-                // Axis 2 series are not drawn by this method; only the title and ticks of the
-                // right axis are drawn here.
+                // Axis 2 series are drawn after the title and ticks of the right axis.
                 _page.DrawString(diagram.Axis2Title, diagram.AxisTitleFont, new PointF(bounds.Right, (topOfAxisWithLegends + bottom) / 2), Anchor.CenterRight, 90);
 
                 // Ticks
@@ -248,6 +247,18 @@ namespace TELVORIX.PaveIR.PPM.SDK.ReportCreation
                     var y = bottom - (float)((amnt - diagram.Axis2Min) / (diagram.Axis2Max - diagram.Axis2Min)) * height;
                     string tickText = amnt.ToString("0.#");
                     _page.DrawString(tickText, diagram.AxisTickFont, new PointF(right, y), Anchor.CenterLeft);
+                }
+
+                foreach (DiagramSeries series in diagram.Axis2Series)
+                {
+                    try
+                    {
+                        DrawDiagramSeries(series, diagram.XAxisMin, diagram.XAxisMax, diagram.Axis2Min, diagram.Axis2Max, axisBounds);
+                    }
+                    catch (Exception e)
+                    {
+                        throw new Exception($"Could not draw Series '{series.Name}'", e);
+                    }
                 }
             }
 
