@@ -72,7 +72,10 @@ namespace TELVORIX.PaveIR.PPM.SDK
             // Decrypted data is never longer than the cipher text, so a buffer of that length
             // suffices.
             var plainTextBytes = new byte[cipherTextBytes.Length];
-            var decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+            var decryptedByteCount = 0;
+            int read;
+            while ((read = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+                decryptedByteCount += read;
             memoryStream.Close();
             cryptoStream.Close();
             // Only the bytes actually read are decoded, which drops the space left by removed
