@@ -66,8 +66,8 @@ namespace TELVORIX.PaveIR.PPM.Strings
     public List<string> GetAllKeys(string culture)
     {
       // Only the resource set of exactly this culture is loaded, without parent fallback; if it is
-      // not loaded yet, null comes back and the loop throws.
-      ResourceSet strings = m_StringResources.GetResourceSet(new CultureInfo(culture), false, false);
+      // not loaded yet, it is loaded now.
+      ResourceSet strings = m_StringResources.GetResourceSet(new CultureInfo(culture), true, false);
 
       List<string> all_keys = new List<string>();
 
@@ -168,7 +168,7 @@ namespace TELVORIX.PaveIR.PPM.Strings
     {
       try
       {
-        return m_StringResources.GetString(resName, m_DefaultCulture);
+        return m_StringResources.GetString(resName, m_DefaultCulture) ?? defaultString;
       }
       catch (MissingManifestResourceException)
       {
