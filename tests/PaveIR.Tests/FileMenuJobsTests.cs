@@ -121,6 +121,9 @@ namespace PaveIR.Tests
             Assert.Equal("Segment;5;6;4", lines[9]);
             Assert.Equal(16, lines.Length);
             Assert.StartsWith("Row;11;06.05.2024 10:00:11;140;145.3;151.1;138", lines.Last().Replace(',', '.'));
+            // A spot without a reading is saved so that it reads back as unused, not as 0 °C.
+            var row = new TELVORIX.PaveIR.TsiAlgorithm.Model.TsiDataRow(11, DateTime.Today, new[] { 140, double.NaN });
+            Assert.False(TELVORIX.PaveIR.TsiAlgorithm.Model.TsiDataRow.Parse(row.ToString()).IsSpotUsed[1]);
         }
 
         /// <summary>Stands in for the merger window: opens the given files, names the output and merges.</summary>

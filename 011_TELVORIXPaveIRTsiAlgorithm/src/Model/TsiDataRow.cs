@@ -76,13 +76,13 @@ namespace TELVORIX.PaveIR.TsiAlgorithm.Model
             sb.Append("Row;");
             // The distance and spot values are written with the current culture, while the
             // timestamp uses the invariant culture; Parse accepts both a comma and a period as the
-            // decimal separator. Unused spots are saved as 0 and read back as in use.
+            // decimal separator. Unused spots are saved as NaN and read back as unused.
             sb.Append(Distance).Append(";");
             sb.Append(TimeStamp.ToString(_dateTimeFormat, CultureInfo.InvariantCulture));
 
-            foreach (var spot in Spots)
+            for (var i = 0; i < Spots.Length; i++)
             {
-                sb.Append(";").Append(spot);
+                sb.Append(";").Append(IsSpotUsed[i] ? Spots[i].ToString() : double.NaN.ToString(CultureInfo.InvariantCulture));
             }
 
             return sb.ToString();
