@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace TELVORIX.PaveIR.TsiAlgorithm.Model
 {
@@ -76,10 +77,10 @@ namespace TELVORIX.PaveIR.TsiAlgorithm.Model
         public static TsiSegment Parse(string text)
         {
             var split = text.Split(new[] { ';' });
-            // These numbers are parsed with the current culture and do not go through the comma
-            // replacement that rows use.
-            var startDistance = double.Parse(split[1]);
-            var length = double.Parse(split[2]);
+            // These numbers go through the same comma replacement that rows use and are parsed
+            // with the invariant culture.
+            var startDistance = double.Parse(split[1].Replace(',', '.'), CultureInfo.InvariantCulture);
+            var length = double.Parse(split[2].Replace(',', '.'), CultureInfo.InvariantCulture);
             return new TsiSegment(UInt32.Parse(split[3]), startDistance, length);
         }
     }
