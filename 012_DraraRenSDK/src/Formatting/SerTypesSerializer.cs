@@ -76,7 +76,7 @@ namespace DraraRen.SDK.Formatting
 			byte[] bytes;
 			
 			byte[] header = new byte[5];
-			serStream.Read(header, 0, header.Length);
+			ReadFully(serStream, header);
 
 			id = (SerializableTypeID)header[0];
 			length = BitConverter.ToInt32(header, 1);
@@ -89,7 +89,7 @@ namespace DraraRen.SDK.Formatting
 			}
 			
 			bytes = new byte[length];
-			serStream.Read(bytes, 0, bytes.Length);
+			ReadFully(serStream, bytes);
 			
 			// Every type ID that Serialize may write needs a branch here, otherwise its records
 			// read back as null.
@@ -157,6 +157,20 @@ namespace DraraRen.SDK.Formatting
 			
 			// fallback
 			return null;
+		}
+
+		private static void ReadFully(Stream stream, byte[] buffer)
+		{
+			int offset = 0;
+			while (offset < buffer.Length)
+			{
+				int read = stream.Read(buffer, offset, buffer.Length - offset);
+				if (read <= 0)
+				{
+					throw new SerializationException("The stream ended before the record was complete.", null);
+				}
+				offset += read;
+			}
 		}
 		#endregion
 	}
