@@ -291,11 +291,17 @@ namespace DraraRen.SDK.Logging
 							bf = CreateFormatterForData(fs);
 						}
 
-						// The queue is dequeued here without its lock, while Append enqueues from
+						// The queue is dequeued here under its lock, while Append enqueues from
 						// other threads.
-						while (m_ObjectsReadyToWrite.Count > 0)
+						while (true)
 						{
-							object dataObject = m_ObjectsReadyToWrite.Dequeue();
+							object dataObject;
+							lock (m_ObjectsReadyToWrite)
+							{
+								if (m_ObjectsReadyToWrite.Count == 0)
+									break;
+								dataObject = m_ObjectsReadyToWrite.Dequeue();
+							}
 							
 							bf.Serialize(dataObject);
 							
@@ -322,6 +328,8 @@ namespace DraraRen.SDK.Logging
 			catch (Exception ex)
 			{
 				m_Logger.ErrorException("Handle_WriteTimer_Tick failed. FileName='" + m_FileName + "'", ex);
+				if (m_IsOpen && m_WriteTimer != null)
+					m_WriteTimer.Change(m_WriteInterval, m_WriteInterval);
 			}
 		}
 
@@ -434,9 +442,10 @@ namespace DraraRen.SDK.Logging
 							{
 								/* note: PaveDataLogger project settings are not to be read (version nr=1) */
 								m_WasCreatedByPaveDataLogger = true;
-								// Legacy files also return early without setting m_IsOpen.
+								// Legacy files also return early, after setting m_IsOpen.
 								m_ContainsData = true;
 								m_Logger.Trace("File was created by PaveDataLogger.");
+								m_IsOpen = true;
 								return;
 							}
 							
@@ -471,6 +480,8 @@ namespace DraraRen.SDK.Logging
 				using (FileStream fs = new FileStream(m_FileName, FileMode.Open, FileAccess.Read))
 				{
 					BinaryFormatter bf = CreateFormatterForProjectSettings(fs);
+					if (bf == null)
+						return null;
 					
 					object deserializedSettings = bf.Deserialize();
 					
@@ -622,9 +633,11 @@ namespace DraraRen.SDK.Logging
 				return;
 			}
 	
-			// Enqueued without taking the queue lock, which only the array overload and the tick
-			// take.
-			m_ObjectsReadyToWrite.Enqueue(dataObject);
+			// Enqueued under the queue lock, which the array overload and the tick also take.
+			lock (m_ObjectsReadyToWrite)
+			{
+				m_ObjectsReadyToWrite.Enqueue(dataObject);
+			}
 			
 			// The timer keeps running as long as there are objects to write.
 			if (m_WriteTimer != null)
