@@ -175,7 +175,7 @@ namespace DraraRen.SDK.SegregationAnalysis
                     cSensor = cSensor + oneStep;
                 }
 
-            } while (cSensor != endIndex);
+            } while (true);
         }
 
         /// <summary>
