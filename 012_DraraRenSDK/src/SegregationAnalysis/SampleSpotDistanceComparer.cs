@@ -27,8 +27,7 @@ namespace DraraRen.SDK.SegregationAnalysis
                 {
                     return 1;
                 }
-                // Equal distance and index both answer 1, so comparing a spot with itself is not
-                // 0.
-                return 1; // no way
+                // Equal distance and index answer 0, as a spot compared with itself does.
+                return 0; // no way
               }    }
 }
