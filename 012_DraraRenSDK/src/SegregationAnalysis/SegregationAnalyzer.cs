@@ -179,6 +179,7 @@ namespace DraraRen.SDK.SegregationAnalysis
             }
            
             m_RasteredRows.Add(row);
+            bool processed = true;
 
             // enough rows to calculate a segment ?
             while (row.Distance > m_SegmentEnd_cm
@@ -230,8 +231,16 @@ namespace DraraRen.SDK.SegregationAnalysis
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    m_Logger.Error("Segregation analysis of segment could not be completed: " + ex);
+                    processed = false;
+                    result = null;
+                    // Keep Results indices aligned with the filter mask segments.
+                    while (m_Results.Count < m_FilterMask.Segments.Count)
+                    {
+                        m_Results.Add(new SegregationResult());
+                    }
                 }
                 // Counters only look at the newest segment's result, so re-analysis of older
                 // segments never changes them.
@@ -259,7 +268,7 @@ namespace DraraRen.SDK.SegregationAnalysis
                 m_SegmentEnd_cm += m_ProfileLength_cm;
             }
 
-            return true;
+            return processed;
         }
 
         /// <summary>
