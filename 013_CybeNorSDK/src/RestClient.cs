@@ -205,7 +205,7 @@ namespace CybeNor.SDK
         // "/Paving/REST/". Actions are appended straight after this path.
         if (!uriBuilder.Path.ToLower().EndsWith("/rest/"))
         {
-          uriBuilder.Path = uriBuilder.Path + "REST/";
+          uriBuilder.Path = uriBuilder.Path.TrimEnd('/') + "/REST/";
         }
 
         m_BaseUri = uriBuilder.Uri;
@@ -379,7 +379,7 @@ namespace CybeNor.SDK
 				}
 				else if ("application/octet-stream".Equals(mediaType) && typeof(T).Equals(typeof(Stream)) )
 				{
-					return (T)(object)(await response.Content.ReadAsStreamAsync().ConfigureAwait(false));
+					return (T)(object)new MemoryStream(await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false));
 				}
 				else if ( "application/octet-stream".Equals(mediaType) && typeof(T).Equals(typeof(byte[])))
 				{
