@@ -30,7 +30,7 @@ namespace CybeNor.SDK.WCF.Example {
 					// share code when switching from one to the other. Retrieving the validated 
 					// X509Certificate2 from an address object might be convenient to cache the validation 
 					// after the initial fetch and avoid higher traffic. E.g. til restart of the app...
-					var serverCert = webservice.FetchCertificateFromHttpsServicePoint(httpsUri, ServiceClientFlags.IgnoreUntrustedCertificates);
+					var serverCert = webservice.FetchCertificateFromHttpsServicePoint(httpsUri, default(ServiceClientFlags));
 
 					// connecting to the web service. You may pass ServiceClientFlags.IgnoreUntrustedCertificates 
 					// to ignore certificate validations, i.e. for generic ("fake") certificates on your private webservice.
@@ -40,7 +40,7 @@ namespace CybeNor.SDK.WCF.Example {
 						webservicePass,				  // service access credentials for the webservice owner (has nothing to do with the paver operator password)
 						serverCert,					  // a certificate to validate, i.e. against certificate object retrieved earlier. Otherwise an attempt to fetch the certificate on the fly wiil ne started in order to enforce validation.
 						ServiceDefaultBinding.Default, // this will try basic http 1.1 over plain tcp at first and switch to ssl3/tls1.0 (available for .NET4.0) lafter... otherwise the switch won't work
-						ServiceClientFlags.IgnoreUntrustedCertificates
+						default(ServiceClientFlags)
 						);
 
 					// basic knocking... no effect except performance
