@@ -270,9 +270,10 @@ namespace CybeNor.SDK.WCF
             if (!endpointUri.Scheme.Equals("https", StringComparison.OrdinalIgnoreCase))
                 throw new ArgumentException("Can not fetch certificate from a non-HTTPS site.");
 
+            RemoteCertificateValidationCallback validationCallback = null;
             if (flags.HasFlag(ServiceClientFlags.IgnoreUntrustedCertificates))
             {
-                ServicePointManager.ServerCertificateValidationCallback =
+                validationCallback =
                     (sender, certificate, chain, sslPolicyErrors) => { return true; };
             }
 
@@ -283,6 +284,7 @@ namespace CybeNor.SDK.WCF
             request.Timeout = 5000;
             request.ReadWriteTimeout = 10000; // Using 10s (10000ms) to allow for WCF service connecting cycle time.
             request.ConnectionGroupName = connectionGroupName;
+            request.ServerCertificateValidationCallback = validationCallback;
 
             ServicePoint servicePoint = ServicePointManager.FindServicePoint(endpointUri, request.Proxy);
 
