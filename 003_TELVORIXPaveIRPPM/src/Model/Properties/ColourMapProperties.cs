@@ -196,11 +196,11 @@ namespace TELVORIX.PaveIR.PPM.Model.Properties
         #region IFormattedProperties implementation
         public string GetFormattedProperty(string propertyName, object value, CultureInfo culture)
         {
-            Match match = Regex.Match(value.ToString(), @"(-?\d+\.?\d*)");
+            Match match = Regex.Match(value.ToString(), @"(-?\d+[\.,]?\d*)");
             double stringToDoubleValue = -1000;
             if (match.Success)
             {
-                stringToDoubleValue = double.Parse(match.Groups[1].Value, CultureInfo.GetCultureInfo("en-us"));
+                stringToDoubleValue = double.Parse(match.Groups[1].Value.Replace(',', '.'), CultureInfo.GetCultureInfo("en-us"));
                 // The value goes from the current unit to stored and back, so it only normalizes
                 // the format: whole degrees with the degree sign and no space. If no number is
                 // found, it converts the -1000 fallback.
