@@ -138,11 +138,11 @@ namespace TELVORIX.PaveIR.PPM.Modules.Diagrams
             this.screedWidthModule = module;
             this.toolTip = new ToolTip
             {
+                AutomaticDelay = 10000,
                 InitialDelay = 0,
                 ShowAlways = true,
                 AutoPopDelay = int.MaxValue,
                 ReshowDelay = 0,
-                AutomaticDelay = 10000,
             };
             // Distances along the road are shown in meters or feet.
             this.distanceConverter = factory.CreateDistanceConverter(
