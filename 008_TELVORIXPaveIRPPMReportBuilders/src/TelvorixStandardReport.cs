@@ -1596,17 +1596,17 @@ namespace TELVORIX.PaveIR.PPM.ReportBuilders
                 yPosition, SEGREGATION_COLUMN_WIDTH, SEGREGATION_ROW_HEIGHT));
 
             reportCreator.CurrentPage.DrawTextField(
-                location.TemperatureMax.ToString("0.0"),
+                _temperatureConverter.ToCurrent(location.TemperatureMax).ToString("0.0"),
                 REPORT_SEGREGATION_TABLE_FONT,
                 new RectangleF(SEGREGATION_FIRST_COLUMN_WIDTH + SEGREGATION_COLUMN_WIDTH * 4, yPosition, SEGREGATION_COLUMN_WIDTH, SEGREGATION_ROW_HEIGHT),
                 true, 0.5);
             reportCreator.CurrentPage.DrawTextField(
-                location.TemperatureMin.ToString("0.0"),
+                _temperatureConverter.ToCurrent(location.TemperatureMin).ToString("0.0"),
                 REPORT_SEGREGATION_TABLE_FONT,
                 new RectangleF(SEGREGATION_FIRST_COLUMN_WIDTH + SEGREGATION_COLUMN_WIDTH * 5, yPosition, SEGREGATION_COLUMN_WIDTH, SEGREGATION_ROW_HEIGHT),
                 true, 0.5);
             reportCreator.CurrentPage.DrawTextField(
-                location.TemperatureDifferential.ToString("0.0"),
+                (_temperatureConverter.ToCurrent(location.TemperatureMax) - _temperatureConverter.ToCurrent(location.TemperatureMin)).ToString("0.0"),
                 REPORT_SEGREGATION_TABLE_FONT,
                 new RectangleF(SEGREGATION_FIRST_COLUMN_WIDTH + SEGREGATION_COLUMN_WIDTH * 6, yPosition, SEGREGATION_COLUMN_WIDTH, SEGREGATION_ROW_HEIGHT),
                 true, 0.5);
