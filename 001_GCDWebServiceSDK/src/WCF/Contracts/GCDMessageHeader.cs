@@ -155,9 +155,8 @@ namespace GCDWebService.SDK.WCF.Contracts
             m_ParticipantId = participantId;
             m_MessageVersion = messageVersion;
             // Drops the millisecond part so timestamps compare at one-second granularity. Example:
-            // 12:00:05.789 becomes 12:00:05.000. Ticks below one millisecond are not removed, so
-            // 12:00:05.7894 becomes 12:00:05.0004. Kind is preserved.
-            m_DateTimeUTC = dateTimeUTC.AddMilliseconds(-dateTimeUTC.Millisecond);
+            // 12:00:05.7894 becomes 12:00:05.000. Kind is preserved.
+            m_DateTimeUTC = dateTimeUTC.AddTicks(-(dateTimeUTC.Ticks % TimeSpan.TicksPerSecond));
             m_DataTimeUTCOffset = dataTimeUTCOffset;
             m_DataFlags = dataFlags;
             m_GPSDistance = gpsDistance;
@@ -382,7 +381,7 @@ namespace GCDWebService.SDK.WCF.Contracts
             get { return m_DateTimeUTC; }
             // Applies the same millisecond truncation as the constructor, so values set after
             // construction follow the same rule.
-            internal set { m_DateTimeUTC = value.AddMilliseconds(-value.Millisecond); }
+            internal set { m_DateTimeUTC = value.AddTicks(-(value.Ticks % TimeSpan.TicksPerSecond)); }
         }
 
         /// <summary>
