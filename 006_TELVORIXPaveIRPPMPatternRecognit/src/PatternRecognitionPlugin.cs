@@ -38,11 +38,6 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
     private readonly string _resultFilePath;
 
     public bool IsInstalled { get; private set; }
-    /// <summary>
-    /// Starts signalled so the first caller passes; each async run waits on it and sets it again in
-    /// the finally, so only one analyser process at a time goes through the async path.
-    /// </summary>
-    private readonly AutoResetEvent _semaphore = new AutoResetEvent(true);
     private readonly SemaphoreSlim _analysisLock = new SemaphoreSlim(1, 1);
 
     public PatternRecognitionPlugin()
@@ -264,10 +259,6 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
 
     private async Task InvokeApplicationAsync(IProgressDisplay progressDisplay, int currentStep, int totalStepCount)
     {
-      try
-      {
-        // Blocks the calling thread until the previous async run has released the event.
-        _semaphore.WaitOne();
       var process           = StartProcess();
       var errorOutputTask   = process.StandardError.ReadToEndAsync();
       _logger.Info("Starting waiting for TSAT process");
@@ -276,27 +267,22 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
       var outputListener    = new ProgressOutputListener(process, progressDisplay, currentStep, totalStepCount);
       // WaitForExit blocks, so it runs on a pool thread to keep the caller's await free.
       var hasFinishedTask   = Task.Run(() => process.WaitForExit(TIMEOUT_MS));
-        if (!await hasFinishedTask)
-        {
-          throw new TimeoutException("Pattern analyser application took too long");
-        }
-
-        var output      = outputListener.GetOutputString();
-        var errorOutput = await errorOutputTask;
-        var exitCode    = process.ExitCode;
-
-        _logger.Info("TSAT process finished with Exitcode " + exitCode);
-        if (exitCode != 0)
-        {
-          _logger.Warn($"Pattern recognition application returned error code {exitCode}\nOutput: {output}\nErrorOutput: {errorOutput}");
-          // Unlike the synchronous path, a non-zero exit code in the async path fails the
-          // analysis.
-          throw new Exception($"TSAT Error Code '{exitCode}'");
-        }
-      }
-      finally
+      if (!await hasFinishedTask)
       {
-        _semaphore.Set();
+        throw new TimeoutException("Pattern analyser application took too long");
+      }
+
+      var output      = outputListener.GetOutputString();
+      var errorOutput = await errorOutputTask;
+      var exitCode    = process.ExitCode;
+
+      _logger.Info("TSAT process finished with Exitcode " + exitCode);
+      if (exitCode != 0)
+      {
+        _logger.Warn($"Pattern recognition application returned error code {exitCode}\nOutput: {output}\nErrorOutput: {errorOutput}");
+        // Unlike the synchronous path, a non-zero exit code in the async path fails the
+        // analysis.
+        throw new Exception($"TSAT Error Code '{exitCode}'");
       }
     }
 

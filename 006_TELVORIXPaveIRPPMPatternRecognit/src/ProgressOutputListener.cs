@@ -18,12 +18,10 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
     private readonly IProgressDisplay _progressDisplay;
     private readonly int              _currentOverallStep;
     private readonly int              _totalOverallStepCount;
-    private readonly Process          _process;
     private readonly StringBuilder    _output = new StringBuilder();
 
     public ProgressOutputListener(Process process, IProgressDisplay progressDisplay, int currentOverallStep, int totalOverallStepCount)
     {
-      _process               = process;
       _stdOutReader          = process.StandardOutput;
       _progressDisplay       = progressDisplay;
       _currentOverallStep    = currentOverallStep;
@@ -45,19 +43,6 @@ namespace TELVORIX.PaveIR.PPM.PatternRecognition
       string line;
       while ((line = await _stdOutReader.ReadLineAsync()) != null)
       {
-        HandleTsatProcessOutput(line);
-      }
-    }
-
-    private void ReadAllAvailableLines()
-    {
-      while (!_stdOutReader.EndOfStream)
-      {
-        var line = _stdOutReader.ReadLine();
-        if (line == null)
-        {
-          return;
-        }
         HandleTsatProcessOutput(line);
       }
     }
