@@ -175,22 +175,17 @@ namespace TELVORIX.PaveIR.PPM.Cloud
 
           if (DownloadFinished != null)
             DownloadFinished(this, EventArgs.Empty);
-
-          // Restart the download timer to tick again at the desired time.
-          m_DownloadTimer.Change(m_DownloadTimerPeriod, m_DownloadTimerPeriod);
-
-          m_IsDownloading = false;
         }
       } catch (Exception ex) {
         CloudsManager.logger.Error("Handle_DownloadTimer_Tick failed." + ex.Message);
+      }
+      finally {
         lock (this) {
-          // Restart the download timer to tick again at the desired time.
+          // Restart the download timer to tick again at the desired time, also after a failed run.
           if (m_DownloadTimer != null)
             m_DownloadTimer.Change(m_DownloadTimerPeriod, m_DownloadTimerPeriod);
         }
         m_IsDownloading = false;
-      }
-      finally {
         // Update the agent current action state.
         Progress_DownloadStep = 0;
         Progress_EntireDownload = 0;
