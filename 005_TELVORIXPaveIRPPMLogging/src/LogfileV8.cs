@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
+using System.Web;
 using TELVORIX.PaveIR.PPM.SDK;
 using DraraRen.SDK;
 
@@ -140,9 +141,9 @@ namespace TELVORIX.PaveIR.PPM.Logging
 		}
 		#endregion
 		/// <summary>
-		/// Hand-built JSON-like text: strings are not escaped, and numbers and dates use the
-		/// current culture's ToString, so the output may not parse as JSON, for example with a
-		/// decimal comma.
+		/// Hand-built JSON-like text: strings are escaped, but numbers and dates use the current
+		/// culture's ToString, so the output may not parse as JSON, for example with a decimal
+		/// comma.
 		/// </summary>
 		public string toJson()
 		{
@@ -150,20 +151,20 @@ namespace TELVORIX.PaveIR.PPM.Logging
 			builder.AppendLine("{");
 			builder.AppendLine("\"isMetric\":" + _IsMetric.ToString().ToLowerInvariant() + ",");
 			builder.AppendLine("\"useDistanceCorrection\":" + _UseDistanceCorrection.ToString().ToLowerInvariant() + ",");
-			builder.AppendLine("\"comment\":\"" + Comment + "\",");
+			builder.AppendLine("\"comment\":\"" + HttpUtility.JavaScriptStringEncode(Comment) + "\",");
 			builder.AppendLine("\"creationDate\":\"" + CreationDate.ToString() + "\",");
-			builder.AppendLine("\"crewId\":\"" + CrewID + "\",");
+			builder.AppendLine("\"crewId\":\"" + HttpUtility.JavaScriptStringEncode(CrewID) + "\",");
 			builder.AppendLine("\"data\":" + getJsonDataString() + ",");
-			builder.AppendLine("\"deviceId\":\"" + DeviceID + "\",");
+			builder.AppendLine("\"deviceId\":\"" + HttpUtility.JavaScriptStringEncode(DeviceID) + "\",");
 			builder.AppendLine("\"distanceCorectionFactor\":" + DistanceCorrectionFactor.ToString() + ",");
-			builder.AppendLine("\"generatedBy\":\"" + GeneratedBy + "\",");
+			builder.AppendLine("\"generatedBy\":\"" + HttpUtility.JavaScriptStringEncode(GeneratedBy) + "\",");
 			builder.AppendLine("\"gpsOffsetX\":" + GPSAntennaOffsetFromOuterLeftSensorX.ToString() + ",");
 			builder.AppendLine("\"gpsOffsetY\":" + GPSAntennaOffsetFromOuterLeftSensorY.ToString() + ",");
 			builder.AppendLine("\"gpsAlt\":" + this.GPSCoordinates.GPSAltitude.ToString() + ",");
 			builder.AppendLine("\"gpsLat\":" + this.GPSCoordinates.GPSLatitude.ToString() + ",");
 			builder.AppendLine("\"gpsLong\":" + this.GPSCoordinates.GPSLongitude.ToString() + ",");
-			builder.AppendLine("\"gpsType\":" + this.GPSCoordinates.TypeID.ToString() + ",");
-			builder.AppendLine("\"jobId\":\"" + JobID + "\",");
+			builder.AppendLine("\"gpsType\":\"" + this.GPSCoordinates.TypeID.ToString() + "\",");
+			builder.AppendLine("\"jobId\":\"" + HttpUtility.JavaScriptStringEncode(JobID) + "\",");
 			builder.AppendLine("\"lastThermalRow\":\"" + this.LastThermalRowTimeStamp.ToString() + "\",");
 			builder.AppendLine("\"thickness\":" + LayerThickness.ToString() + ",");
 			builder.AppendLine("\"thickness2\":" + LayerThickness2.ToString() + ",");
@@ -173,13 +174,13 @@ namespace TELVORIX.PaveIR.PPM.Logging
 			builder.AppendLine("\"MesHeight\":" + MeasureHeight.ToString() + ",");
 			builder.AppendLine("\"MinTemp\":" + MinTemperature.ToString() + ",");
 			builder.AppendLine("\"numSens\":" + NumberOfSensors.ToString() + ",");
-			builder.AppendLine("\"operator\":\"" + OperatorName + "\",");
-			builder.AppendLine("\"paverId\":\"" + PaverID + "\",");
+			builder.AppendLine("\"operator\":\"" + HttpUtility.JavaScriptStringEncode(OperatorName) + "\",");
+			builder.AppendLine("\"paverId\":\"" + HttpUtility.JavaScriptStringEncode(PaverID) + "\",");
 			builder.AppendLine("\"pavingWidth\":" + PavingWidth.ToString() + ",");
 			builder.AppendLine("\"qualityModerate\":" + QualityModerate.ToString() + ",");
 			builder.AppendLine("\"qualityNoSeg\":" + QualityNoSegregation.ToString() + ",");
-			builder.AppendLine("\"reportName\":\"" + ReportName + "\",");
-			builder.AppendLine("\"roadId\":\"" + RoadwayID + "\",");
+			builder.AppendLine("\"reportName\":\"" + HttpUtility.JavaScriptStringEncode(ReportName) + "\",");
+			builder.AppendLine("\"roadId\":\"" + HttpUtility.JavaScriptStringEncode(RoadwayID) + "\",");
 			builder.AppendLine("\"rollRadius\":" + RollingRadius.ToString() + ",");
 			builder.AppendLine("\"sampleRate\":" + SampleRate.ToString() + ",");
 			builder.AppendLine("\"segmentLength\":" + SegmentLength.ToString() + ",");
@@ -187,13 +188,13 @@ namespace TELVORIX.PaveIR.PPM.Logging
 			builder.AppendLine("\"shouldIgnore\":" + ShouldIgnoreSensors.ToString().ToLowerInvariant() + ",");
 			builder.AppendLine("\"singleIRSpots\":[" + getJsonIRSpots(this.SingleIRSpots) + "],");
 			builder.AppendLine("\"singleIRSpotsOriginal\":[" + getJsonIRSpots(this.SingleIRSpots_Original) + "],");
-			builder.AppendLine("\"startLocation\":\"" + StartLocation + "\",");
+			builder.AppendLine("\"startLocation\":\"" + HttpUtility.JavaScriptStringEncode(StartLocation) + "\",");
 			builder.AppendLine("\"startStation\":" + StartStation.ToString() + ",");
 			builder.AppendLine("\"startTime\":\"" + StartTime.ToString() + "\",");
 			builder.AppendLine("\"stationDistance\":" + StationDistance.ToString() + ",");
 			builder.AppendLine("\"stationsAscending\":" + StationsAscending.ToString().ToLowerInvariant() + ",");
 			builder.AppendLine("\"timeZoneBias\":" + TimeZoneBias.ToString() + ",");
-			builder.AppendLine("\"timeZoneId\":\"" + TimeZoneID + "\",");
+			builder.AppendLine("\"timeZoneId\":\"" + HttpUtility.JavaScriptStringEncode(TimeZoneID) + "\",");
 			builder.AppendLine("\"uniqueId\":\"" + UniqueID.ToString() + "\",");
 			builder.AppendLine("\"minds\":" + UseMINDSUpload.ToString().ToLowerInvariant() + ",");
 			builder.AppendLine("\"version\":" + Version.ToString());

@@ -120,6 +120,13 @@ namespace PaveIR.Tests
             Assert.IsType<SerializationException>(status.ExecutionError);
             Assert.False(status.IsCompleted);
             Assert.Single(records);
+
+            // A file of protocol version 1 has no settings layout to write into.
+            string old = Path.Combine(dir, "old.paveproj");
+            File.WriteAllText(old, "PaveProj0001");
+            var oldStream = new ProjectFileStream("old", old);
+            oldStream.Open();
+            Assert.Throws<WriteToLegacyFileException>(() => oldStream.WriteProjectSettings(new ProjectSettings { NumberOfSensors = 2 }));
         }
 
         [Fact]

@@ -99,6 +99,20 @@ namespace PaveIR.Tests
             Assert.StartsWith(firstLine, written[at + 1]);
             if (exporterName == "asphalt-open")
                 Assert.Equal("11,N48°06'0.00000'',E11°30'0.39600'',0,,2024-05-06 10:00:11.000", File.ReadAllLines(Path.Combine(dir, "out.gps.csv")).Last());
+            if (exporterName == "csv-default")
+            {
+                // Wind speed (stored 500 cm/s, 5 m/s) is written in the unit its header names: 11.18 mph.
+                var log = (LogfileV8)LogfileManager.LoadLogFileSync(Path.Combine(dir, "x.paveproj"));
+                log.FileName = Path.Combine(dir, "w.paveproj");
+                log.WeatherSnapshots_Original = new List<SerTypes.WeatherData> { new SerTypes.WeatherData { TimeStamp = t0, Distance = 100, WindSpeed = 500 } };
+                LogfileManager.SaveLogFileSync(log);
+                manager.LoadProject(new ProjectMetaInformationBuilder(Guid.Empty, log.FileName, null).Create());
+                Assert.True(SpinWait.SpinUntil(() => manager.CurrentProject?.MetaInformation.FileName == log.FileName, 20000));
+                TELVORIX.PaveIR.PPM.Model.Units.getInstance().IsMetric = false;
+                try { manager.Exporters.Single(e => e.Name == exporterName).ExportProject(manager.CurrentProject, file); }
+                finally { TELVORIX.PaveIR.PPM.Model.Units.getInstance().IsMetric = true; }
+                Assert.Equal(11.18, double.Parse(File.ReadAllLines(file).Last().Split(';')[7]), 2);
+            }
         }
 
         [Fact]

@@ -64,6 +64,13 @@ namespace PaveIR.Tests
             // Written back and read from their own fields (were lost / read from RowSpace).
             Assert.Equal("Test", read.GeneratedBy);
             Assert.Equal(12.5, read.SampleRate);
+            // An operator's text with a quote, a backslash and a line break stays one JSON string.
+            var project = new DraraRen.SDK.Formatting.ProjectFile { ProjectSettings = new ProjectSettingsV8 { UniqueID = Guid.NewGuid(), CreationDate = t0, NumberOfSensors = 1, Comment = "5\" \\ cold\nedge" } };
+            project.ThermalData.Add(new ThermalRow { TimeStamp = t0, Spots = new short[] { 1500 }, GPSPosition = new GPSPositionPrecise(4810000, 1150000) { SatelliteCount = 9 } });
+            DraraRen.SDK.Formatting.ProjectFile.Write(Path.Combine(dir, "c.paveproj"), project);
+            var commented = Assert.IsType<LogfileV8>(LogfileManager.LoadLogFileSync(Path.Combine(dir, "c.paveproj")));
+            var json = (Dictionary<string, object>)new System.Web.Script.Serialization.JavaScriptSerializer().DeserializeObject(commented.toJson());
+            Assert.Equal("5\" \\ cold\nedge", json["comment"]);
         }
 
         [Fact]

@@ -119,6 +119,15 @@ namespace PaveIR.Tests
 
             Assert.Null(manager.CurrentProject);
             Assert.StartsWith(TELVORIX.PaveIR.PPM.Strings.Strings.GetInstance().GetString("ErrorLoadingProject") + ": ", progress.Error);
+
+            // A damaged legacy log and a file of another type end their loads too (LoadAndWait waits for IsLoading to clear).
+            foreach (string other in new[] { "damaged.log", "made.txt" })
+            {
+                progress.Error = null;
+                File.WriteAllText(Path.Combine(dir, other), "PaveLogT0005\n[DATA]\nrow;1\n");
+                LoadAndWait(Path.Combine(dir, other));
+                Assert.StartsWith(TELVORIX.PaveIR.PPM.Strings.Strings.GetInstance().GetString("ErrorLoadingProject"), progress.Error);
+            }
         }
 
         [Fact]

@@ -50,6 +50,16 @@ namespace PaveIR.Tests
             Assert.Equal(45, second.UserPreferences.PaverStopThreshold);
             Assert.True(second.UserPreferences.IsGsiJapanProviderEnabled);
             Assert.True(second.UserPreferences.LoadPluginProperties<AdvancedUserPreferences>().IsExportSegmentEnabled);
+
+            // Options > Preferences shows the stored lengths (m) in feet when the units are imperial, and saves them back in m.
+            second.ApplicationSettings.UnitsMetric = false;
+            var page = new TELVORIX.PaveIR.PPM.Views.GeneralUserPreferencesControl(
+                second.UnitConverterFactory.CreateDistanceConverter(TELVORIX.PaveIR.PPM.SDK.Units.MetricDistanceUnit.Meter, TELVORIX.PaveIR.PPM.SDK.Units.ImperialDistanceUnit.Feet, 1));
+            prefs.LengthIgnoredBeforePaverStop = 3.048;
+            page.UpdateDisplay(prefs);
+            Assert.Equal(10m, Math.Round(((System.Windows.Forms.NumericUpDown)page.Controls.Find("numericUpDownLengthBefore", true).Single()).Value, 6));
+            page.Save(prefs);
+            Assert.Equal(3.048, prefs.LengthIgnoredBeforePaverStop, 6);
         }
 
         [Fact]

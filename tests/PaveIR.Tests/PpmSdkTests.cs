@@ -88,6 +88,17 @@ namespace PaveIR.Tests
             Assert.Equal(99, received.GetProfileSampleRows().Last().Distance);
             // The start of the view is its own first row, not a row counted from the log's start.
             Assert.Equal(97, received.GetSampleRow(0).Distance);
+
+            // A view that ends on the log's last row, as the only view of a one-row log does, has its rows.
+            manager.Logfile = new MadeLogfile(new[] { 5.0 });
+            manager.InitStructure();
+            changed.Reset();
+            for (int i = 0; i < 50 && !changed.IsSet; i++)
+            {
+                manager.SetView(5, 1);
+                changed.Wait(100);
+            }
+            Assert.Equal(5, received.GetSampleRow(0).Distance);
         }
 
         [Fact]

@@ -267,6 +267,9 @@ namespace PaveIR.Tests
             data.AddMarker(marker);
             data.ApplyBadSpotFilter(true);
             Assert.Same(marker, data.MetaInformation.Markers.Single());
+            // The profile's hover text finds the marker on its first and last sensor too.
+            Assert.Same(marker, data.MetaInformation.GetProfileMarkersAt(1.5, 0).Single());
+            Assert.Same(marker, data.MetaInformation.GetProfileMarkersAt(1.5, 2).Single());
             data.RemoveMarker(marker);
             Assert.Empty(data.MetaInformation.Markers);
         }

@@ -87,6 +87,16 @@ namespace PaveIR.Tests
             Assert.Equal("32.0 ft", Text(root, "length"));
             var stops = root.Elements().Single(e => (string)e.Attribute("key") == "PaverStops");
             Assert.Equal("1", Text(stops, "totalCount"));
+
+            // A chart split into 5 m segments gives each segment its range and the series' points within it.
+            var chart = new ChartElement { key = "c" };
+            chart.limits.xmin = chart.limits.ymin = double.MaxValue;
+            chart.limits.xmax = chart.limits.ymax = double.MinValue;
+            ReportBuilder.AddSeriesToChart(chart, new double[] { 0, 2, 5, 7, 10 }, new double[] { 1, 2, 3, 4, 5 }, "s", "red");
+            var segments = ReportBuilder.SplitChartInSegments(chart, 5);
+            Assert.Equal(new[] { 0.0, 5.0 }, segments.Select(s => s.limits.xmin));
+            Assert.Equal(new[] { 5.0, 10.0 }, segments.Select(s => s.limits.xmax));
+            Assert.Equal(new[] { 7.0, 10.0 }, segments[1].series.Single().point.Skip(1).Select(p => p.x));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.ServiceModel;
 using CybeNorServer;
@@ -67,6 +68,9 @@ namespace PaveIR.Tests
             var data = controller.FetchProjectData(fleet, project.UniqueID, _ => { });
 
             Assert.Equal(new[] { project.UniqueID }, listed.Keys);
+            // Untrusted certificates are let through for the fleet's server only, not for every host.
+            var validation = ServicePointManager.ServerCertificateValidationCallback;
+            Assert.False(validation(WebRequest.Create("https://127.0.0.2/"), null, null, SslPolicyErrors.RemoteCertificateChainErrors));
             Assert.Equal(File.ReadAllBytes(project.FileName), data);
             Assert.Empty(controller.FetchProjectsFromTelvorix(fleet, "P1", t0.AddDays(-1), t0.AddDays(1), true, null));
         }

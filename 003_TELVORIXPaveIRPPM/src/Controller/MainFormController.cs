@@ -240,9 +240,11 @@ namespace TELVORIX.PaveIR.PPM.Controller
                 }
                 else
                 {
-                    // Mono keeps AppSettings read-only (NotSupportedException); the folder is then not remembered.
+                    // AppSettings is read-only at run time (NotSupportedException under Mono, ConfigurationErrorsException
+                    // on .NET Framework); the folder is then not remembered.
                     try { ConfigurationManager.AppSettings["OpenFileInitialDirectory"] = Path.GetDirectoryName(e.FileName); }
                     catch (NotSupportedException) { }
+                    catch (ConfigurationErrorsException) { }
                     OpenProjectFromFile(e.FileName);
                 }
             }

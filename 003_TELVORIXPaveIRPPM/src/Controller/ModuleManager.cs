@@ -59,14 +59,14 @@ namespace TELVORIX.PaveIR.PPM.Controller
 
                 // Each module is bound as a singleton, so other resolutions of the same type get
                 // this same instance. A module that fails to bind, resolve or initialise is
-                // reported and skipped without stopping the others. If Init throws, the module has
-                // already been added to the list.
+                // reported and skipped without stopping the others. A module is added to the list
+                // only once Init has succeeded.
                 try
                 {
                     _kernel.Bind(t).ToSelf().InSingletonScope();
                     IProjectAnalyserModule module = (IProjectAnalyserModule) _kernel.Get(t);
-                    _modules.Add(module);
                     module.Init(_manager);
+                    _modules.Add(module);
                     // Each view gets its window here, on the UI thread, so that its InvokeRequired guards hand
                     // a worker's update to this thread also while the view was never shown.
                     foreach (IModuleView view in module.Views)

@@ -907,9 +907,18 @@ namespace TELVORIX.PaveIR.PPM.Controller
             var fleet = arrData[0] as MaffEntry;
             var start = (DateTime)arrData[1];
             var end = (DateTime)arrData[2];
-            // Runs on its own thread. A web-service failure here is not caught, and in that case
+            // Runs on its own thread. A web-service failure is logged, and in that case
             // AvailableProjects is not replaced.
-            var projects = CybeNorController.getInstance().FetchProjectsFromTelvorix(fleet, start, end).Values;
+            IEnumerable<ProjectInfo> projects;
+            try
+            {
+                projects = CybeNorController.getInstance().FetchProjectsFromTelvorix(fleet, start, end).Values;
+            }
+            catch (Exception ex)
+            {
+                logger.Error(ex, "Could not load the projects of the server");
+                return;
+            }
 
             var tmpProjects = new List<ProjectMetaInformation>();
             foreach (var project in projects)
@@ -1168,7 +1177,8 @@ namespace TELVORIX.PaveIR.PPM.Controller
                                 _progressDisplay.FinishProgressWithError(Strings.Strings.GetInstance().GetString("ErrorLoadingProject"), streamingResult.Error);
                             }
 
-                            // On a legacy read error, _loaderThread is not cleared on this path.
+                            // Releases the loader slot after a failed legacy read, as after a failed project read.
+                            _loaderThread = null;
                             return;
                         }
 
@@ -1183,6 +1193,17 @@ namespace TELVORIX.PaveIR.PPM.Controller
                             OnProjectLoaded(project, fileName, true);
                         }
                     });
+                }
+                else
+                {
+                    // A file of another type is not loaded; the loader slot is released as on the other early exits.
+                    logger.Warn("Started async loading of project but the file is neither a project nor a legacy log file: " + fileName);
+                    if (_progressDisplay != null)
+                    {
+                        _progressDisplay.FinishProgressWithError(Strings.Strings.GetInstance().GetString("ErrorLoadingProject"));
+                    }
+
+                    _loaderThread = null;
                 }
             }
             catch (Exception ex)

@@ -286,7 +286,8 @@ namespace TELVORIX.PaveIR.PPM.Exporters
       builder.AppendWithSeparator(units.ConvertDegreesToCurrent(weather.Temperature));
       builder.AppendWithSeparator(weather.Pressure);
       builder.AppendWithSeparator(weather.Humidity);
-      builder.AppendWithSeparator(weather.WindSpeed);
+      // Wind speed is stored in m/s: 1 m/s is 3.6 km/h or 1 / 0.44704 mph.
+      builder.AppendWithSeparator(units.IsMetric ? weather.WindSpeed * 3.6 : weather.WindSpeed / 0.44704);
       return builder.ToString();
     }
 

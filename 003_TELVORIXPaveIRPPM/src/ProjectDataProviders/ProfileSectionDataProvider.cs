@@ -288,9 +288,20 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
                 }
 
                 // Without a project, only segments, geofence and meta information are reset. The
-                // other reduced arrays keep their last contents.
+                // other reduced arrays keep their last contents. A worker still computing the
+                // closed project is aborted and joined, as before a new computation.
                 if (projectManager.CurrentProject == null)
                 {
+                    lock (threadAccessSemaphore)
+                    {
+                        var t = currentActiveThread;
+                        if (t != null && t == computingThread)
+                        {
+                            t.Abort();
+                            t.Join();
+                        }
+                        currentActiveThread = null;
+                    }
                     reducedSegments = new ProfileSegment[0];
                     reducedGeoFence = null;
                     metaInformation = ProjectMetaInformationBuilder.CreateEmpty();
@@ -497,6 +508,18 @@ namespace TELVORIX.PaveIR.PPM.ProjectDataProviders
                     currentActiveThread = null;
                     // Ends the abort here, so that it does not reach the restore of the thread's culture context.
                     Thread.ResetAbort();
+                }
+                catch (Exception ex)
+                {
+                    logger.Error(ex, "Section thread failed");
+                    // Cleared so that Busy reports false, unless a newer worker has already taken over.
+                    lock (threadAccessSemaphore)
+                    {
+                        if (currentActiveThread == Thread.CurrentThread)
+                        {
+                            currentActiveThread = null;
+                        }
+                    }
                 }
                 NewSDKProjectManager.AddLastAction("ProfileSectionDataProvider_createSectionDataSync: Exit Thread");
             }

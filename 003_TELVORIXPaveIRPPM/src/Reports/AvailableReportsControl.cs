@@ -173,13 +173,16 @@ namespace TELVORIX.PaveIR.PPM.Reports
 			{
 				((DataRowView)this.listBox_AvailableReports.SelectedItem).Row[this._reportManager.DataSource.LayoutFileNameColumn.ColumnName] = folderBrowserDialog.FileName;
 
-				// Mono keeps AppSettings read-only (NotSupportedException); the directory is then not remembered.
+				// AppSettings is read-only at run time (NotSupportedException under Mono, ConfigurationErrorsException
+				// on .NET Framework); the directory is then not remembered.
 				try
 				{
 					ConfigurationManager.AppSettings["OpenReportLayoutInitialDirectory"] =
 						Path.GetDirectoryName(folderBrowserDialog.FileName);
 				}
 				catch (NotSupportedException)
+				{ }
+				catch (ConfigurationErrorsException)
 				{ }
 			}
 

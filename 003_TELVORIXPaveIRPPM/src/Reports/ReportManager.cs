@@ -203,129 +203,141 @@ namespace TELVORIX.PaveIR.PPM.Reports
 
         /// <summary>
         /// Runs on the worker thread. Assumes the project has at least one profile row and at least
-        /// one displayed sensor; an empty row array throws on the first index.
+        /// one displayed sensor; an empty row array throws on the first index, which ends the report
+        /// with that error.
         /// </summary>
         private void createReportWithLayout()
         {
             _logger.Trace("BEGIN ReportManager.CreateReportWithLayout");
-            IProjectDataProvider currentProject = _projectManager.CurrentProject;
-            ReportBuilder reportBuilder = new ReportBuilder();
-            reportBuilder.AddLogFileData(currentProject.ProjectFile, Units.getInstance(), _projectManager.ApplicationSettings);
-            reportBuilder.AddLabel("segment", Units.getInstance().ConvertHighDistanceToCurrent(DefaultParameters.GetInstance().LengthSegment).ToString() + " " + Units.getInstance().HighDistance);
-            reportBuilder.AddLabel("ignoredAreas", currentProject.MetaInformation.IgnoredAreas.Length.ToString());
-            reportBuilder.AddLabel("latitudeStart", currentProject.ProfileRows[0].Location.FormatLatitude());
-            reportBuilder.AddLabel("longitudeStart", currentProject.ProfileRows[0].Location.FormatLongitude());
-            reportBuilder.AddLabel("latitudeEnd", currentProject.ProfileRows[currentProject.ProfileRows.Length - 1].Location.FormatLatitude());
-            reportBuilder.AddLabel("longitudeEnd", currentProject.ProfileRows[currentProject.ProfileRows.Length - 1].Location.FormatLongitude());
-            ModuleElement moduleElement = new ModuleElement
-            {
-                key = "Map"
-            };
-            Bitmap mapImage = _mapWindowController.GetMapImage(300, 300);
-            Bitmap mapImage2 = _mapWindowController.GetMapImage(1024, 768);
-            Bitmap mapImage3 = (Bitmap)mapImage2.Clone();
-            mapImage3.RotateFlip(RotateFlipType.Rotate270FlipNone);
-            moduleElement.Items.Add(ReportBuilder.CreateImageElement("map", mapImage));
-            moduleElement.Items.Add(ReportBuilder.CreateImageElement("profilemap", mapImage2));
-            moduleElement.Items.Add(ReportBuilder.CreateImageElement("profilemapturn", mapImage3));
-            reportBuilder.AddModuleData(moduleElement);
-            // Finds the first and last displayed sensor. Sensors switched off between them still
-            // count toward the analysed width.
-            int num = -1;
-            int num2 = -1;
-            for (int i = 0; i < currentProject.MetaInformation.DisplayedSensors.Length; i++)
-            {
-                if (currentProject.MetaInformation.DisplayedSensors[i])
-                {
-                    if (num < 0)
-                    {
-                        num = i;
-                    }
-                    num2 = i;
-                }
-            }
-            int num3 = num2 - num + 1;
-            // Width share of the span. Example: paving width 5.0, 16 sensors, displayed 2..13
-            // gives 12 * 5.0 / 16 = 3.75.
-            double num4 = currentProject.ProjectFile.ProjectSettings.PavingWidth * num3 / currentProject.MetaInformation.DisplayedSensors.Length;
-            reportBuilder.AddLabel("analysedWidth", Units.getInstance().ConvertHighDistanceToCurrent(num4).ToString("0.0") + " " + Units.getInstance().HighDistance);
-            // Only modules whose names occur as "[Module.x]" variables in the layout add data, but
-            // every module counts toward progress. The guard on list.Count skips all of them when
-            // the layout names none.
-            List<string> list = extractModulesUsedByReport(_reportLayout);
-            int count = _moduleManager.Modules.Count();
-            int num5 = 0;
-            SegmentationModule.getInstance().init();
-            foreach (IProjectAnalyserModule module in _moduleManager.Modules)
-            {
-                if (_reportCreationAborted)
-                {
-                    // Returning here never calls the callback, so the caller is not told about an
-                    // abort on this path.
-                    return;
-                }
-                if (list.Count > 0 && list.Contains(module.Name))
-                {
-                    reportBuilder.AddModuleData(module.CreateReportData());
-                }
-                num5++;
-                _reportCreationResult.SetProgressPercentage(num5 * 100 / count);
-            }
-            // Data file sits one level above the per-version user data folder, so all versions
-            // share it; concurrent runs overwrite each other.
-            string text = Path.Combine(Directory.GetParent(Application.UserAppDataPath).FullName, "tempReport.xml");
-            reportBuilder.Report.SaveToFile(text);
-            Process process = new Process();
-            process.StartInfo.FileName = Path.Combine(Application.StartupPath, "ReportGenerator", "ReportGenerator.exe");
-            string text2 = "";
-            if (ReportResolution == OutputResolution.LOW)
-            {
-                text2 = " -lowres";
-            }
-            string text3 = "-layout " + quoteArgument(_reportLayout) + " -data " + quoteArgument(text) + " -output " + quoteArgument(_reportOutputFileName) + " -openoutput" + text2;
-            process.StartInfo.Arguments = text3;
             try
             {
-                if (_reportCreationAborted)
+                IProjectDataProvider currentProject = _projectManager.CurrentProject;
+                ReportBuilder reportBuilder = new ReportBuilder();
+                reportBuilder.AddLogFileData(currentProject.ProjectFile, Units.getInstance(), _projectManager.ApplicationSettings);
+                reportBuilder.AddLabel("segment", Units.getInstance().ConvertHighDistanceToCurrent(DefaultParameters.GetInstance().LengthSegment).ToString() + " " + Units.getInstance().HighDistance);
+                reportBuilder.AddLabel("ignoredAreas", currentProject.MetaInformation.IgnoredAreas.Length.ToString());
+                reportBuilder.AddLabel("latitudeStart", currentProject.ProfileRows[0].Location.FormatLatitude());
+                reportBuilder.AddLabel("longitudeStart", currentProject.ProfileRows[0].Location.FormatLongitude());
+                reportBuilder.AddLabel("latitudeEnd", currentProject.ProfileRows[currentProject.ProfileRows.Length - 1].Location.FormatLatitude());
+                reportBuilder.AddLabel("longitudeEnd", currentProject.ProfileRows[currentProject.ProfileRows.Length - 1].Location.FormatLongitude());
+                ModuleElement moduleElement = new ModuleElement
                 {
+                    key = "Map"
+                };
+                Bitmap mapImage = _mapWindowController.GetMapImage(300, 300);
+                Bitmap mapImage2 = _mapWindowController.GetMapImage(1024, 768);
+                Bitmap mapImage3 = (Bitmap)mapImage2.Clone();
+                mapImage3.RotateFlip(RotateFlipType.Rotate270FlipNone);
+                moduleElement.Items.Add(ReportBuilder.CreateImageElement("map", mapImage));
+                moduleElement.Items.Add(ReportBuilder.CreateImageElement("profilemap", mapImage2));
+                moduleElement.Items.Add(ReportBuilder.CreateImageElement("profilemapturn", mapImage3));
+                reportBuilder.AddModuleData(moduleElement);
+                // Finds the first and last displayed sensor. Sensors switched off between them still
+                // count toward the analysed width.
+                int num = -1;
+                int num2 = -1;
+                for (int i = 0; i < currentProject.MetaInformation.DisplayedSensors.Length; i++)
+                {
+                    if (currentProject.MetaInformation.DisplayedSensors[i])
+                    {
+                        if (num < 0)
+                        {
+                            num = i;
+                        }
+                        num2 = i;
+                    }
+                }
+                int num3 = num2 - num + 1;
+                // Width share of the span. Example: paving width 5.0, 16 sensors, displayed 2..13
+                // gives 12 * 5.0 / 16 = 3.75.
+                double num4 = currentProject.ProjectFile.ProjectSettings.PavingWidth * num3 / currentProject.MetaInformation.DisplayedSensors.Length;
+                reportBuilder.AddLabel("analysedWidth", Units.getInstance().ConvertHighDistanceToCurrent(num4).ToString("0.0") + " " + Units.getInstance().HighDistance);
+                // Only modules whose names occur as "[Module.x]" variables in the layout add data, but
+                // every module counts toward progress. The guard on list.Count skips all of them when
+                // the layout names none.
+                List<string> list = extractModulesUsedByReport(_reportLayout);
+                int count = _moduleManager.Modules.Count();
+                int num5 = 0;
+                SegmentationModule.getInstance().init();
+                foreach (IProjectAnalyserModule module in _moduleManager.Modules)
+                {
+                    if (_reportCreationAborted)
+                    {
+                        // Returning here never calls the callback, so the caller is not told about an
+                        // abort on this path.
+                        return;
+                    }
+                    if (list.Count > 0 && list.Contains(module.Name))
+                    {
+                        reportBuilder.AddModuleData(module.CreateReportData());
+                    }
+                    num5++;
+                    _reportCreationResult.SetProgressPercentage(num5 * 100 / count);
+                }
+                // Data file sits one level above the per-version user data folder, so all versions
+                // share it; concurrent runs overwrite each other.
+                string text = Path.Combine(Directory.GetParent(Application.UserAppDataPath).FullName, "tempReport.xml");
+                reportBuilder.Report.SaveToFile(text);
+                Process process = new Process();
+                process.StartInfo.FileName = Path.Combine(Application.StartupPath, "ReportGenerator", "ReportGenerator.exe");
+                string text2 = "";
+                if (ReportResolution == OutputResolution.LOW)
+                {
+                    text2 = " -lowres";
+                }
+                string text3 = "-layout " + quoteArgument(_reportLayout) + " -data " + quoteArgument(text) + " -output " + quoteArgument(_reportOutputFileName) + " -openoutput" + text2;
+                process.StartInfo.Arguments = text3;
+                try
+                {
+                    if (_reportCreationAborted)
+                    {
+                        return;
+                    }
+                    process.Start();
+                }
+                catch (Exception ex)
+                {
+                    _reportCreationResult.SetError(new Exception("No Report Generator found"));
+                    onReportFinished(_reportCreationResult);
+                    _logger.Error(ex, "Could not create report");
                     return;
                 }
-                process.Start();
+                // Blocks the worker thread until the generator exits; its exit code is mapped to a
+                // message below, and any code other than 0 to 4 stays "Unknown error".
+                process.WaitForExit();
+                string text4 = "Unknown error";
+                switch (process.ExitCode)
+                {
+                    case 0:
+                        _reportCreationResult.SetIsFinished(isFinished: true);
+                        onReportFinished(_reportCreationResult);
+                        _logger.Debug("END ReportManager.CreateReport");
+                        return;
+                    case 1:
+                        text4 = "LayoutFile is missing: " + _reportLayout;
+                        break;
+                    case 2:
+                        text4 = "Data file is missing";
+                        break;
+                    case 3:
+                        text4 = "Report Data could not be exported";
+                        break;
+                    case 4:
+                        text4 = "Output file is used by another program";
+                        break;
+                }
+                _reportCreationResult.SetError(new Exception(text4));
+                onReportFinished(_reportCreationResult);
+                _logger.Error("Could not create report: " + text4);
             }
             catch (Exception ex)
             {
-                _reportCreationResult.SetError(new Exception("No Report Generator found"));
+                // A failure before or after the generator runs, such as a missing or malformed layout
+                // file, ends the report with its error.
+                _reportCreationResult.SetError(ex);
                 onReportFinished(_reportCreationResult);
                 _logger.Error(ex, "Could not create report");
-                return;
             }
-            // Blocks the worker thread until the generator exits; its exit code is mapped to a
-            // message below, and any code other than 0 to 4 stays "Unknown error".
-            process.WaitForExit();
-            string text4 = "Unknown error";
-            switch (process.ExitCode)
-            {
-                case 0:
-                    _reportCreationResult.SetIsFinished(isFinished: true);
-                    onReportFinished(_reportCreationResult);
-                    _logger.Debug("END ReportManager.CreateReport");
-                    return;
-                case 1:
-                    text4 = "LayoutFile is missing: " + _reportLayout;
-                    break;
-                case 2:
-                    text4 = "Data file is missing";
-                    break;
-                case 3:
-                    text4 = "Report Data could not be exported";
-                    break;
-                case 4:
-                    text4 = "Output file is used by another program";
-                    break;
-            }
-            _reportCreationResult.SetError(new Exception(text4));
-            onReportFinished(_reportCreationResult);
-            _logger.Error("Could not create report: " + text4);
         }
 
         /// <summary>
@@ -399,7 +411,7 @@ namespace TELVORIX.PaveIR.PPM.Reports
         }
 
         /// <summary>
-        /// Collects module names from every TContainerField "value" attribute; a variable counts
+        /// Collects module names from every TContainerField element's "value" attribute; a variable counts
         /// only if it has a dot, and the part before the first dot is taken. DTDs and external
         /// resolution are switched off while reading.
         /// </summary>
@@ -413,7 +425,7 @@ namespace TELVORIX.PaveIR.PPM.Reports
             };
             while (xmlTextReader.Read())
             {
-                if (!(xmlTextReader.Name == "TContainerField"))
+                if (!(xmlTextReader.Name == "TContainerField") || xmlTextReader.NodeType != XmlNodeType.Element)
                 {
                     continue;
                 }

@@ -465,7 +465,8 @@ namespace TELVORIX.PaveIR.PPM.Views
 
         private void DataGridView_ProjectList_CellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            if (e.Button != MouseButtons.Right)
+            // A click on a column header (row -1) has no project.
+            if (e.Button != MouseButtons.Right || e.RowIndex < 0)
                 return;
 
             // The click position is relative to the cell, so the cell's rectangle is added to

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 
 namespace TELVORIX.PaveIR.PPM.ProjectMerger.Business
 {
@@ -55,6 +56,11 @@ namespace TELVORIX.PaveIR.PPM.ProjectMerger.Business
         private void LoadingWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             IsInProgress = false;
+            // A file that could not be loaded ends the batch; the user is told why.
+            if (e.Error != null)
+            {
+                MessageBox.Show("Could not load new Projects: " + e.Error.Message);
+            }
         }
 
         private void LoadingWorker_DoWork(object sender, DoWorkEventArgs e)

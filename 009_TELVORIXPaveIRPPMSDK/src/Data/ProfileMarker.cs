@@ -6,6 +6,7 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
 {
     /// <summary>
     /// Marks a stretch of the profile across a sensor range.
+    /// Marker / Comment assigned to a profile
     /// </summary>
     public class ProfileMarker
     {
@@ -21,15 +22,33 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
         }
         public static IComparer<ProfileMarker> getComparer() { return new OrderComparer(); }
                 
+        /// <summary>
+        /// Marker or 'nicht ber√ºcksichtigte Bereiche'
+        /// </summary>
         public ProfileMarkerType MarkerType { get; }
 
+        /// <summary>
+        /// First affected sensor
+        /// </summary>
         public int FirstSensorIndex { get; }
+        /// <summary>
+        /// Last affected sensor
+        /// </summary>
         public int LastSensorIndex { get; }
+        /// <summary>
+        /// Start distance inside assigned project meta information
+        /// </summary>
         public double StartDistance { get; }
+        /// <summary>
+        /// End distance inside assigned project meta information
+        /// </summary>
         public double EndDistance { get; }
         public double CenterDistance { get; }
 
         public int Index { get; set; }
+        /// <summary>
+        /// Marker text.
+        /// </summary>
         public string Comment { get; set; }
 
         public ProfileMarker(ProfileMarkerType type, double startDistance, double endDistance, int firstSensor, int lastSensor)

@@ -567,13 +567,13 @@ namespace TELVORIX.PaveIR.PPM.SDK.Data
     }
 
     /// <summary>
-    /// All bounds are exclusive, so a marker does not match exactly at its start or end distance,
-    /// nor at its first or last sensor index.
+    /// The distance bounds are exclusive, so a marker does not match exactly at its start or end
+    /// distance; the sensor range includes its first and last sensor index.
     /// </summary>
     public ProfileMarker[] GetProfileMarkersAt(double distance, int sensorIndex)
     {
       return markers
-        .Where(m => m.StartDistance < distance && distance < m.EndDistance && m.FirstSensorIndex < sensorIndex && sensorIndex < m.LastSensorIndex).ToArray();
+        .Where(m => m.StartDistance < distance && distance < m.EndDistance && m.FirstSensorIndex <= sensorIndex && sensorIndex <= m.LastSensorIndex).ToArray();
     }
 
     /// <summary>

@@ -226,10 +226,10 @@ namespace TELVORIX.PaveIR.PPM.SDK.Profile
         public ISampleRow[] GetProfileSampleRows()
         {
             ILogfileData logData = _Logfile as ILogfileData;
-            // Null is returned unless the whole range lies inside the data. The range must end
-            // before the last row, because the last comparison is >=.
+            // Null is returned unless the whole range lies inside the data. The range may end at
+            // the last row.
             if (logData == null || logData.Data == null || _DataIndexCount < 1
-                || _DataIndexStart < 0 || _DataIndexStart >= logData.Data.Count || _DataIndexStart + _DataIndexCount >= logData.Data.Count)
+                || _DataIndexStart < 0 || _DataIndexStart >= logData.Data.Count || _DataIndexStart + _DataIndexCount > logData.Data.Count)
             {
                 return null;
             }

@@ -125,14 +125,24 @@ namespace TELVORIX.PaveIR.PPM.SDK.Report
 
             for (double segmentStart = xMin; segmentStart < xMax; segmentStart += segmentLength)
             {
-                // The segments share the captions and limits objects with the source chart, so a
-                // change to one shows in all of them. No series are copied into the segments.
+                // The segments share the captions object with the source chart, so a change to one
+                // shows in all of them. Each segment spans its own x range with the chart's y limits,
+                // and each series keeps the points within that range, both ends included.
                 var segmentChart = new ChartElement()
                 {
                     key = chart.key,
                     captions = chart.captions,
-                    limits = chart.limits
+                    limits = new ChartElementLimits() { xmin = segmentStart, xmax = nextSegmentStart, ymin = chart.limits.ymin, ymax = chart.limits.ymax }
                 };
+                foreach (var serie in chart.series)
+                {
+                    segmentChart.series.Add(new ChartElementSeries()
+                    {
+                        name = serie.name,
+                        color = serie.color,
+                        point = serie.point.Where(p => segmentStart <= p.x && p.x <= nextSegmentStart).ToList()
+                    });
+                }
 
                 segmentCharts.Add(segmentChart);
 

@@ -523,8 +523,7 @@ namespace DraraRen.SDK.Logging
 		}
 
 		/// <summary>
-		/// Only protocol version 2 has a formatter; for other versions null is returned and the
-		/// callers do not check for it.
+		/// Only protocol version 2 has a formatter; for other versions null is returned.
 		/// </summary>
 		private BinaryFormatter CreateFormatterForProjectSettings(Stream fs)
 		{
@@ -604,6 +603,8 @@ namespace DraraRen.SDK.Logging
 				using (FileStream fs = new FileStream(m_FileName, FileMode.Open, FileAccess.Write))
 				{
 					BinaryFormatter bf = CreateFormatterForProjectSettings(fs);
+					if (bf == null)
+						throw new WriteToLegacyFileException("Writing project settings is only supported for protocol version 2!");
 		
 					m_Logger.Trace("Serializing Project Setting...");
 					

@@ -412,11 +412,13 @@ namespace CybeNor.SDK.WCF
             if (identity == null) throw new ArgumentNullException("identity");
             if (binding == null) throw new ArgumentNullException("binding");
 
-            // Set server certificate validation
+            // Set server certificate validation: an untrusted certificate is accepted from this endpoint's
+            // host and port only; every other connection keeps the normal check.
             if (flags.HasFlag(ServiceClientFlags.IgnoreUntrustedCertificates))
             {
+                string endpointAuthority = endpointUri.Authority;
                 ServicePointManager.ServerCertificateValidationCallback =
-                    (sender, certificate, chain, sslPolicyErrors) => { return true; };
+                    (sender, certificate, chain, sslPolicyErrors) => { return sslPolicyErrors == SslPolicyErrors.None || (sender as HttpWebRequest)?.RequestUri.Authority == endpointAuthority; };
             }
 
             try
